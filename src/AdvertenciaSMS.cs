@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AdvertenciaSMS : TransitionUI
+{
+	public PasarelaSMS pasarelaSMS;
+
+	public void ButtonBack()
+	{
+		this.pasarelaSMS.ButtonBackAdvertencia();
+	}
+}

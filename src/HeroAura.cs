@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Both Unity callbacks are empty, so this component adds no behaviour.
+/// </summary>
+public class HeroAura : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace InfiniteWheel
+{
+	public enum TypeScroll{
+		horizontal,
+		vertical
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class QuitGame : MonoBehaviour
+{
+    public QuitGame() { }
+
+    /// <summary>
+    /// Ends the player build.
+    /// </summary>
+    public void CloseGame()
+    {
+        Application.Quit();
+    }
+}

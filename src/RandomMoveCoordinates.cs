@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum RandomMoveCoordinates{
+    None,
+    XY,
+    XZ,
+    YZ,
+    XYZ
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SurvivalEditor {
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ActionsElement : MonoBehaviour {
+    }
+}
