@@ -7,7 +7,7 @@ public class ActivateServerObject : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        InitGamePlayer.AddEventInitGame(InitGame);
+        GameEvent.AddEventInitGame(InitGame);
     }
     
     /// <summary>

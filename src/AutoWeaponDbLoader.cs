@@ -199,3 +199,17 @@ public class AutoWeaponDbFill : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// Column index of each field in a pasted row (see DataParceItem).
+/// </summary>
+public enum E_DataUser
+{
+    NAME = 1,
+    LEVEL = 3,
+    PHYATK,
+    MAGATK,
+    PHYDEF,
+    MAGDEF,
+    PRICE
+}

@@ -37,3 +37,14 @@ public class Auxiliar {
 		}
 	}
 }
+
+/// <summary>
+/// Auxiliar.Clone como metodo de extension: x.Clone() devuelve una copia profunda de x.
+/// </summary>
+public static class AuxiliarExtension {
+
+	public static T Clone<T>(this T source)
+	{
+		return Auxiliar.Clone(source);
+	}
+}

@@ -86,6 +86,7 @@ public enum MessageStatus
 public enum TypeView
 {
     FreeView,
+    LocalView = FreeView,
     AllyView
 }
 
@@ -244,51 +245,11 @@ public enum UserAuthorized
     Authorized
 
 }
-/// <summary>
-/// It is serialized by _WriteDataPlayerLobby_None and _ReadDataPlayerLobby_None. Keep both in step
-/// with these fields.
-/// </summary>
-public struct DataPlayerLobby
-{
-    public short id_hero;
-    public short level_hero;
-    public float stats;
-	public string nickName;
-    public bool data_loaded;
-    public UserAuthorized user_authorized;
-
-}
-
 public enum TypeNetworkConfig
 {
 	Battle,
 	Adventure,
 	Survival
-}
-
-/// <summary>
-/// hitPoint and energyPoint are short while their maxima are int. The network code writes them
-/// packed and casts them back to short on read.
-/// </summary>
-public struct DataStatus
-{
-	public short index_hero;
-    public Int32 xp;
-    public Int32 maxHitPoint;
-    public Int32 maxEnergyPoint;
-    public float runSpeed;
-    public short hitPoint;
-    public short energyPoint;
-	public float phyAtk;
-	public float magAtk;
-	public float phyDef;
-	public float magDef;
-	public float phyReduction;
-	public float magReduction;
-	public uint weaponEquip;
-	public int ring1Equip;
-	public int ring2Equip;
-	public int neckEquip;
 }
 
 public enum TipoCompra

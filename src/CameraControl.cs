@@ -16,6 +16,7 @@ public partial class CameraControl : MonoBehaviour
     public float velodicad_rotation_up = 10;
 
     public Transform camera_rt;
+    Vector3 moveVelocity;
     
 
     void FixedUpdate()

@@ -11,6 +11,7 @@ public partial class CameraPreviewAdjust : MonoBehaviour
     public Camera camera_adjust;
     public RectTransform rect_base;
     Vector4 size_actual;
+    Vector3[] corners;
 
     public bool use_corners = true;
 

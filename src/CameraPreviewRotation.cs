@@ -12,6 +12,7 @@ public partial class CameraPreviewRotation : MonoBehaviour
     /// While true the item spins by itself. Dragging stops the spin until a new body is set.
     /// </summary>
     bool hasNotBeenRotated=true;
+    Vector3 posInit, lastEuler, defaultEuler;
 
 
     public float rotationSpeed = 1;

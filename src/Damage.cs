@@ -126,6 +126,7 @@ public class Damage : NetSpawn
     bool instantiate = true;
 	Hero impactHero;
     Rigidbody rb;
+    Vector3 positionStart;
 
     private void Awake()
     {

@@ -1,10 +1,11 @@
 using System;
 
 /// <summary>
-/// Serializable so it can travel as a SyncVar field of NetPlayerLobby.
+/// Serializable so it can travel as a SyncVar field of NetPlayerLobby. It is serialized by
+/// _WriteDataPlayerLobby_None and _ReadDataPlayerLobby_None; keep both in step with these fields.
 /// </summary>
 [Serializable]
-public class DataPlayerLobby
+public struct DataPlayerLobby
 {
 	public short id_hero;
 	public short level_hero;

@@ -142,3 +142,27 @@ public enum TypeItem
 	Ring,
 	Neck
 }
+
+/// <summary>
+/// SettingWorld.id of each game's world in MapDB; ADVENTURE..ADVENTURE4 are world_select 1..4.
+/// </summary>
+public enum TYPE_GAMES
+{
+	MULTIPLAYER,
+	ADVENTURE,
+	ADVENTURE2,
+	ADVENTURE3,
+	ADVENTURE4,
+	SURVIVAL
+}
+
+/// <summary>
+/// Values of the training item's Animator int "state".
+/// </summary>
+public enum StateAnimatorItem
+{
+	enable,
+	disable,
+	disableInmediato,
+	entrenamiento
+}

@@ -4,6 +4,7 @@ public partial class DestroyEffect : MonoBehaviour
 {
     public ParticleSystem effect;
     public GameObject explosion;
+    Vector3 invocatevector;
 
     /// <summary>
     /// Caches the effect position at start.

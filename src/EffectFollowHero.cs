@@ -44,4 +44,16 @@ public partial class EffectFollowHero : NetworkBehaviour
             transform.position = target.position + offset;
         }
     }
+
+    public uint Networknet_id_hero
+    {
+        get
+        {
+            return net_id_hero;
+        }
+        set
+        {
+            base.SetSyncVar<uint>(value, ref net_id_hero, 1u);
+        }
+    }
 }

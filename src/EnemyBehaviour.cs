@@ -42,6 +42,7 @@ public partial class EnemyBehaviour : MonoBehaviour {
 	private bool getAway = false;
 
 	private Quaternion targetRotation;
+	private Vector3 lastPosition, currentPosition, targetPoint;
 	private SkillManager skillManager;
 	private Stats enemyStats;
 	private NavMeshAgent enemyNavMesh;

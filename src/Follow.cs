@@ -5,6 +5,7 @@ public partial class Follow : MonoBehaviour
     public CharacterController controller;
     public GameObject marionet;
     private float speed = 10.0f;
+    Vector3 position;
 
 
     void Start()

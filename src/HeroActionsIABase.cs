@@ -33,6 +33,7 @@ public abstract class HeroActionsIABase: HeroActions
     internal Hero targetHeroComponent;
 
     internal float _timeForInterrupSkill, _skillTime, _attackTime;
+    internal Vector3 currentPathPosition, lastPosition, currentPosition, diference, _distance;
 
     public abstract void SetTargetIA();
     public abstract void OffenciveActions();

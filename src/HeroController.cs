@@ -31,6 +31,8 @@ public abstract class HeroController : CompHero
         
     public float horizontal;
     public float vertical;
+    public Vector3 inputVec;
+    Vector3 newVelocity, targetPoint;
 
     
     public bool displace;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Holds one preview instance per hero, keyed by hero index; only the selected one is kept active.
 /// </summary>
-public class HeroMuestraController : MonoBehaviour
+public partial class HeroMuestraController : MonoBehaviour
 {
     public MuestraRotate muestraRotate;
     public DB_HeroMuestra db_hero;

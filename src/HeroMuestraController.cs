@@ -1,6 +1,17 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public partial class HeroMuestraController
+{
+    /// <summary>
+    /// The training screen's preview: the hero with its equipped weapon and the first idle.
+    /// </summary>
+    public void Generate(int index_hero_db)
+    {
+        Generate(index_hero_db, true, 0);
+    }
+}
+
 [System.Serializable]
 public class DataHeroMuestra
 {

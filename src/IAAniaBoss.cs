@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.AI;
 using UnityEngine;
+using StateMachine;
 
 public class IAAniaBoss : SimpleIA {
     [Header("SKill slot 0")]

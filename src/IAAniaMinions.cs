@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
+using StateMachine;
 
 /// <summary>
 /// Minion AI that treats its living boss teammate as its target, following it and attacking in

@@ -3,6 +3,8 @@ using UnityEngine.Networking;
 
 public abstract partial class InstantiateHero : MonoBehaviour {
   public abstract Hero Hero ();
+  protected abstract void Instance (NetObserver observer, short index_hero, Vector3 start_pos, Quaternion start_rotation);
+  public abstract void IntantiateHero (NetObserver observer, MarionetaPlayer marioneta, short index_hero, Vector3 start_pos, Quaternion start_rotation);
   /// <summary>
   /// Creates the model and then passes the observer to the hero's controller; subclasses supply
   /// Instance and Hero.

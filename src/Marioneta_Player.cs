@@ -5,6 +5,8 @@ using UnityEngine.Networking;
 
 [Serializable]
 public partial class NetDataMotion {
+  public Vector3 delta_motion;
+  public Vector3 pos_destino;
   public float time_emit;
   public NetDataMotion (Vector3 delta_motion, Vector3 pos_destino, float time_emit) {
     this.delta_motion = delta_motion;

@@ -19,6 +19,7 @@ public partial class MuestraRotate : MonoBehaviour
     public float rotacion_inercia;//rotacion inercial
 
     public GameObject objeto;
+    Vector3 rotation_init, pos_init;
 
     void Start()
     {

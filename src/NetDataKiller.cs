@@ -34,4 +34,34 @@ public abstract class NetDataKiller : NetworkBehaviour
         hero.ReviveHero();
         Destroy(gameObject);
     }
+
+    public short Networktime_dead
+    {
+        get
+        {
+            return time_dead;
+        }
+        set
+        {
+            if (NetworkServer.localClientActive && !base.syncVarHookGuard)
+            {
+                base.syncVarHookGuard = true;
+                ChangeTimeDead(value);
+                base.syncVarHookGuard = false;
+            }
+            base.SetSyncVar<short>(value, ref time_dead, 1u);
+        }
+    }
+
+    public uint NetworknetId_hero_dead
+    {
+        get
+        {
+            return netId_hero_dead;
+        }
+        set
+        {
+            base.SetSyncVar<uint>(value, ref netId_hero_dead, 2u);
+        }
+    }
 }

@@ -11,6 +11,7 @@ public abstract class NetObserver : NetPlayerGame
 {
     public NetworkTransform nt;
     public Target_Observer target_observer;
+    public static NetObserver localObserver;
 
     [HideInInspector]
     public bool load_all;
@@ -76,6 +77,11 @@ public abstract class NetObserver : NetPlayerGame
     {
         target_observer.gameObject.SetActive(false);
         load_all = false;
+    }
+
+    public override void OnStartLocalPlayer()
+    {
+        localObserver = this;
     }
 
     void LateUpdate()

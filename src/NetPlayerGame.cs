@@ -20,6 +20,7 @@ public abstract class NetPlayerGame : NetPlayerSyncVar
     public short timeDead = 6;
     public short timeDeadAutoRevive = 4;
     public InstantiateHero player;
+    public Vector3 start_pos, start_rotation;
 
     [Header("Set Skill slot")]
     public int[] idSkillButton = new int[3];
@@ -302,4 +303,708 @@ public abstract class NetPlayerGame : NetPlayerSyncVar
     public abstract void OnHeroDead();
     public abstract IEnumerator ServerStartPlayers();
     public abstract void Impacto(MagnitudeType effectMagnitude);
+    public abstract void SetStartTransform(Vector3 startPos, Vector3 startRotate);
+    public abstract IEnumerator ReviveHero(Vector3 start_pos, Vector3 start_rotation);
+    public abstract void Revive(Vector3 startPos, Vector3 startRotate, short characterTeam, short level, string nickName, short index_hero, short index_ranura);
+    public abstract void SetStartStatus(Vector3 startPos, Vector3 startRotate, short characterTeam, short level, string nickName, short index_hero, short index_ranura);
+    public abstract void Mover(Vector3 destination);
+
+    protected static void InvokeRpcRpc_Revive(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_Revive called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_Revive(reader.ReadVector3(), reader.ReadVector3(), reader.ReadInt16(), reader.ReadInt16(), reader.ReadString(), reader.ReadInt16(), reader.ReadInt16());
+        }
+    }
+
+    public void CallRpc_Revive(Vector3 startPos, Vector3 startRotate, short characterTeam, short level, string nickName, short index_hero, short index_ranura)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_Revive called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_Revive);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(startPos);
+            networkWriter.Write(startRotate);
+            networkWriter.Write(characterTeam);
+            networkWriter.Write(level);
+            networkWriter.Write(nickName);
+            networkWriter.Write(index_hero);
+            networkWriter.Write(index_ranura);
+            SendRPCInternal(networkWriter, 2, "Rpc_Revive");
+        }
+    }
+
+    protected static void InvokeRpcRpc_SetStartStatus(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_SetStartStatus called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_SetStartStatus(reader.ReadVector3(), reader.ReadVector3(), reader.ReadInt16(), reader.ReadInt16(), reader.ReadString(), reader.ReadInt16(), reader.ReadInt16());
+        }
+    }
+
+    public void CallRpc_SetStartStatus(Vector3 startPos, Vector3 rotate, short characterTeam, short level, string characterName, short index_hero, short index_ranura)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_SetStartStatus called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_SetStartStatus);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(startPos);
+            networkWriter.Write(rotate);
+            networkWriter.Write(characterTeam);
+            networkWriter.Write(level);
+            networkWriter.Write(characterName);
+            networkWriter.Write(index_hero);
+            networkWriter.Write(index_ranura);
+            SendRPCInternal(networkWriter, 2, "Rpc_SetStartStatus");
+        }
+    }
+
+    protected static void InvokeRpcRpc_AnimationHeroAttack(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_AnimationHeroAttack called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_AnimationHeroAttack(reader.ReadInt16());
+        }
+    }
+
+    public void CallRpc_AnimationHeroAttack(short attackId)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_AnimationHeroAttack called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_AnimationHeroAttack);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(attackId);
+            SendRPCInternal(networkWriter, 0, "Rpc_AnimationHeroAttack");
+        }
+    }
+
+    protected static void InvokeRpcRpc_AnimationHeroSpell(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_AnimationHeroSpell called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_AnimationHeroSpell(reader.ReadInt16());
+        }
+    }
+
+    public void CallRpc_AnimationHeroSpell(short id_spell)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_AnimationHeroSpell called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_AnimationHeroSpell);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(id_spell);
+            SendRPCInternal(networkWriter, 0, "Rpc_AnimationHeroSpell");
+        }
+    }
+
+    protected static void InvokeRpcRpc_AnimationHeroStunned(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_AnimationHeroStunned called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_AnimationHeroStunned();
+        }
+    }
+
+    public void CallRpc_AnimationHeroStunned()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_AnimationHeroStunned called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_AnimationHeroStunned);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            SendRPCInternal(networkWriter, 0, "Rpc_AnimationHeroStunned");
+        }
+    }
+
+    protected static void InvokeRpcRpc_QuitAnimationHeroStunned(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_QuitAnimationHeroStunned called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_QuitAnimationHeroStunned();
+        }
+    }
+
+    public void CallRpc_QuitAnimationHeroStunned()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_QuitAnimationHeroStunned called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_QuitAnimationHeroStunned);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            SendRPCInternal(networkWriter, 0, "Rpc_QuitAnimationHeroStunned");
+        }
+    }
+
+    protected static void InvokeRpcRpc_AnimationHeroDead(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_AnimationHeroDead called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_AnimationHeroDead();
+        }
+    }
+
+    public void CallRpc_AnimationHeroDead()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_AnimationHeroDead called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_AnimationHeroDead);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            SendRPCInternal(networkWriter, 0, "Rpc_AnimationHeroDead");
+        }
+    }
+
+    protected static void InvokeRpcRpc_PopUp(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_PopUp called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_PopUp(reader.ReadInt16(), reader.ReadInt32());
+        }
+    }
+
+    public void CallRpc_PopUp(short amount, int type)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_PopUp called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_PopUp);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(amount);
+            networkWriter.Write(type);
+            SendRPCInternal(networkWriter, 0, "Rpc_PopUp");
+        }
+    }
+
+    protected static void InvokeRpcRpc_Dead(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_Dead called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_Dead(reader.ReadPackedUInt32(), reader.ReadPackedUInt32());
+        }
+    }
+
+    public void CallRpc_Dead(uint netId_killer, uint netId_dead)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_Dead called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_Dead);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.WritePackedUInt32(netId_killer);
+            networkWriter.WritePackedUInt32(netId_dead);
+            SendRPCInternal(networkWriter, 0, "Rpc_Dead");
+        }
+    }
+
+    protected static void InvokeRpcRpc_EnRageAnimation(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_EnRageAnimation called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Rpc_EnRageAnimation();
+        }
+    }
+
+    public void CallRpc_EnRageAnimation()
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_EnRageAnimation called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kRpcRpc_EnRageAnimation);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            SendRPCInternal(networkWriter, 0, "Rpc_EnRageAnimation");
+        }
+    }
+
+    protected static void InvokeRpcTarget_SendToClientDisplace(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("TargetRPC Target_SendToClientDisplace called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Target_SendToClientDisplace(ClientScene.readyConnection, reader.ReadSingle(), reader.ReadSingle(), reader.ReadBoolean());
+        }
+    }
+
+    public void CallTarget_SendToClientDisplace(NetworkConnection target, float startTime, float time, bool forward)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("TargetRPC Function Target_SendToClientDisplace called on client.");
+        }
+        else if (target is ULocalConnectionToServer)
+        {
+            Debug.LogError("TargetRPC Function Target_SendToClientDisplace called on connection to server");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kTargetRpcTarget_SendToClientDisplace);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(startTime);
+            networkWriter.Write(time);
+            networkWriter.Write(forward);
+            SendTargetRPCInternal(target, networkWriter, 0, "Target_SendToClientDisplace");
+        }
+    }
+
+    protected static void InvokeRpcTarget_Impacto(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("TargetRPC Target_Impacto called on server.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Target_Impacto(ClientScene.readyConnection, (MagnitudeType)reader.ReadInt32());
+        }
+    }
+
+    public void CallTarget_Impacto(NetworkConnection target, MagnitudeType effectMagnitude)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("TargetRPC Function Target_Impacto called on client.");
+        }
+        else if (target is ULocalConnectionToServer)
+        {
+            Debug.LogError("TargetRPC Function Target_Impacto called on connection to server");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kTargetRpcTarget_Impacto);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write((int)effectMagnitude);
+            SendTargetRPCInternal(target, networkWriter, 1, "Target_Impacto");
+        }
+    }
+
+    protected static void InvokeCmdCmd_SetDataStats(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_SetDataStats called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_SetDataStats(Unity.GeneratedNetworkCode._ReadDataStatus_None(reader));
+        }
+    }
+
+    public void CallCmd_SetDataStats(DataStatus ds)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_SetDataStats called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_SetDataStats(ds);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_SetDataStats);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            Unity.GeneratedNetworkCode._WriteDataStatus_None(networkWriter, ds);
+            SendCommandInternal(networkWriter, 2, "Cmd_SetDataStats");
+        }
+    }
+
+    protected static void InvokeCmdCmd_AnimationRunning(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_AnimationRunning called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_AnimationRunning(reader.ReadBoolean());
+        }
+    }
+
+    public void CallCmd_AnimationRunning(bool isRunning)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_AnimationRunning called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_AnimationRunning(isRunning);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_AnimationRunning);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(isRunning);
+            SendCommandInternal(networkWriter, 0, "Cmd_AnimationRunning");
+        }
+    }
+
+    protected static void InvokeCmdCmd_SetInAction(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_SetInAction called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_SetInAction(reader.ReadBoolean());
+        }
+    }
+
+    public void CallCmd_SetInAction(bool inAction)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_SetInAction called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_SetInAction(inAction);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_SetInAction);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(inAction);
+            SendCommandInternal(networkWriter, 0, "Cmd_SetInAction");
+        }
+    }
+
+    protected static void InvokeCmdCmd_HeroAttack(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_HeroAttack called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_HeroAttack(reader.ReadInt16());
+        }
+    }
+
+    public void CallCmd_HeroAttack(short attackId)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_HeroAttack called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_HeroAttack(attackId);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_HeroAttack);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(attackId);
+            SendCommandInternal(networkWriter, 0, "Cmd_HeroAttack");
+        }
+    }
+
+    protected static void InvokeCmdCmd_SetTarget(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_SetTarget called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_SetTarget(reader.ReadPackedUInt32());
+        }
+    }
+
+    public void CallCmd_SetTarget(uint id_netId)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_SetTarget called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_SetTarget(id_netId);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_SetTarget);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.WritePackedUInt32(id_netId);
+            SendCommandInternal(networkWriter, 0, "Cmd_SetTarget");
+        }
+    }
+
+    protected static void InvokeCmdCmd_QuitTarget(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_QuitTarget called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_QuitTarget();
+        }
+    }
+
+    public void CallCmd_QuitTarget()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_QuitTarget called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_QuitTarget();
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_QuitTarget);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            SendCommandInternal(networkWriter, 0, "Cmd_QuitTarget");
+        }
+    }
+
+    protected static void InvokeCmdCmd_HeroSkill(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_HeroSkill called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_HeroSkill(reader.ReadInt16(), reader.ReadInt16());
+        }
+    }
+
+    public void CallCmd_HeroSkill(short id_skill, short id_button)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_HeroSkill called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_HeroSkill(id_skill, id_button);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_HeroSkill);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(id_skill);
+            networkWriter.Write(id_button);
+            SendCommandInternal(networkWriter, 0, "Cmd_HeroSkill");
+        }
+    }
+
+    static NetPlayerGame()
+    {
+        kRpcRpc_Revive = -583329658;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_Revive, NetPlayerGame.InvokeRpcRpc_Revive);
+        kRpcRpc_SetStartStatus = 342837091;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_SetStartStatus, NetPlayerGame.InvokeRpcRpc_SetStartStatus);
+        kRpcRpc_AnimationHeroAttack = 1248362997;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_AnimationHeroAttack, NetPlayerGame.InvokeRpcRpc_AnimationHeroAttack);
+        kRpcRpc_AnimationHeroSpell = -635976741;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_AnimationHeroSpell, NetPlayerGame.InvokeRpcRpc_AnimationHeroSpell);
+        kRpcRpc_AnimationHeroStunned = -1158934394;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_AnimationHeroStunned, NetPlayerGame.InvokeRpcRpc_AnimationHeroStunned);
+        kRpcRpc_QuitAnimationHeroStunned = 852166901;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_QuitAnimationHeroStunned, NetPlayerGame.InvokeRpcRpc_QuitAnimationHeroStunned);
+        kRpcRpc_AnimationHeroDead = -852256943;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_AnimationHeroDead, NetPlayerGame.InvokeRpcRpc_AnimationHeroDead);
+        kRpcRpc_PopUp = -20372613;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_PopUp, NetPlayerGame.InvokeRpcRpc_PopUp);
+        kRpcRpc_Dead = 1800090581;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_Dead, NetPlayerGame.InvokeRpcRpc_Dead);
+        kRpcRpc_EnRageAnimation = 798325885;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kRpcRpc_EnRageAnimation, NetPlayerGame.InvokeRpcRpc_EnRageAnimation);
+        kTargetRpcTarget_SendToClientDisplace = 1549240478;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kTargetRpcTarget_SendToClientDisplace, NetPlayerGame.InvokeRpcTarget_SendToClientDisplace);
+        kTargetRpcTarget_Impacto = -691252462;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(NetPlayerGame), NetPlayerGame.kTargetRpcTarget_Impacto, NetPlayerGame.InvokeRpcTarget_Impacto);
+        kCmdCmd_SetDataStats = -1755770353;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_SetDataStats, NetPlayerGame.InvokeCmdCmd_SetDataStats);
+        kCmdCmd_AnimationRunning = 1591875799;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_AnimationRunning, NetPlayerGame.InvokeCmdCmd_AnimationRunning);
+        kCmdCmd_SetInAction = -1628762751;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_SetInAction, NetPlayerGame.InvokeCmdCmd_SetInAction);
+        kCmdCmd_HeroAttack = -619436258;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_HeroAttack, NetPlayerGame.InvokeCmdCmd_HeroAttack);
+        kCmdCmd_SetTarget = 1773072599;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_SetTarget, NetPlayerGame.InvokeCmdCmd_SetTarget);
+        kCmdCmd_QuitTarget = 920922364;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_QuitTarget, NetPlayerGame.InvokeCmdCmd_QuitTarget);
+        kCmdCmd_HeroSkill = -834920773;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_HeroSkill, NetPlayerGame.InvokeCmdCmd_HeroSkill);
+        NetworkCRC.RegisterBehaviour("NetPlayerGame", 0);
+    }
+
+    private static int kRpcRpc_Revive;
+
+    private static int kRpcRpc_SetStartStatus;
+
+    private static int kRpcRpc_AnimationHeroAttack;
+
+    private static int kRpcRpc_AnimationHeroSpell;
+
+    private static int kRpcRpc_AnimationHeroStunned;
+
+    private static int kRpcRpc_QuitAnimationHeroStunned;
+
+    private static int kRpcRpc_AnimationHeroDead;
+
+    private static int kRpcRpc_PopUp;
+
+    private static int kRpcRpc_Dead;
+
+    private static int kRpcRpc_EnRageAnimation;
+
+    private static int kTargetRpcTarget_SendToClientDisplace;
+
+    private static int kTargetRpcTarget_Impacto;
+
+    private static int kCmdCmd_SetDataStats;
+
+    private static int kCmdCmd_AnimationRunning;
+
+    private static int kCmdCmd_SetInAction;
+
+    private static int kCmdCmd_HeroAttack;
+
+    private static int kCmdCmd_SetTarget;
+
+    private static int kCmdCmd_QuitTarget;
+
+    private static int kCmdCmd_HeroSkill;
 }

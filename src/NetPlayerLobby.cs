@@ -74,4 +74,28 @@ public abstract class NetPlayerLobby : NetworkLobbyPlayer
 	{
 		
 	}
+
+	public short Networkid_player
+	{
+		get
+		{
+			return id_player;
+		}
+		set
+		{
+			base.SetSyncVar<short>(value, ref id_player, 16u);
+		}
+	}
+
+	public short Networkid_team
+	{
+		get
+		{
+			return id_team;
+		}
+		set
+		{
+			base.SetSyncVar<short>(value, ref id_team, 32u);
+		}
+	}
 }

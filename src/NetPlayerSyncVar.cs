@@ -131,4 +131,190 @@ public class NetPlayerSyncVar: UnityEngine.Networking.NetworkBehaviour
         // Listeners are told after ds holds the new value.
         this.eventDataStatusUpdated?.Invoke(ds);
     }
+
+    public bool NetworkheroActive
+    {
+        get
+        {
+            return heroActive;
+        }
+        set
+        {
+            base.SetSyncVar<bool>(value, ref heroActive, 1u);
+        }
+    }
+
+    public bool NetworkisRunning
+    {
+        get
+        {
+            return isRunning;
+        }
+        set
+        {
+            base.SetSyncVar<bool>(value, ref isRunning, 2u);
+        }
+    }
+
+    public bool NetworkinAction
+    {
+        get
+        {
+            return inAction;
+        }
+        set
+        {
+            base.SetSyncVar<bool>(value, ref inAction, 4u);
+        }
+    }
+
+    public bool NetworkisStunned
+    {
+        get
+        {
+            return isStunned;
+        }
+        set
+        {
+            base.SetSyncVar<bool>(value, ref isStunned, 8u);
+        }
+    }
+
+    public short Networknet_maxHitPoint
+    {
+        get
+        {
+            return net_maxHitPoint;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref net_maxHitPoint, 128u);
+        }
+    }
+
+    public short Networknet_hitPoint
+    {
+        get
+        {
+            return net_hitPoint;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref net_hitPoint, 256u);
+        }
+    }
+
+    public short Networknet_maxEnergyPoint
+    {
+        get
+        {
+            return net_maxEnergyPoint;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref net_maxEnergyPoint, 512u);
+        }
+    }
+
+    public short Networknet_energyPoint
+    {
+        get
+        {
+            return net_energyPoint;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref net_energyPoint, 1024u);
+        }
+    }
+
+    public short NetworkcoldownSlots_0
+    {
+        get
+        {
+            return coldownSlots_0;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref coldownSlots_0, 4096u);
+        }
+    }
+
+    public short NetworkcoldownSlots_1
+    {
+        get
+        {
+            return coldownSlots_1;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref coldownSlots_1, 8192u);
+        }
+    }
+
+    public short NetworkcoldownSlots_2
+    {
+        get
+        {
+            return coldownSlots_2;
+        }
+        set
+        {
+            base.SetSyncVar<short>(value, ref coldownSlots_2, 16384u);
+        }
+    }
+
+    public uint Networkexperience
+    {
+        get
+        {
+            return experience;
+        }
+        set
+        {
+            base.SetSyncVar<uint>(value, ref experience, 32768u);
+        }
+    }
+
+    public uint NetworkbaseExperience
+    {
+        get
+        {
+            return baseExperience;
+        }
+        set
+        {
+            base.SetSyncVar<uint>(value, ref baseExperience, 65536u);
+        }
+    }
+
+    public uint NetworktargetExperience
+    {
+        get
+        {
+            return targetExperience;
+        }
+        set
+        {
+            base.SetSyncVar<uint>(value, ref targetExperience, 131072u);
+        }
+    }
+
+    public DataStatus Networkds
+    {
+        get
+        {
+            return ds;
+        }
+        set
+        {
+            if (NetworkServer.localClientActive && !base.syncVarHookGuard)
+            {
+                base.syncVarHookGuard = true;
+                DataStatusUpdate(value);
+                base.syncVarHookGuard = false;
+            }
+            base.SetSyncVar<DataStatus>(value, ref ds, 262144u);
+        }
+    }
 }

@@ -28,7 +28,7 @@ public class OnlineSeedPlayerIA : MonoBehaviour {
     // object.
     NetworkServer.Spawn (_gObserver.gameObject);
     _gObserver.LoadDataState (data_IA);
-    _gObserver.IA_Init (characterTeam);
+    _gObserver.IA_Init (characterTeam, -1);
   }
 }
 # endregion

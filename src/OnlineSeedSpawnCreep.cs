@@ -67,7 +67,7 @@ public class OnlineSeedSpawnCreep : MonoBehaviour {
     _gObserver.NetworktypeIA = tipeIA;
     NetworkServer.Spawn (_gObserver.gameObject);
     _gObserver.LoadDataState (data_IA);
-    _gObserver.IA_Init (characterTeam);
+    _gObserver.IA_Init (characterTeam, -1);
     NavMeshAgent _Agent = _gObserver.GetComponent<NavMeshAgent> ();
 
     // Killing any creep from a victory spawner ends the game with argument 0.

@@ -206,4 +206,48 @@ public class Online_NetPlayerLobby : NetPlayerLobby
     {
         event_on_destroy?.Invoke();
     }
+
+    protected static void InvokeCmdCmd_SuggestChangeRanura(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_SuggestChangeRanura called on client.");
+        }
+        else
+        {
+            ((Online_NetPlayerLobby)obj).Cmd_SuggestChangeRanura(reader.ReadInt32(), reader.ReadInt32());
+        }
+    }
+
+    public void CallCmd_SuggestChangeRanura(int indexRanuraDesde, int indexRanuraHasta)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_SuggestChangeRanura called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_SuggestChangeRanura(indexRanuraDesde, indexRanuraHasta);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)Online_NetPlayerLobby.kCmdCmd_SuggestChangeRanura);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(indexRanuraDesde);
+            networkWriter.Write(indexRanuraHasta);
+            SendCommandInternal(networkWriter, 0, "Cmd_SuggestChangeRanura");
+        }
+    }
+
+    static Online_NetPlayerLobby()
+    {
+        kCmdCmd_SuggestChangeRanura = -253042275;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kCmdCmd_SuggestChangeRanura, Online_NetPlayerLobby.InvokeCmdCmd_SuggestChangeRanura);
+        NetworkCRC.RegisterBehaviour("Online_NetPlayerLobby", 0);
+    }
+
+    private static int kCmdCmd_SuggestChangeRanura;
 }

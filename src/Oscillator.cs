@@ -6,6 +6,7 @@ public partial class Oscillator : MonoBehaviour
 
     public float m_Amplitude = 1f;
     public float m_Period = 1f;
+    public Vector3 m_Direction;
 
     /// <summary>
     /// Oscillates along m_Direction with m_Amplitude and a period of m_Period seconds.

@@ -27,7 +27,7 @@ public class SeedPlayerIA : MonoBehaviour {
     _gObserver.NetworktypeIA = tipeIA;
     NetworkServer.Spawn (_gObserver.gameObject);
     _gObserver.LoadDataState (data_IA);
-    _gObserver.IA_Init (characterTeam);
+    _gObserver.IA_Init (characterTeam, -1);
   }
 }
 # endregion

@@ -34,6 +34,8 @@ public class SimpleIA : HeroActions
     internal List<GameObject> enemys = new List<GameObject>();
 
     internal Hero targetHeroComponent;
+    internal Vector3 diference, diference2;
+    internal SkillManager skillManager { get { return c.skillManager; } }
 
     public enum States
     {

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 public partial class TiendaVinneta : MonoBehaviour
 {
     public Button boton;
+    public Vector3 scale_select = Vector3.one, scale_deselect = Vector3.one;
 
     public void Select(bool select)
     {

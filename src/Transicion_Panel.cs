@@ -18,12 +18,12 @@ public class Transicion_Panel : MonoBehaviour
     /// <summary>
     /// Sets the pre-action delay, which the three-argument overload leaves at its previous value.
     /// </summary>
-    public void Show(Action accion, float wait_bifore_action, float wait_after_action, bool fast_start)
+    public void Show(Action accion, float wait_bifore_action, float wait_after_action, bool fast_start = false)
     {
         this.wait_bifore_action = wait_bifore_action;
         Show(accion, wait_after_action, fast_start);
     }
-    public void Show(Action accion, float wait_after_action, bool fast_start)
+    public void Show(Action accion, float wait_after_action = 0, bool fast_start = false)
     {
         this.accion = accion;
         this.wait_after_action = wait_after_action;

@@ -11,7 +11,7 @@ public class TransitionUI : MonoBehaviour
     public Animator anima;
     public System.Action on_hide;
 
-    public virtual void InitTransition(bool show)
+    public virtual void InitTransition(bool show = false)
     {
         this.show = show;
         if (show == false)

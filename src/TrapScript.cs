@@ -57,7 +57,7 @@ public class TrapScript : MonoBehaviour
             newTrap.GetComponent<Damage>().destroyByTime = destroyByTime;
             // The damage values come from this trap; the other arguments are fixed constants
             // shared with LaunchAttack.
-            newTrap.GetComponent<Damage>().SettingSpawn(false, false, 1000, 1000, false, physicDamage, magicDamage, 1000, stunTimer, movementVariation, movementVariationTime, havePoison, poisonTime, poisonTimePerTic);
+            newTrap.GetComponent<Damage>().SettingSpawn(false, false, 1000, 1000, false, physicDamage, magicDamage, 1000, stunTimer, movementVariation, movementVariationTime, havePoison, poisonTime, poisonTimePerTic, 0, 0, 0, 0, 0, 0, 0, false, false, null, false, TypeDamage.Attack);
         }
     }
 
@@ -72,7 +72,7 @@ public class TrapScript : MonoBehaviour
         newTrap.GetComponent<Damage>().dpsTime = dpsTime;
         newTrap.GetComponent<Damage>().destroyByTime = destroyByTime;
         newTrap.GetComponent<Damage>().isLaunchAttack = launch;
-        newTrap.GetComponent<Damage>().SettingSpawn(false, false, 1000, 1000, false, physicDamage, magicDamage, 1000, stunTimer, movementVariation, movementVariationTime, havePoison, poisonTime, poisonTimePerTic);
+        newTrap.GetComponent<Damage>().SettingSpawn(false, false, 1000, 1000, false, physicDamage, magicDamage, 1000, stunTimer, movementVariation, movementVariationTime, havePoison, poisonTime, poisonTimePerTic, 0, 0, 0, 0, 0, 0, 0, false, false, null, false, TypeDamage.Attack);
 
         _reactivateTime = reactivateTime;
     }

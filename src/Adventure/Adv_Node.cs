@@ -89,7 +89,7 @@ namespace Adventure
           
             switch (typeNode)
             {
-                case TypeNode.smoll:
+                case TypeNode.level:
                     smoll_anim.SetBool("selected", selected);
                     break;
                 default:
@@ -293,7 +293,7 @@ namespace Adventure
         {
             switch (typeNode)
             {
-                case TypeNode.smoll:
+                case TypeNode.level:
                     smoll.SetActive(true);
                     smoll_icon.sprite = icons[1];
                     smoll_icon_color.sprite = icons[0];

@@ -52,6 +52,7 @@ namespace Moba
         internal float _attackSpeed;
 
         UnityEngine.AI.NavMeshAgent nav;
+        Vector3 posOrigin;
         public Hero enemyTarget;
         public List<Hero> enemiesSeen = new List<Hero>();
 

@@ -165,7 +165,7 @@ namespace Moba
 					transform.localScale = new Vector3(scalePlayers, scalePlayers, scalePlayers);
 
 					img.color = isAlly ? heroAlly : heroEnemy;
-					type = isAlly ? TypeElement.Ally : TypeElement.Enemy;
+					type = isAlly ? TypeElement.PlayerAlly : TypeElement.PlayEnemy;
 				}
 			}
 			else

@@ -7,6 +7,7 @@ namespace Moba
 	public partial class TriggerPath : MonoBehaviour
 	{
 		private PathTeam pt;
+		private Dictionary<int, Vector3> position;
 		/// <summary>
 		/// The dictionary is created in the constructor so it already exists before Start runs.
 		/// </summary>

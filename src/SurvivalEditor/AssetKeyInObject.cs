@@ -3,7 +3,8 @@ using UnityEngine;
 namespace SurvivalEditor{
 	public enum StateMouseInput{
         None,
-		InAction
+		InAction,
+		RaySelectMouse
     }
 	public enum StateKeyinput{
         None,

@@ -8,6 +8,7 @@ namespace SurvivalEditor {
         public CameraGestureScroll cameraGestureScroll;
         public bool isDrag;
         public AnimationCurve magnitud;
+        private Vector3 lasPosMouse, lasPosCamera, offsetPos;
 
         public float GetMagnitud() {
             // The pan speed follows the zoom level. The curve is sampled at the scroll component's

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -8,6 +9,8 @@ namespace SurvivalEditor
         public WorldSelections worldSelections;
         public CameraGestureScroll cameraGestureScroll;
         public AnimationCurve magnitud;
+        private Vector3 posStart;
+        private List<StatePositions> positions = new List<StatePositions>();
         void Awake() {
             this.enabled = false;
         }

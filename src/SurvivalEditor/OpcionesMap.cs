@@ -1,4 +1,3 @@
-using Stats;
 using SimpleFileBrowser;
 using Survival;
 using System.IO;
@@ -63,7 +62,7 @@ namespace SurvivalEditor {
             if (Directory.Exists(DirectoryPathJson)) {
                 Application.OpenURL(DirectoryPathJson);
             }else {
-                dialogAlert.Show("Error", "Directorio no existe:"+ DirectoryPathJson, "Ok", null);
+                dialogAlert.Show("Error", "Directorio no existe:"+ DirectoryPathJson, "Ok");
             }
         }
 
@@ -98,9 +97,9 @@ namespace SurvivalEditor {
                         // Save only overwrites an existing file; new files must come from NewMap.
                         if (File.Exists(PathFull)) {
                             Survival.SurvivalIO.SaveJson(survivalConfig, PathFull);
-                            dialogAlert.Show("Guardado", "Mapa Guardado", "Ok", null);
+                            dialogAlert.Show("Guardado", "Mapa Guardado", "Ok");
                         } else {
-                            dialogAlert.Show("Error", "El fichero no existe aun", "Ok", null);
+                            dialogAlert.Show("Error", "El fichero no existe aun", "Ok");
                         }
                     }
                 }
@@ -118,9 +117,9 @@ namespace SurvivalEditor {
                     survivalConfig.ChangeIdConfig();
                     Survival.SurvivalIO.SaveJson(survivalConfig, path);
                     LoadSurvival(path);
-                    dialogAlert.Show("Creado", "Mapa creado", "Ok", null);
+                    dialogAlert.Show("Creado", "Mapa creado", "Ok");
                 } else {
-                    dialogAlert.Show("Error", "El fichero ya existe", "Ok", null);
+                    dialogAlert.Show("Error", "El fichero ya existe", "Ok");
                 }
             }, 
             () => {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -7,6 +8,8 @@ namespace SurvivalEditor
     {
         public WorldSelections worldSelections;
         public float magnitud = 1;
+        private Vector3 posStart;
+        private List<StateRotation> rotations = new List<StateRotation>();
         
         void Awake()
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -8,6 +9,8 @@ namespace SurvivalEditor
         public WorldSelections worldSelections;
         public Transform container;
         public float magnitud = 1;
+        private Vector3 posStart;
+        private List<StateRotationPosition> state = new List<StateRotationPosition>();
 
         void Awake() {
             this.enabled = false;

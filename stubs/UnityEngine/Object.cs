@@ -287,6 +287,9 @@ namespace UnityEngine
             return PlayerLoop.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
+        /// <summary>A GameObject with a MeshFilter, a MeshRenderer and the matching collider (World/Rendering.cs).</summary>
+        public static GameObject CreatePrimitive(PrimitiveType type) { return Primitives.Create(type); }
+
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return PlayerLoop.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }

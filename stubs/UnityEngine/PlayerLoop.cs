@@ -40,6 +40,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Objects() { return objects.Where(g => !g.destroyed).ToArray(); }
 
+        /// <summary>The objects active in the hierarchy, in creation order (for the host).</summary>
+        public static List<GameObject> ActiveObjects() { return objects.Where(g => !g.destroyed && !g.underConstruction && g.activeInHierarchy).ToList(); }
+
         internal static void Register(GameObject go)
         {
             go.sceneName = loading ? loadingScene : SceneManagement.SceneManager.GetActiveScene().name;

@@ -220,6 +220,12 @@ namespace UnityEngine
                 MaxDepth = 64
             };
 
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                // An engine object is its fields, even where it is enumerable (Transform).
+                return typeof(Object).IsAssignableFrom(objectType) ? CreateObjectContract(objectType) : base.CreateContract(objectType);
+            }
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 return Fields(objectType).Where(f => !typeof(Object).IsAssignableFrom(f.FieldType)).Cast<MemberInfo>().ToList();

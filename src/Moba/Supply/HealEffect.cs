@@ -83,5 +83,45 @@ namespace Moba.Supply
                 healEffect.Stop();
             }
         }
+
+        protected static void InvokeRpcRpc_Emit(NetworkBehaviour obj, NetworkReader reader)
+        {
+            if (!NetworkClient.active)
+            {
+                Debug.LogError("RPC Rpc_Emit called on server.");
+            }
+            else
+            {
+                ((HealEffect)obj).Rpc_Emit(reader.ReadBoolean(), reader.ReadBoolean());
+            }
+        }
+
+        public void CallRpc_Emit(bool idle, bool heal)
+        {
+            if (!NetworkServer.active)
+            {
+                Debug.LogError("RPC Function Rpc_Emit called on client.");
+            }
+            else
+            {
+                NetworkWriter networkWriter = new NetworkWriter();
+                networkWriter.Write((short)0);
+                networkWriter.Write((short)2);
+                networkWriter.WritePackedUInt32((uint)HealEffect.kRpcRpc_Emit);
+                networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+                networkWriter.Write(idle);
+                networkWriter.Write(heal);
+                SendRPCInternal(networkWriter, 0, "Rpc_Emit");
+            }
+        }
+
+        static HealEffect()
+        {
+            kRpcRpc_Emit = 1800128324;
+            NetworkBehaviour.RegisterRpcDelegate(typeof(HealEffect), HealEffect.kRpcRpc_Emit, HealEffect.InvokeRpcRpc_Emit);
+            NetworkCRC.RegisterBehaviour("HealEffect", 0);
+        }
+
+        private static int kRpcRpc_Emit;
     }
 }

@@ -1,0 +1,18 @@
+// The scenes the program knows: each name the scripts load, with the builder that creates it.
+using UnityEngine.SceneManagement;
+
+namespace Host.Scenes
+{
+    public static class SceneRegistry
+    {
+        public static void Register()
+        {
+            SceneManager.builders.Clear();
+            SceneManager.builders["Dialog"] = Dialog.Build;
+            SceneManager.builders["ScenaPrincipal"] = ScenaPrincipal.Build;
+            SceneManager.builders["Creditos_1"] = () => Creditos.Build(1);
+            SceneManager.builders["Creditos_2"] = () => Creditos.Build(2);
+            SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+// What the screen shows, as text: active texts, buttons (with interactable), toggles, inputs,
+// sliders, dropdowns and images' sprites and fills, in hierarchy order.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class ScreenText
+    {
+        public static List<string> Lines()
+        {
+            var lines = new List<string>();
+            foreach (var root in PlayerLoop.ActiveObjects().Where(g => g.transform.parent == null))
+                Collect(root.transform, lines);
+            return lines;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            var names = new List<string>();
+            for (var t = go.transform; t != null; t = t.parent)
+                names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+
+        static void Collect(Transform t, List<string> lines)
+        {
+            var go = t.gameObject;
+            if (!go.activeInHierarchy)
+                return;
+            string path = PathOf(go);
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Behaviour b && !b.enabled)
+                    continue;
+                string line = Describe(c);
+                if (line != null)
+                    lines.Add(line.Replace("{path}", path));
+            }
+            foreach (Transform child in t)
+                Collect(child, lines);
+        }
+
+        static string Describe(Component c)
+        {
+            switch (c)
+            {
+                case Text text:
+                    return string.IsNullOrEmpty(text.text) ? null : "text {path}: " + Quote(text.text);
+                case TMP_Text tmp:
+                    return string.IsNullOrEmpty(tmp.text) ? null : "text {path}: " + Quote(tmp.text);
+                case Button button:
+                    return "button {path}" + (button.interactable ? "" : " (not interactable)");
+                case Toggle toggle:
+                    return "toggle {path}: " + (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " (not interactable)");
+                case InputField input:
+                    return "input {path}: " + Quote(input.text) + (input.interactable ? "" : " (not interactable)");
+                case TMP_InputField tmpInput:
+                    return "input {path}: " + Quote(tmpInput.text) + (tmpInput.interactable ? "" : " (not interactable)");
+                case Slider slider:
+                    return "slider {path}: " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
+                case Dropdown dropdown:
+                    return "dropdown {path}: " + dropdown.value + (dropdown.value < dropdown.options.Count ? " " + Quote(dropdown.options[dropdown.value].text) : "");
+                case Image image:
+                    if (image.fillAmount < 1f)
+                        return "image {path}: " + SpriteName(image.sprite) + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+                    return image.sprite == null ? null : "image {path}: " + SpriteName(image.sprite);
+                default:
+                    return null;
+            }
+        }
+
+        static string SpriteName(Sprite sprite) { return sprite == null ? "(no sprite)" : sprite.name; }
+
+        static string Quote(string s) { return "\"" + s.Replace("\n", "\\n") + "\""; }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Starts the program as a new process would, on its own temporary data folder.</summary>
+    public sealed class TestGame : IDisposable
+    {
+        public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        public TestGame Start(string scene = null)
+        {
+            DataStore1.dataUser = null;
+            DataStore1.dataApp = null;
+            Player.Start(scene, DataPath);
+            return this;
+        }
+
+        public string File(string name) { return Path.Combine(DataPath, name); }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            if (Directory.Exists(DataPath))
+                Directory.Delete(DataPath, true);
+        }
+    }
+}
