@@ -23,12 +23,15 @@ namespace Game.Tests
                 DataStore1.SaveDataUser();
                 DataStore1.dataApp.levelGraphic = 3;
                 DataStore1.SaveDataApp();
+                DataGame.DataStore2.SurvivalDataDB.listSurvivalInfo.CreateInfo("s1");
+                IOJson.Save(DataGame.DataStore2.SurvivalDataDB);
 
                 game.Start();
                 Assert.Equal("ScenaPrincipal", SceneManager.GetActiveScene().name);
                 Assert.Equal("Tester", DataStore1.dataUser.GetNick());
                 Assert.Equal(77, (int)DataStore1.dataUser.recursos.monedas);
                 Assert.Equal(3, DataStore1.dataApp.levelGraphic);
+                Assert.Equal(0, DataGame.DataStore2.SurvivalDataDB.listSurvivalInfo.GetEventReached("s1"));
             }
         }
     }

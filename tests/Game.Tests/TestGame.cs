@@ -23,6 +23,19 @@ namespace Game.Tests
 
         public string File(string name) { return Path.Combine(DataPath, name); }
 
+        /// <summary>Types the commands as a user would; returns the transcript.</summary>
+        public string Run(params string[] lines)
+        {
+            var output = new StringWriter();
+            var commands = new Commands(output);
+            foreach (var line in lines)
+                commands.Run(line);
+            return output.ToString();
+        }
+
+        /// <summary>What the screen shows now, a line each.</summary>
+        public string Screen() { return string.Join("\n", ScreenText.Lines()); }
+
         public void Dispose()
         {
             PlayerLoop.Reset();
