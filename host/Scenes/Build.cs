@@ -11,13 +11,10 @@ namespace Host.Scenes
         /// <summary>A new object with the component T, under the parent if given.</summary>
         public static T Object<T>(string name, Transform parent = null) where T : Component
         {
-            var go = new GameObject(name, typeof(RectTransform));
-            if (parent != null)
-                go.transform.SetParent(parent, false);
-            return go.AddComponent<T>();
+            return Child(name, parent).AddComponent<T>();
         }
 
-        /// <summary>A new empty object under the parent.</summary>
+        /// <summary>A new empty object, under the parent if given.</summary>
         public static GameObject Child(string name, Transform parent)
         {
             var go = new GameObject(name, typeof(RectTransform));

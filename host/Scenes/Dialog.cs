@@ -34,7 +34,7 @@ namespace Host.Scenes
                 hero.index_heroe = i;
                 hero.img_hero = Ui.Image("Icono", hero.transform);
                 hero.objOnHide = new[] { end.gameObject };
-                Ui.Animator(hero.gameObject, "show", ("show", 0f), ("hide", 1f)).states.Find(s => s.name == "hide").AddEvent(1f, "OnHide");
+                Ui.Animator(hero.gameObject, "show", ("show", 0f), ("hide", 1f)).Find("hide").AddEvent(1f, "OnHide");
                 hero.basePanel = hero.GetComponent<Animator>();
                 hero.gameObject.SetActive(false);
                 heroes[i] = hero.gameObject;
@@ -59,7 +59,7 @@ namespace Host.Scenes
         {
             var dialog = Scenes.Build.Object<ElementDialog>(name, canvas);
             Ui.Text("Texto", dialog.transform);
-            var hide = Ui.Animator(dialog.gameObject, "show", ("show", 0f), ("hide", 0.5f)).states.Find(s => s.name == "hide");
+            var hide = Ui.Animator(dialog.gameObject, "show", ("show", 0f), ("hide", 0.5f)).Find("hide");
             hide.AddEvent(0.5f, "EndHide").deactivateAtEnd = true;
             dialog.anim = dialog.GetComponent<Animator>();
             dialog.gameObject.SetActive(false);

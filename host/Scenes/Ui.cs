@@ -81,7 +81,7 @@ namespace Host.Scenes
             var panel = Build.Object<T>(name, parent);
             panel.cg = panel.gameObject.AddComponent<CanvasGroup>();
             var controller = Animator(panel.gameObject, "idle", ("idle", 0f), ("show", 0.3f), ("hide", 0.3f));
-            controller.states.Find(s => s.name == "hide").AddEvent(0.3f, "EndAnimator");
+            controller.Find("hide").AddEvent(0.3f, "EndAnimator");
             panel.anima = panel.GetComponent<Animator>();
             return panel;
         }
@@ -94,9 +94,9 @@ namespace Host.Scenes
             panel.fondo_oscuro = Build.Child("fondo_oscuro", panel.transform);
             panel.fondo_oscuro.SetActive(false);
             var controller = Animator(panel.gameObject, "idle", ("idle", 0f), ("anime_show", 0.5f), ("anime_show_fast", 0.2f), ("anime_hide", 0.5f));
-            controller.states.Find(s => s.name == "anime_show").AddEvent(0.5f, "ejecute_action");
-            controller.states.Find(s => s.name == "anime_show_fast").AddEvent(0.2f, "ejecute_action");
-            controller.states.Find(s => s.name == "anime_hide").AddEvent(0.5f, "hide");
+            controller.Find("anime_show").AddEvent(0.5f, "ejecute_action");
+            controller.Find("anime_show_fast").AddEvent(0.2f, "ejecute_action");
+            controller.Find("anime_hide").AddEvent(0.5f, "hide");
             panel.anima = panel.GetComponent<Animator>();
             return panel;
         }

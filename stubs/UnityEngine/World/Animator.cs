@@ -60,7 +60,7 @@ namespace UnityEngine
             });
         }
 
-        internal AnimatorControllerState Find(string stateName)
+        public AnimatorControllerState Find(string stateName)
         {
             if (stateName != null && stateName.StartsWith("Base Layer.", StringComparison.Ordinal))
                 stateName = stateName.Substring("Base Layer.".Length);
