@@ -62,15 +62,22 @@ namespace Host.Scenes
             Scenes.Build.Object<CartelBeta>("CartelBeta", canvas).text = Ui.Text("Version", canvas);
             Scenes.Build.Object<RandomTips>("RandomTips", canvas).tipText = Ui.Text("Consejo", canvas);
 
+            Insuficiente(canvas);
+
+            Ui.Transicion(canvas);
+            Data.Apply("ScenaPrincipal", canvas);
+        }
+
+        /// <summary>The panel for missing resources, whose button goes to the shop.</summary>
+        public static RecursoInsuficiente Insuficiente(Transform canvas)
+        {
             var insuficiente = Ui.Panel<PanelInsuficiente>("PanelInsuficiente", canvas);
             var recurso = Scenes.Build.Object<RecursoInsuficiente>("RecursoInsuficiente", canvas);
             recurso.panelInsuficiente = insuficiente;
             Ui.Text("Texto", insuficiente.transform);
             Ui.Button("IrTienda", insuficiente.transform, insuficiente, "GoTienda");
             Ui.Button("Cerrar", insuficiente.transform, recurso, "Ocultar");
-
-            Ui.Transicion(canvas);
-            Data.Apply("ScenaPrincipal", canvas);
+            return recurso;
         }
 
         /// <summary>The settings: one toggle a graphics level, music and effects (the effects mixer's

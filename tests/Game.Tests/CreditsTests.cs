@@ -19,9 +19,9 @@ namespace Game.Tests
 
                 game.Start("Creditos_3");
                 ControllerVictory.AdventureVictoryAllWorld = true;
-                string transcript = game.Run("click Atras", "wait 1");
+                game.Run("click Atras", "wait 1");
                 Assert.False(ControllerVictory.AdventureVictoryAllWorld);
-                Assert.Contains("Scene 'Aventura' couldn't be loaded", transcript);
+                Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
             }
         }
     }
