@@ -79,10 +79,15 @@ namespace Host
                     if (image.fillAmount < 1f)
                         return "image {path}: " + SpriteName(image.sprite) + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
                     return image.sprite == null ? null : "image {path}: " + SpriteName(image.sprite);
+                case Hero hero:
+                    return hero.observer == null ? null : "hero {path}: at " + Number(hero.transform.position.x) + ", " + Number(hero.transform.position.z)
+                        + " HP " + hero.GetPoint() + "/" + hero.GetMaxPoint() + " energy " + hero.GetEnergy() + "/" + hero.GetMaxEnergy() + (hero.IsDead() ? " (dead)" : "");
                 default:
                     return null;
             }
         }
+
+        static string Number(float f) { return f.ToString("0.0", CultureInfo.InvariantCulture); }
 
         static string SpriteName(Sprite sprite) { return sprite == null ? "(no sprite)" : sprite.name; }
 

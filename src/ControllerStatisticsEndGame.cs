@@ -1,10 +1,60 @@
 // The project's ControllerStatisticsEndGame, missing from the scripts: what the match leaves for
-// the "StatisticsEndGame" scene (GameController, ObserversStatistics and ControllerVictory set it).
+// the "StatisticsEndGame" scene (GameController, ObserversStatistics and ControllerVictory set it),
+// and the scene's controller, which shows the final table and goes on to the mode's scene.
 using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
-public static class ControllerStatisticsEndGame
+public class ControllerStatisticsEndGame : MonoBehaviour
 {
     public static bool isServer;
     public static List<DataGrupHeroStadistics> grup_hero_statistics;
     public static SceneRedirect redirect;
+
+    public Text fila_prefab;
+    public Transform tabla;
+
+    /// <summary>
+    /// One row a hero, by team: nick, hero kills, creep kills and deaths.
+    /// </summary>
+    void Start()
+    {
+        fila_prefab.gameObject.SetActive(false);
+        if (grup_hero_statistics == null)
+            return;
+        foreach (DataGrupHeroStadistics grup in grup_hero_statistics)
+        {
+            foreach (DataHeroStatistics hero in grup.integrants)
+            {
+                Text fila = Instantiate(fila_prefab, tabla);
+                fila.text = "Equipo " + grup.characterTeam + "  " + hero.nick_name + "  " + hero.count_killer_hero + " / " + hero.count_killer_crep + " / " + hero.count_dead;
+                fila.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Adventure returns to the level map, or to the credits once the last world is won;
+    /// Survival to its scene; Multiplayer to the multiplayer lobby.
+    /// </summary>
+    public void Continuar()
+    {
+        FindObjectOfType<Transicion_Panel>().Show(() =>
+        {
+            switch (redirect)
+            {
+                case SceneRedirect.Adventure:
+                    Adventure.AdventureController.stateAdventurePanels = Adventure.AdventureController.StateAdventurePanels.SelectMap;
+                    SceneManager.LoadScene(ControllerVictory.AdventureVictoryAllWorld ? "Creditos_1" : "Aventura");
+                    break;
+                case SceneRedirect.Survival:
+                    SceneManager.LoadScene("Survival");
+                    break;
+                default:
+                    SceneManager.LoadScene("Multijugador");
+                    break;
+            }
+        }, 0.5f, false);
+    }
 }

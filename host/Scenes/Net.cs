@@ -25,7 +25,7 @@ namespace Host.Scenes
             var prefabs = Scenes.Build.Child("Prefabs", go.transform);
             prefabs.SetActive(false);
             manager.lobbyPlayerPrefab = Scenes.Build.Object<Online_NetPlayerLobby>("Online_NetPlayerLobby", prefabs.transform);
-            manager.gamePlayerPrefab = Scenes.Build.Object<NetObserverPlayer>("NetObserverPlayer", prefabs.transform).gameObject;
+            manager.gamePlayerPrefab = Heroes.GamePlayer(go.transform, prefabs.transform).gameObject;
             Data.Apply("NetworkDB", go.transform);
             return manager;
         }

@@ -14,6 +14,10 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_2"] = () => Creditos.Build(2);
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
             SceneManager.builders["Aventura"] = Aventura.Build;
+            SceneManager.builders["Partida"] = Partida.Build;
+            SceneManager.builders["MapaAventura1"] = () => Mapa.Build("MapaAventura1", 2, 0);
+            SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);
+            SceneManager.builders["StatisticsEndGame"] = StatisticsEndGame.Build;
         }
     }
 }

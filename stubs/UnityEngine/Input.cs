@@ -101,7 +101,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return Mathf.Round(GetAxis(axisName)); }
         public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName); }
+        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) || (Enum.TryParse(buttonName, out KeyCode key) && GetKeyDown(key)); }
         public static bool GetButtonUp(string buttonName) { return false; }
 
         static KeyCode Parse(string name)

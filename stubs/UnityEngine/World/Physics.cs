@@ -206,8 +206,9 @@ namespace UnityEngine
         internal override bool Cast(Ray ray, out float distance, out Vector3 normal) { return Shapes.Capsule(transform, m_Center, m_Radius, m_Height, m_Direction).Cast(ray, out distance, out normal); }
     }
 
-    /// <summary>An upright capsule that Move translates freely: the world here has no walls to slide
-    /// along and its ground is everywhere. It counts as a body for trigger messages, as in Unity.</summary>
+    /// <summary>An upright capsule that Move translates, stopped by the solid (non-trigger) colliders
+    /// it would newly touch, sliding along them on the other axis; the ground is everywhere. It
+    /// counts as a body for trigger messages, as in Unity.</summary>
     public sealed class CharacterController : Collider
     {
         [SerializeField] Vector3 m_Center;
@@ -229,8 +230,16 @@ namespace UnityEngine
                 Debug.LogWarning("CharacterController.Move called on inactive controller");
                 return CollisionFlags.None;
             }
-            transform.position += motion;
-            return CollisionFlags.None;
+            var start = transform.position;
+            var before = Physics.Solids(this);
+            foreach (var step in new[] { motion, new Vector3(motion.x, motion.y, 0f), new Vector3(0f, motion.y, motion.z) })
+            {
+                transform.position = start + step;
+                if (!Physics.Solids(this).Except(before).Any())
+                    return step == motion ? CollisionFlags.None : CollisionFlags.Sides;
+            }
+            transform.position = start;
+            return CollisionFlags.Sides;
         }
 
         /// <summary>Moves by speed per second on the ground plane; the ground is always there.</summary>
@@ -484,6 +493,13 @@ namespace UnityEngine
             if (c.isTrigger)
                 return triggers == QueryTriggerInteraction.Collide || (triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             return true;
+        }
+
+        /// <summary>The solid colliders of other objects that the collider touches.</summary>
+        internal static List<Collider> Solids(Collider c)
+        {
+            var bounds = c.bounds;
+            return LiveColliders().Where(o => !o.isTrigger && o.gameObject != c.gameObject && Shapes.Overlap(c, o, bounds, o.bounds)).ToList();
         }
 
         // ---------------------------------------------------------------- queries

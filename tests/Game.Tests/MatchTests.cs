@@ -1,0 +1,67 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MatchTests
+    {
+        /// <summary>A saved user with hero 0 who hosts the first adventure level and presses Comenzar.</summary>
+        static TestGame Hosted()
+        {
+            var game = new TestGame().Start("Dialog");
+            Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
+            DataStore1.dataUser.SetNick("Ana");
+            DataStore1.SaveDataUser();
+            game.Start("Aventura");
+            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2", "click Comenzar", "wait 8");
+            return game;
+        }
+
+        static Hero Local() { return NetObserver.localObserver.Hero(); }
+
+        [Fact]
+        public void ComenzarLoadsTheMapPlacesTheHeroAndRunsTheClock()
+        {
+            using (var game = Hosted())
+            {
+                Assert.Equal(new[] { "Partida", "MapaAventura1" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+                Assert.Equal(GameState.InGame, GameController.state);
+                string screen = game.Screen();
+                Assert.Contains("hero HERO[Ana](local): at 0.0, -6.0 HP 50/50 energy 20/20", screen);
+                Assert.Contains("text Canvas/Reloj/Game_Reloj(Clone)/Segundos: \"02\"", screen);
+            }
+        }
+
+        [Fact]
+        public void TheAxesMoveTheHeroUntilAWall()
+        {
+            using (var game = Hosted())
+            {
+                game.Run("axis Horizontal -1", "wait 1");
+                Assert.InRange(Local().observer.transform.position.x, -4f, -2f);
+                game.Run("wait 5");
+                Assert.Equal(-10f, Local().observer.transform.position.x, 1);
+            }
+        }
+
+        [Fact]
+        public void ClearingTheWavesWinsSavesAndReturnsToTheLevelMap()
+        {
+            using (var game = Hosted())
+            {
+                for (int i = 0; i < 7; i++)
+                    game.Run("key J", "wait 1");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
+                Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Muertes: \"2\"", game.Screen());
+                Assert.Equal(3, DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0).stars);
+                game.Run("click Salir", "wait 3");
+                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  0 / 2 / 0\"", game.Screen());
+                game.Run("click Continuar", "wait 2");
+                Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
+                Assert.Contains("text Canvas/LevelSelect/Tabloide/Popup/Recompensa/Contenido/Monedas: \"100\"", game.Screen());
+            }
+        }
+    }
+}
