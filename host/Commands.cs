@@ -140,7 +140,8 @@ namespace Host
         }
 
         /// <summary>A pointer click: the first Button or Toggle from the object up, as the event
-        /// system sends it, else OnMouseUpAsButton.</summary>
+        /// system sends it, else a touch on the game's AgentTouch (as TouchController sends it), else
+        /// OnMouseUpAsButton.</summary>
         public static void Click(GameObject target)
         {
             for (var t = target.transform; t != null; t = t.parent)
@@ -153,6 +154,13 @@ namespace Host
                         throw new CommandError(ScreenText.PathOf(t.gameObject) + " is not interactable");
                     return;
                 }
+            }
+            var agent = target.GetComponent<AgentTouch>();
+            if (agent != null)
+            {
+                agent.Began();
+                agent.Ended(true);
+                return;
             }
             target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             target.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);

@@ -80,6 +80,7 @@ namespace Host.Scenes
             target.coll = target.gameObject.AddComponent<CapsuleCollider>();
             target.coll.isTrigger = true;
             observer.target_observer = target;
+            Ui.Listen(target.gameObject.AddComponent<AgentTouchEvent>().event_up_select, target, "Ended");
             return observer;
         }
 

@@ -34,6 +34,10 @@ namespace Host.Scenes
             camera.gameObject.AddComponent<EZCameraShake.CameraShaker>();
             var state = Scenes.Build.Object<CameraState>("CameraState", null);
             state.cameraController = control;
+            var prefabs = Scenes.Build.Child("Prefabs", state.transform);
+            prefabs.SetActive(false);
+            state.viewLocalObserver_prefab = Scenes.Build.Object<ViewLocalObserver>("ViewLocalObserver", prefabs.transform);
+            state.viewLocalObserver_prefab.cc = state.viewLocalObserver_prefab.gameObject.AddComponent<CharacterController>();
 
             var canvas = Ui.Canvas();
             var loading = Ui.Text("Cargando", canvas);
@@ -47,6 +51,7 @@ namespace Host.Scenes
             killer.observersStatistics = stats;
             KillFeed(canvas);
             Skills(canvas, state);
+            Notes(canvas);
             Menu(canvas);
             Ui.Transicion(canvas);
             Data.Apply("Partida", canvas);
@@ -92,10 +97,26 @@ namespace Host.Scenes
         {
             var feed = Scenes.Build.Object<PanelGame_KillerMessageController>("PanelGame_KillerMessageController", canvas);
             feed.HeroDB = Object.FindObjectOfType<HeroDB>();
-            var message = feed.killerMessage = Scenes.Build.Fill(Scenes.Build.Object<PanelGame_KillerMessage>("Mensaje", feed.transform));
+            var message = feed.killerMessage = Scenes.Build.Object<PanelGame_KillerMessage>("Mensaje", feed.transform);
             message.killerMessageController = feed;
+            Scenes.Build.Fill(message);
             Ui.Animator(message.gameObject, "killerMessage_init", ("killerMessage_init", 2f)).Find("killerMessage_init").AddEvent(2f, "endAnimation");
             message.anima = message.GetComponent<Animator>();
+        }
+
+        /// <summary>The notes: each one shows, stays its delay and hides.</summary>
+        static void Notes(Transform canvas)
+        {
+            var notes = Scenes.Build.Object<NoteMessageController>("NoteMessageController", canvas);
+            notes.contend = (RectTransform)notes.transform;
+            var note = notes.noteMessagePrefab = Scenes.Build.Object<NoteMessageElement>("Nota", notes.transform);
+            note.noteMessageController = notes;
+            note.t_message = Scenes.Build.Object<TMPro.TextMeshProUGUI>("Texto", note.transform);
+            note.cg = note.gameObject.AddComponent<CanvasGroup>();
+            var states = Ui.Animator(note.gameObject, "show", ("show", 0.3f), ("hide", 0.3f));
+            states.Find("show").AddEvent(0.3f, "EndAnimatorShow");
+            states.Find("hide").AddEvent(0.3f, "EndAnimatorHide");
+            note.anim = note.GetComponent<Animator>();
         }
 
         /// <summary>The pause menu on Escape: resume, and Salir (GameController.ExitGame).</summary>
@@ -106,6 +127,7 @@ namespace Host.Scenes
             Ui.Button("Reanudar", menu.menu.transform, menu, "Reanudar");
             Ui.Button("Salir", menu.menu.transform, menu, "Salir");
             var touch = Scenes.Build.Object<TouchController>("TouchController", canvas);
+            touch.rc = touch.gameObject.AddComponent<RaycastAgent>();
         }
 
         /// <summary>The end panel: Victoria or Derrota, the table (a row a team and a hero) and Salir.</summary>

@@ -8,14 +8,16 @@ namespace Game.Tests
     public class MatchTests
     {
         /// <summary>A saved user with hero 0 who hosts the first adventure level and presses Comenzar.</summary>
-        static TestGame Hosted()
+        static TestGame Hosted(float wait = 8f)
         {
             var game = new TestGame().Start("Dialog");
             Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
             DataStore1.dataUser.SetNick("Ana");
+            DataStore1.dataUser.GetHeroSelect().idSkillButton_1 = 1;
+            DataStore1.dataUser.GetHeroSelect().idSkillButton_2 = 2;
             DataStore1.SaveDataUser();
             game.Start("Aventura");
-            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2", "click Comenzar", "wait 8");
+            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2", "click Comenzar", "wait " + wait);
             return game;
         }
 
@@ -51,7 +53,7 @@ namespace Game.Tests
         {
             using (var game = Hosted())
             {
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < 12; i++)
                     game.Run("key J", "wait 1");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
                 Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Muertes: \"2\"", game.Screen());
@@ -61,6 +63,49 @@ namespace Game.Tests
                 game.Run("click Continuar", "wait 2");
                 Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
                 Assert.Contains("text Canvas/LevelSelect/Tabloide/Popup/Recompensa/Contenido/Monedas: \"100\"", game.Screen());
+            }
+        }
+    
+        [Fact]
+        public void SkillsUseTheSavedSlotsTheirCooldownsAndEnergy()
+        {
+            using (var game = Hosted())
+            {
+                string screen = game.Screen();
+                Assert.Contains("image Canvas/SkillController/Habilidad1: Curar", screen);
+                Assert.Contains("image Canvas/SkillController/Habilidad2: Explosion", screen);
+                game.Run("key Alpha1");
+                Assert.Contains("text Canvas/SkillController/Habilidad0/Enfriamiento: \"1\"", game.Screen());
+                Assert.True(Local().GetEnergy() < 10);
+                game.Run("wait 0.5", "key Alpha2");
+                Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡ ENERGÍA INSUFICIENTE !\"", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void ATapOnAnEnemySelectsItAsTheTarget()
+        {
+            using (var game = Hosted())
+            {
+                var enemy = Object.FindObjectOfType<NetObserverIA>();
+                game.Run("click NetObserverIA(Clone)/Target_Observer");
+                Assert.Same(enemy, TargetLocalPlayerController.instance.observerSelect);
+                Assert.Same(enemy.gameObject, Local().Controller().target);
+                Assert.True(enemy.Hero()._target_select.IsTargetActive);
+            }
+        }
+
+        [Fact]
+        public void StandingStillTheHeroDiesAndTheLevelIsLost()
+        {
+            using (var game = Hosted())
+            {
+                game.Run("wait 10");
+                Assert.True(Local().IsDead());
+                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Ana\"", game.Screen());
+                game.Run("wait 10");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Derrota: \"Derrota\"", game.Screen());
+                Assert.Null(DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0));
             }
         }
     }
