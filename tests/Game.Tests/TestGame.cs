@@ -15,6 +15,7 @@ namespace Game.Tests
 
         public TestGame Start(string scene = null)
         {
+            PlayerLoop.Reset();
             DataStore1.dataUser = null;
             DataStore1.dataApp = null;
             Player.Start(scene, DataPath);
