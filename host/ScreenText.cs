@@ -23,18 +23,8 @@ namespace Host
         {
             var names = new List<string>();
             for (var t = go.transform; t != null; t = t.parent)
-                names.Insert(0, t.name + Twin(t));
+                names.Insert(0, t.name);
             return string.Join("/", names);
-        }
-
-        /// <summary>"[n]" for the n-th later sibling of the same name (clones of one prefab).</summary>
-        static string Twin(Transform t)
-        {
-            int n = 0;
-            for (int i = 0; t.parent != null && i < t.GetSiblingIndex(); i++)
-                if (t.parent.GetChild(i).name == t.name)
-                    n++;
-            return n == 0 ? "" : "[" + n + "]";
         }
 
         static void Collect(Transform t, List<string> lines)

@@ -74,7 +74,7 @@ namespace Game.Tests
                 Assert.False(tabloide.nodes[2].anim.GetBool("color"));
                 Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Adv_Arista>().Length);
 
-                game.Run("click Nivel(Clone)[1]");
+                game.Run("click Nivel(Clone)#2");
                 tabloide.scrollView.scrollView.verticalNormalizedPosition = 0.3f;
                 game.Run("click LevelSelect/Atras", "wait 1");
 
@@ -97,7 +97,7 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/LevelSelect/Detalles/Segundos: \"05\"", screen);
                 Assert.Contains("image Canvas/LevelSelect/Detalles/Estrellas: Estrellas 2", screen);
 
-                string transcript = game.Run("click Nivel(Clone)[2]", "click Jugar");
+                string transcript = game.Run("click Nivel(Clone)#3", "click Jugar");
                 screen = game.Screen();
                 Assert.Contains("text Canvas/LevelSelect/Detalles/Nombre: \"Nivel 1-3\"", screen);
                 Assert.Contains("text Canvas/LevelSelect/Detalles/Monedas/Cantidad: \"300\"", screen);
