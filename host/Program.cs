@@ -1,6 +1,10 @@
-// The program's start: `dotnet run --project host -- [SCENE]`, then one typed command a line.
+// The program's start: `dotnet run --project host -- [SCENE]`, then one typed command a line. While
+// a network socket is open the frames keep running between commands, paced to the clock.
 using System;
+using System.Collections.Concurrent;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace Host
 {
@@ -11,9 +15,24 @@ namespace Host
             var commands = new Commands(Console.Out);
             Player.Start(args.Length > 0 ? args[0] : null);
             commands.PrintChanges();
-            string line;
-            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            var lines = new BlockingCollection<string>();
+            new Thread(() =>
             {
+                string read;
+                while ((read = Console.ReadLine()) != null)
+                    lines.Add(read);
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
+            string line;
+            while (!Application.quitRequested)
+            {
+                if (!lines.TryTake(out line, NetworkTransport.IsStarted ? 20 : -1))
+                {
+                    if (lines.IsCompleted)
+                        break;
+                    PlayerLoop.Step();
+                    continue;
+                }
                 if (line.Trim().Length == 0)
                     continue;
                 Console.WriteLine("> " + line);

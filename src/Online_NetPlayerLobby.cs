@@ -77,7 +77,7 @@ public class Online_NetPlayerLobby : NetPlayerLobby
         {
             // Envía información del servidor al resto de clientes
             dlobby.user_authorized = UserAuthorized.Authorized;
-            Cmd_setDataLobby(dlobby);
+            CallCmd_setDataLobby(dlobby);
 
             isPlayerServer = true;
             dataMapConfig = ActionNetManager.instance.dataMapConfig;
@@ -99,7 +99,7 @@ public class Online_NetPlayerLobby : NetPlayerLobby
             }
 
             // Envía información del cliente al resto de clientes
-            Cmd_setDataLobby(dlobby);
+            CallCmd_setDataLobby(dlobby);
         }
 
 
@@ -135,7 +135,7 @@ public class Online_NetPlayerLobby : NetPlayerLobby
         if (ChangeRanura(indexRanuraDesde, indexRanuraHasta))
         {
             // si el cambion de ranura es valido, notifica a los clientes el resultado
-            Rpc_ChangeRanura(indexRanuraDesde, indexRanuraHasta);
+            CallRpc_ChangeRanura(indexRanuraDesde, indexRanuraHasta);
         }
     }
 
@@ -242,12 +242,85 @@ public class Online_NetPlayerLobby : NetPlayerLobby
         }
     }
 
+    protected static void InvokeCmdCmd_setDataLobby(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_setDataLobby called on client.");
+        }
+        else
+        {
+            ((Online_NetPlayerLobby)obj).Cmd_setDataLobby(Unity.GeneratedNetworkCode._ReadDataPlayerLobby_None(reader));
+        }
+    }
+
+    public void CallCmd_setDataLobby(DataPlayerLobby dataPlayerLobby)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_setDataLobby called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_setDataLobby(dataPlayerLobby);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)Online_NetPlayerLobby.kCmdCmd_setDataLobby);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            Unity.GeneratedNetworkCode._WriteDataPlayerLobby_None(networkWriter, dataPlayerLobby);
+            SendCommandInternal(networkWriter, 0, "Cmd_setDataLobby");
+        }
+    }
+
+    protected static void InvokeRpcRpc_ChangeRanura(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("RPC Rpc_ChangeRanura called on server.");
+        }
+        else
+        {
+            ((Online_NetPlayerLobby)obj).Rpc_ChangeRanura(reader.ReadInt32(), reader.ReadInt32());
+        }
+    }
+
+    public void CallRpc_ChangeRanura(int indexRanuraDesde, int indexRanuraHasta)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("RPC Function Rpc_ChangeRanura called on client.");
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)2);
+            networkWriter.WritePackedUInt32((uint)Online_NetPlayerLobby.kRpcRpc_ChangeRanura);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(indexRanuraDesde);
+            networkWriter.Write(indexRanuraHasta);
+            SendRPCInternal(networkWriter, 0, "Rpc_ChangeRanura");
+        }
+    }
+
     static Online_NetPlayerLobby()
     {
         kCmdCmd_SuggestChangeRanura = -253042275;
         NetworkBehaviour.RegisterCommandDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kCmdCmd_SuggestChangeRanura, Online_NetPlayerLobby.InvokeCmdCmd_SuggestChangeRanura);
+        kCmdCmd_setDataLobby = -1926703834;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kCmdCmd_setDataLobby, Online_NetPlayerLobby.InvokeCmdCmd_setDataLobby);
+        kRpcRpc_ChangeRanura = -1394092250;
+        NetworkBehaviour.RegisterRpcDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kRpcRpc_ChangeRanura, Online_NetPlayerLobby.InvokeRpcRpc_ChangeRanura);
         NetworkCRC.RegisterBehaviour("Online_NetPlayerLobby", 0);
     }
 
     private static int kCmdCmd_SuggestChangeRanura;
+
+    private static int kCmdCmd_setDataLobby;
+
+    private static int kRpcRpc_ChangeRanura;
 }

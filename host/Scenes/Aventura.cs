@@ -220,7 +220,7 @@ namespace Host.Scenes
 
         /// <summary>The countdown before the match: "start_game" and each "start_game_conteo" end in
         /// the clip event sumar.</summary>
-        static void Contador(Transform canvas)
+        public static void Contador(Transform canvas)
         {
             var contador = Scenes.Build.Object<PanelStartGameContador>("PanelStartGameContador", canvas);
             contador.fondo = Scenes.Build.Child("Fondo", contador.transform);

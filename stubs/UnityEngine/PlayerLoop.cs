@@ -27,6 +27,9 @@ namespace UnityEngine
         /// <summary>The physics step, run after each FixedUpdate (filled by Physics.cs).</summary>
         internal static Action physicsStep;
 
+        /// <summary>Set by the network transport: handles what other processes sent.</summary>
+        internal static Action networkStep;
+
         /// <summary>The length of one frame in simulated seconds.</summary>
         public static float frameStep = 0.02f;
 
@@ -147,6 +150,7 @@ namespace UnityEngine
         /// <summary>Steps one frame of frameStep simulated seconds.</summary>
         public static void Step()
         {
+            networkStep?.Invoke();
             Time.BeginFrame(frameStep);
 
             foreach (var mb in Behaviours())

@@ -42,6 +42,9 @@ namespace UnityEngine.Networking
         public NetworkConnection connectionToClient { get; internal set; }
         public NetworkConnection connectionToServer { get; internal set; }
 
+        /// <summary>The prefab a remote client instantiates for it (NetworkManager's prefabs).</summary>
+        [SerializeField] internal string assetId;
+
         /// <summary>Spawned by SpawnObjects: it belongs to the scene and outlives a stop.</summary>
         internal bool sceneObject;
 

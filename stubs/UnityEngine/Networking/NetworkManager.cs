@@ -1,6 +1,7 @@
 // Stand-in for UNet's NetworkManager (UnityEngine.Networking): starts and stops the host (server
 // plus its local client in this process), changes the network scene and calls the virtual
 // callbacks the scripts override, headless.
+using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine.Networking
@@ -16,6 +17,9 @@ namespace UnityEngine.Networking
         public int networkPort = 7777;
 
         public NetworkClient client;
+
+        /// <summary>The prefabs that NetworkServer.Spawn spawns, which a remote client instantiates.</summary>
+        public List<GameObject> spawnPrefabs = new List<GameObject>();
 
         /// <summary>The scene a ServerChangeScene is loading, until it has loaded.</summary>
         string loadingSceneName;
@@ -51,12 +55,20 @@ namespace UnityEngine.Networking
                 return client;
             }
             NetworkServer.Listen();
+            NetworkRemote.RegisterPrefabs(this);
+            NetworkTransport.Listen(networkPort);
             hosting = true;
             OnHostStarting();
             client = new NetworkClient();
             var toClient = client.ConnectLocal();
             OnServerConnect(toClient);
-            OnClientConnect(client.connection);
+            // As UNet's local client, which hears of its connection in its next update.
+            var local = client;
+            PlayerLoop.AtEndOfFrame(() =>
+            {
+                if (client == local && local.isConnected)
+                    OnClientConnect(local.connection);
+            });
             return client;
         }
 
@@ -67,6 +79,7 @@ namespace UnityEngine.Networking
                 Debug.LogError("StartClient: a client is already running.");
                 return client;
             }
+            NetworkRemote.RegisterPrefabs(this);
             client = new NetworkClient();
             client.Connect(networkAddress, networkPort);
             return client;
@@ -103,6 +116,14 @@ namespace UnityEngine.Networking
             networkSceneName = newSceneName;
             loadingSceneName = newSceneName;
             NetworkServer.SetAllClientsNotReady();
+            NetworkRemote.SceneChanged(newSceneName);
+            SceneManager.LoadScene(newSceneName);
+        }
+
+        /// <summary>A remote client loads the scene its server changed to.</summary>
+        internal void ClientChangeScene(string newSceneName)
+        {
+            networkSceneName = loadingSceneName = newSceneName;
             SceneManager.LoadScene(newSceneName);
         }
 

@@ -17,6 +17,8 @@ namespace UnityEngine.Networking
 
         public static bool active { get; private set; }
 
+        public static List<NetworkConnection> connections { get { return conns; } }
+
         /// <summary>True while the host's own client is connected.</summary>
         public static bool localClientActive { get { return localConnection != null; } }
 
@@ -79,6 +81,7 @@ namespace UnityEngine.Networking
         static void OnReadyMessage(NetworkMessage netMsg)
         {
             netMsg.conn.isReady = true;
+            NetworkRemote.Ready(netMsg.conn);
             if (NetworkManager.singleton != null)
                 NetworkManager.singleton.OnServerReady(netMsg.conn);
         }
@@ -157,6 +160,7 @@ namespace UnityEngine.Networking
             if (id.isLocalPlayer)
                 foreach (var b in behaviours)
                     Run(b.OnStartLocalPlayer);
+            NetworkRemote.Spawned(id);
         }
 
         static void Run(Action callback)
@@ -193,6 +197,7 @@ namespace UnityEngine.Networking
         /// destroyed (scene objects only unspawned).</summary>
         internal static void Shutdown()
         {
+            NetworkTransport.StopListening();
             foreach (var conn in conns)
                 conn.connected = false;
             conns.Clear();
@@ -238,16 +243,22 @@ namespace UnityEngine.Networking
             return toClient;
         }
 
-        /// <summary>Connects to a game in another process. This build has no transport between
-        /// processes, so the attempt fails as an unreachable address does: the error is logged and
-        /// the manager hears of the lost connection at the end of the frame.</summary>
+        /// <summary>Connects to a game in another process on this machine over TCP; the manager
+        /// hears of the connection (OnClientConnect) or of its failure (a lost connection).</summary>
         internal void Connect(string address, int port)
         {
-            PlayerLoop.AtEndOfFrame(() =>
+            NetworkTransport.Connect(this, address, port, conn =>
             {
-                Debug.LogError("Could not connect to " + address + ":" + port + ": no network transport between processes.");
-                ConnectionLost();
-            });
+                if (NetworkManager.singleton == null || NetworkManager.singleton.client != this)
+                {
+                    conn.Close();
+                    return;
+                }
+                conn.handlers = handlers;
+                connection = conn;
+                NetworkRemote.RegisterClientHandlers(this);
+                NetworkManager.singleton.OnClientConnect(conn);
+            }, ConnectionLost);
         }
 
         internal void ConnectionLost()
@@ -265,6 +276,7 @@ namespace UnityEngine.Networking
                 local.server.Close(false);
             else if (connection != null)
                 connection.connected = false;
+            NetworkTransport.CloseClient(this);
             connection = null;
             active = false;
             ClientScene.Shutdown();
