@@ -1,0 +1,52 @@
+using System.Linq;
+using Moba;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MobaTests
+    {
+        /// <summary>A saved user with hero 0 who creates a "Defender cristal" match alone in
+        /// Multijugador (map Valle) and presses Comenzar.</summary>
+        static TestGame Moba(float wait = 8f)
+        {
+            var game = new TestGame().Start("Dialog");
+            Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
+            DataStore1.dataUser.SetNick("Ana");
+            DataStore1.SaveDataUser();
+            game.Start("Multijugador");
+            game.Run("click Crear", "wait 1", "choose Mapa 2", "wait 1", "click CrearPartida", "wait 2", "click Comenzar/Comenzar", "wait " + wait);
+            return game;
+        }
+
+        static NetObserverPlayer Local() { return (NetObserverPlayer)NetObserver.localObserver; }
+
+        /// <summary>The AI of team at about (x, z), by its hero's MOBA AI.</summary>
+        static NetObserverIA Ai<T>(int team, float x, float z) where T : HeroActions
+        {
+            return Object.FindObjectsOfType<T>().Select(a => (NetObserverIA)a.Hero().Observer())
+                .First(o => o.characterTeam == team && (o.transform.position - new Vector3(x, 0, z)).magnitude < 1.5f);
+        }
+
+        /// <summary>The final blow of the player (the combat itself is the match's).</summary>
+        static void KilledByPlayer(NetObserver victim) { victim.Hero()._status.Death(Local().netId.Value); }
+
+        [Fact]
+        public void StructuresSpawnImmuneUntilADependencyFallsAndATowerSwapsItsLaneToMegaCreeps()
+        {
+            using (var game = Moba())
+            {
+                Assert.Equal(8, Object.FindObjectsOfType<NetObserverIA>().Count(o => o.typeIA == TypeIA.Structure));
+                var crystal = Ai<IACristal>(1, 60, 0);
+                Assert.True(crystal.Hero()._status.inmuneAll);
+                KilledByPlayer(Ai<IATower>(1, 40, 10));
+                game.Run("wait 1");
+                Assert.False(crystal.Hero()._status.inmuneAll);
+                Assert.False(GameObject.Find("MapaMoba/Equipo0/Creeps_R"));
+                Assert.True(GameObject.Find("MapaMoba/Equipo0/MegaCreeps_R"));
+                Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Screen());
+            }
+        }
+    }
+}
