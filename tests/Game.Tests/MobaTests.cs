@@ -48,5 +48,27 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Screen());
             }
         }
+
+        [Fact]
+        public void CreepsWalkTheirLaneFightAndGrowAndATowerShootsThePlayerFirst()
+        {
+            using (var game = Moba())
+            {
+                game.Run("wait 4");
+                var creeps = Object.FindObjectsOfType<IACreep>();
+                Assert.Equal(4, creeps.Length);
+                var ours = creeps.First(c => c.CharacterTeam == 0 && c.transform.position.z > 0).hero;
+                float x = ours.transform.position.x;
+                game.Run("axis Horizontal 1", "axis Vertical 1", "wait 2.7", "axis Vertical 0", "wait 1");
+                Assert.True(ours.transform.position.x > x + 8);
+                Assert.Equal(0, ours.GetComponent<IACreep>().pathTeam.idBranch);
+                game.Run("wait 2");
+                Assert.True(ours.IsDead());
+                var tower = Ai<IATower>(1, 40, 10).Hero().GetComponent<IATower>();
+                game.Run("wait 10");
+                Assert.Same(Local().Hero(), tower.enemyTarget);
+                Assert.Equal(22, GameObject.Find("MapaMoba/Equipo0/Creeps_R").GetComponent<MobaSpawnCreep>().data_IA.hitPoint);
+            }
+        }
     }
 }
