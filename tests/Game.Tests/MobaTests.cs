@@ -70,5 +70,28 @@ namespace Game.Tests
                 Assert.Equal(22, GameObject.Find("MapaMoba/Equipo0/Creeps_R").GetComponent<MobaSpawnCreep>().data_IA.hitPoint);
             }
         }
+
+        [Fact]
+        public void TheSentinelRestsImmuneRegeneratesRespawnsAndGrantsAutoReviveAndTheWandererRespawns()
+        {
+            using (var game = Moba(12))
+            {
+                var sentinel = Object.FindObjectOfType<IASentinel>().hero;
+                Assert.True(sentinel._status.inmuneAll);
+                sentinel.SetPoint(50);
+                game.Run("wait 1");
+                Assert.True(sentinel.GetPoint() > 50);
+                KilledByPlayer(sentinel.Observer());
+                var wanderer = Object.FindObjectOfType<IAWandering>().hero;
+                Assert.False(wanderer._status.inmuneAll);
+                KilledByPlayer(wanderer.Observer());
+                game.Run("wait 1");
+                Assert.True(Local().triggerAutoRevive);
+                Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana eliminó al Centinela del bosque!\"", game.Screen());
+                game.Run("wait 8");
+                Assert.False(Object.FindObjectOfType<IASentinel>().hero.IsDead());
+                Assert.False(Object.FindObjectOfType<IAWandering>().hero.IsDead());
+            }
+        }
     }
 }
