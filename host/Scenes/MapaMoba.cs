@@ -81,6 +81,7 @@ namespace Host.Scenes
                 var zone = supply.gameObject.AddComponent<SphereCollider>();
                 zone.isTrigger = true;
                 supply.coll = zone;
+                supply.gameObject.AddComponent<Rigidbody>().isKinematic = true;
             }
             foreach (var (team, enemy) in new[] { ("Equipo0", "Equipo1"), ("Equipo1", "Equipo0") })
                 foreach (var side in new[] { "R", "L" })

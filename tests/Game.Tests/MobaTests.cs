@@ -93,5 +93,31 @@ namespace Game.Tests
                 Assert.False(Object.FindObjectOfType<IAWandering>().hero.IsDead());
             }
         }
+
+        [Fact]
+        public void TheHeroLevelsUpFromKillsGrowsUnlocksSkillsHealsInItsSupplyAndPowerUpsSpawn()
+        {
+            using (var game = Moba(12))
+            {
+                var hero = Local().Hero();
+                Assert.Equal(1, Local().level);
+                Assert.Equal(10, Local().ds.hitPoint);
+                Assert.Equal(3, Local().timeDead);
+                Assert.Contains("image Canvas/SkillController/Habilidad0: Bola", game.Screen());
+                Assert.DoesNotContain("Canvas/SkillController/Habilidad1", game.Screen());
+                hero.SetPoint(20);
+                game.Run("wait 1");
+                Assert.True(hero.GetPoint() >= 30);
+                foreach (var creep in Object.FindObjectsOfType<IACreep>().Where(c => c.CharacterTeam == 1))
+                    KilledByPlayer(creep.hero.Observer());
+                game.Run("wait 1");
+                Assert.Equal(2, Local().level);
+                Assert.Equal(15, Local().ds.hitPoint);
+                Assert.Equal(4, Local().timeDead);
+                Assert.True(Local().GetComponentInChildren<LevelUpEffect>().effect.isPlaying);
+                Assert.Contains("Canvas/SkillController/Habilidad1", game.Screen());
+                Assert.Contains(Object.FindObjectsOfType<Damage>(), d => d.isPowerUP && d.transform.position == new Vector3(5, 0, 0));
+            }
+        }
     }
 }
