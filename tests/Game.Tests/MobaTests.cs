@@ -119,5 +119,26 @@ namespace Game.Tests
                 Assert.Contains(Object.FindObjectsOfType<Damage>(), d => d.isPowerUP && d.transform.position == new Vector3(5, 0, 0));
             }
         }
+
+        [Fact]
+        public void TheInventoryPreviewsAnItemOnTheFirstTapAndEquipsItOnTheSecond()
+        {
+            using (var game = Moba())
+            {
+                const string necks = "CanvasMoba/Inventario/Contenedor/Panel/ListaCollares/Contenedor/Elemento(Clone)";
+                const string magDef = "text CanvasMoba/Inventario/Contenedor/Estado/Defensa Mágico/";
+                game.Run("click Mostrar");
+                Assert.Contains("text CanvasMoba/Inventario/Contenedor/Panel/Tema: \"Armas\"", game.Screen());
+                Assert.Contains("button CanvasMoba/Inventario/Contenedor/Panel/ListaArmas/Contenedor/Elemento(Clone)/Elegir (not interactable)", game.Screen());
+                game.Run("click Collares", "click " + necks + "/Elegir");
+                Assert.Contains("image " + necks + "/Seleccionado: seleccionado", game.Screen());
+                Assert.Contains(magDef + "Valor: \"5\"", game.Screen());
+                Assert.Contains(magDef + "Equipado: \"9\"", game.Screen());
+                game.Run("click " + necks + "/Elegir");
+                Assert.Equal(0, Local().ds.neckEquip);
+                Assert.Contains("image " + necks + "/Equipado: equipado", game.Screen());
+                Assert.Contains(magDef + "Valor: \"9\"", game.Screen());
+            }
+        }
     }
 }
