@@ -140,5 +140,25 @@ namespace Game.Tests
                 Assert.Contains(magDef + "Valor: \"9\"", game.Screen());
             }
         }
+
+        [Fact]
+        public void AFarEnemyTargetIsDroppedAndTheMinimapShowsHeroesCreepsAndStructures()
+        {
+            using (var game = Moba(12))
+            {
+                var named = Object.FindObjectsOfType<Target_Observer>().Where(t => t.transform.parent.name == "NetObserverIA(Clone)").Select(t => t.observer).ToList();
+                var tower = Ai<IATower>(1, 40, 10);
+                var selected = new System.Collections.Generic.List<NetObserver>();
+                TargetLocalPlayerController.instance.onSelect += selected.Add;
+                game.Run("click NetObserverIA(Clone)/Target_Observer#" + (named.IndexOf(tower) + 1));
+                Assert.Equal(new NetObserver[] { tower }, selected);
+                Assert.Null(TargetLocalPlayerController.instance.observerSelect);
+
+                var shown = Object.FindObjectsOfType<Point>().Where(p => p.hero && p.visible).Select(p => p.hero).ToList();
+                Assert.Contains(Local(), shown);
+                Assert.All(Object.FindObjectsOfType<NetObserverIA>().Where(o => o.typeIA == TypeIA.Structure), s => Assert.Contains(s, shown));
+                Assert.All(Object.FindObjectsOfType<IACreep>().Select(c => c.hero.observer), c => Assert.Equal(c.characterTeam == 0, shown.Contains(c)));
+            }
+        }
     }
 }
