@@ -160,5 +160,21 @@ namespace Game.Tests
                 Assert.All(Object.FindObjectsOfType<IACreep>().Select(c => c.hero.observer), c => Assert.Equal(c.characterTeam == 0, shown.Contains(c)));
             }
         }
+
+        [Fact]
+        public void DestroyingTheEnemyCrystalWinsTheMatchAndShowsTheEndAndTheStatistics()
+        {
+            using (var game = Moba())
+            {
+                KilledByPlayer(Ai<IATower>(1, 40, -10));
+                game.Run("wait 1");
+                KilledByPlayer(Ai<IACristal>(1, 60, 0));
+                game.Run("wait 6");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
+                Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Nombre: \"Ana\"", game.Screen());
+                game.Run("click Salir", "wait 3");
+                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  0 / 2 / 0\"", game.Screen());
+            }
+        }
     }
 }
