@@ -16,25 +16,7 @@ namespace Host.Scenes
             var music = new GameObject("MusicManager").AddComponent<MusicManager>();
             music.music = music.gameObject.AddComponent<AudioSource>();
             var canvas = Ui.Canvas();
-
-            var hero = Scenes.Build.Object<HeroLocalView>("HeroLocalView", canvas);
-            hero.heroDB = startUp.GetComponent<HeroDB>();
-            hero.hero_represent = Scenes.Build.Child("Heroe", hero.transform);
-            hero.barra = Scenes.Build.Child("Barra", hero.transform);
-            var barra = hero.barra.transform;
-            hero.img_hero = Ui.Image("Icono", barra);
-            hero.t_level = Ui.Text("Nivel", barra);
-            hero.t_gloria = Ui.Text("Gloria", barra);
-            hero.t_diamantes = Ui.Text("Diamantes", barra);
-            hero.b_diamantes_plus = Ui.Button("DiamantesMas", barra, hero, "GoTiendaRecursos");
-            hero.t_monedas = Ui.Text("Monedas", barra);
-            hero.b_monedas_plus = Ui.Button("MonedasMas", barra, hero, "GoTiendaRecursos");
-            hero.t_comida = Ui.Text("Comida", barra);
-            hero.b_comida_plus = Ui.Button("ComidaMas", barra, hero, "GoTiendaRecursos");
-            Scenes.Build.Object<IconComidaFill>("IconoComida", barra).image = Ui.Image("Relleno", barra);
-            var activador = Scenes.Build.Object<ActivadorHeroView>("ActivadorHeroView", canvas);
-            activador.heroLocalView = hero;
-            activador.barra = activador.plus = true;
+            TopBar(canvas, startUp.GetComponent<HeroDB>());
 
             var exit = Ui.Panel<PanelExit>("PanelExit", canvas);
             Ui.Text("Texto", exit.transform);
@@ -53,7 +35,13 @@ namespace Host.Scenes
             Ui.Button("Descargas", drawer.transform, options, "ShowEstadisticas");
             options.optionsController = drawer;
             options.setting = Setting(canvas);
-            options.download = Scenes.Build.Fill(Ui.Panel<PanelDownload>("PanelDownload", canvas));
+            options.download = Ui.Panel<PanelDownload>("PanelDownload", canvas);
+            options.download.b_prefab = Scenes.Build.Object<ButtonDownload>("Enlace", options.download.transform);
+            Ui.Listen(options.download.b_prefab.gameObject.AddComponent<Button>().onClick, options.download.b_prefab, "Click");
+            Scenes.Build.Fill(options.download.b_prefab);
+            Scenes.Build.Fill(options.download);
+            Ui.Button("Cerrar", options.download.transform, options.download, "Hide");
+            SurvivalDownload.url = SurvivalScene.Url;
             options.AdvertenciaSurvival = Ui.Panel<AdvertenciaSurvival>("AdvertenciaSurvival", canvas);
             Ui.Button("Aceptar", options.AdvertenciaSurvival.transform, options.AdvertenciaSurvival, "Aceptar");
             foreach (var panel in new TransitionUI[] { options.setting, options.download, options.AdvertenciaSurvival })
@@ -66,6 +54,31 @@ namespace Host.Scenes
 
             Ui.Transicion(canvas);
             Data.Apply("ScenaPrincipal", canvas);
+        }
+
+        /// <summary>The hero's top bar: hero, level and the currencies with their shop buttons, and
+        /// the food fill.</summary>
+        public static HeroLocalView TopBar(Transform canvas, HeroDB heroDB)
+        {
+            var hero = Scenes.Build.Object<HeroLocalView>("HeroLocalView", canvas);
+            hero.heroDB = heroDB;
+            hero.hero_represent = Scenes.Build.Child("Heroe", hero.transform);
+            hero.barra = Scenes.Build.Child("Barra", hero.transform);
+            var barra = hero.barra.transform;
+            hero.img_hero = Ui.Image("Icono", barra);
+            hero.t_level = Ui.Text("Nivel", barra);
+            hero.t_gloria = Ui.Text("Gloria", barra);
+            hero.t_diamantes = Ui.Text("Diamantes", barra);
+            hero.b_diamantes_plus = Ui.Button("DiamantesMas", barra, hero, "GoTiendaRecursos");
+            hero.t_monedas = Ui.Text("Monedas", barra);
+            hero.b_monedas_plus = Ui.Button("MonedasMas", barra, hero, "GoTiendaRecursos");
+            hero.t_comida = Ui.Text("Comida", barra);
+            hero.b_comida_plus = Ui.Button("ComidaMas", barra, hero, "GoTiendaRecursos");
+            Scenes.Build.Object<IconComidaFill>("IconoComida", barra).image = Ui.Image("Relleno", barra);
+            var activador = Scenes.Build.Object<ActivadorHeroView>("ActivadorHeroView", canvas);
+            activador.heroLocalView = hero;
+            activador.barra = activador.plus = true;
+            return hero;
         }
 
         /// <summary>The panel for missing resources, whose button goes to the shop.</summary>

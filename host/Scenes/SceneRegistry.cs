@@ -14,6 +14,7 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_2"] = () => Creditos.Build(2);
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
             SceneManager.builders["Aventura"] = Aventura.Build;
+            SceneManager.builders["Survival"] = SurvivalScene.Build;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityWebRequest and its download handlers (UnityEngine.Networking), with
-// the old error API (isNetworkError, isHttpError): real HTTP through HttpClient on a task, the
-// yielded operation done when the response has arrived.
+// the old error API (isNetworkError, isHttpError): real HTTP through HttpClient; as time is
+// simulated, the frame waits for the response, so the operation is done when SendWebRequest returns.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -49,13 +49,13 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
 
-        /// <summary>Starts the request; the operation is done once the whole response has arrived or it failed.</summary>
+        /// <summary>Sends the request; the operation is done once the whole response has arrived or it failed.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null)
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be altered");
             operation = new UnityWebRequestAsyncOperation { webRequest = this };
-            Task.Run(Send);
+            Task.Run(Send).Wait();
             return operation;
         }
 
