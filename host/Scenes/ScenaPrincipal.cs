@@ -56,8 +56,8 @@ namespace Host.Scenes
             Data.Apply("ScenaPrincipal", canvas);
         }
 
-        /// <summary>The hero's top bar: hero, level and the currencies with their shop buttons, and
-        /// the food fill.</summary>
+        /// <summary>The hero's top bar (HeroLocalView "HeroLocalView/Barra": icon, level, currencies
+        /// with their "+" buttons, the food fill), shown with its "+" buttons.</summary>
         public static HeroLocalView TopBar(Transform canvas, HeroDB heroDB)
         {
             var hero = Scenes.Build.Object<HeroLocalView>("HeroLocalView", canvas);
@@ -81,7 +81,7 @@ namespace Host.Scenes
             return hero;
         }
 
-        /// <summary>The panel for missing resources, whose button goes to the shop.</summary>
+        /// <summary>The panel for missing resources, which leads to the shop.</summary>
         public static RecursoInsuficiente Insuficiente(Transform canvas)
         {
             var insuficiente = Ui.Panel<PanelInsuficiente>("PanelInsuficiente", canvas);
