@@ -62,19 +62,16 @@ namespace Game.Tests
         public void ListShowsTheChallengesOfItsVersionByNumberWithReachedWaves()
         {
             using (var game = MainMenuTests.SavedUser().Start("Survival"))
-            {
                 Assert.DoesNotContain("Desafio(Clone)", game.Screen());
+            using (var game = WithChallenges())
+            {
                 DataStore2.SurvivalDataDB.listSurvivalInfo.CreateInfo("arena");
                 DataStore2.SurvivalDataDB.listSurvivalInfo.BestEventReached("arena", 2);
                 IOJson.Save(DataStore2.SurvivalDataDB);
-            }
-            using (var game = WithChallenges())
-            {
+                game.Start("Survival");
                 string screen = game.Screen();
-                Assert.Matches("Desafio\\(Clone\\)/nameSurvival: \"Arena\"(.|\n)*Desafio\\(Clone\\)\\[1\\]/nameSurvival: \"Bosque\"", screen);
-                Assert.Contains("text Canvas/SurvivalController/SurvivalList/Lista/Desafio(Clone)[1]/countEvent: \"0/3\"", screen);
-                Assert.Contains("image Canvas/SurvivalController/SurvivalList/Lista/Desafio(Clone)[1]/Media: Media", screen);
-                Assert.DoesNotContain("Desafio(Clone)[1]/Victoria", screen);
+                Assert.Matches("nameSurvival: \"Arena\"(.|\n)*countEvent: \"2/2\"(.|\n)*Media(.|\n)*nameSurvival: \"Bosque\"(.|\n)*countEvent: \"0/3\"", screen);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(screen, "Victoria: Victoria"));
                 Assert.DoesNotContain("Volcan", screen);
             }
         }
@@ -89,7 +86,7 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/SurvivalFindUpdate/Texto: \"Desafíos disponibles <color=#40FF15>[3]</color>\"", game.Screen());
                 game.Run("click Actualizar", "wait 2");
                 Assert.Equal(new[] { "arena.surv", "bosque.surv", "volcan.surv" }, DataStore2.ListSurvivalDownloadedDB.files);
-                Assert.Contains("Desafio(Clone)[1]/nameSurvival: \"Bosque\"", game.Screen());
+                Assert.Contains("Desafio(Clone)/nameSurvival: \"Bosque\"", game.Screen());
 
                 server.Stop();
                 game.Run("click NuevosDesafios", "wait 4");
@@ -104,15 +101,15 @@ namespace Game.Tests
         {
             using (var game = WithChallenges())
             {
-                string transcript = game.Run("click Desafio(Clone)", "click Jugar", "wait 1");
+                game.Run("click Desafio(Clone)#1", "click Jugar", "wait 2");
                 Assert.Equal("arena", SurvivalScene.Config.idSurvival);
                 Assert.True(NetworkServer.active);
-                Assert.Contains("'Partida'", transcript);
+                Assert.Equal("Partida", SceneManager.GetActiveScene().name);
                 game.Start("Survival");
                 Assert.Equal(20, (int)DataStore1.dataUser.recursos.Comida);
 
                 DataStore1.dataUser.recursos.SubtractComida(15);
-                game.Run("click Desafio(Clone)[1]", "click Jugar");
+                game.Run("click Desafio(Clone)#2", "click Jugar");
                 Assert.Contains("PanelInsuficiente/IrTienda", game.Screen());
                 Assert.Contains("'Tienda'", game.Run("click IrTienda", "wait 1"));
             }
@@ -136,11 +133,11 @@ namespace Game.Tests
             using (var game = MainMenuTests.SavedUser())
             {
                 game.Run("click Opciones", "click Descargas");
-                Assert.Contains("text Canvas/PanelDownload/Enlace(Clone)[1]/nameSite: \"Web de prueba\"", game.Screen());
+                Assert.Contains("text Canvas/PanelDownload/Enlace(Clone)/nameSite: \"Web de prueba\"", game.Screen());
                 var console = Console.Out;
                 var output = new StringWriter();
                 Console.SetOut(output);
-                game.Run("click Enlace(Clone)[1]");
+                game.Run("click Enlace(Clone)#2");
                 Console.SetOut(console);
                 Assert.Contains("[OpenURL] http://localhost:8080/descargas/juego.zip", output.ToString());
 
