@@ -8,7 +8,7 @@ namespace Host.Scenes
 {
     public static class Mapa
     {
-        public static void Build(string scene, int waves, int bosses)
+        public static void Build(string scene, int waves, int bosses, System.Action<Transform, NetObserverIA> parts = null)
         {
             var root = new GameObject("Mapa").transform;
             Scenes.Build.Child("Suelo", root).AddComponent<BoxCollider>();
@@ -36,6 +36,7 @@ namespace Host.Scenes
             }
             for (int i = 0; i < bosses; i++)
                 Seed("Jefe" + i, root, observer).victoryGameOnKillerCreep = true;
+            parts?.Invoke(root, observer);
             Data.Apply(scene, root);
         }
 

@@ -19,6 +19,7 @@ namespace Host.Scenes
             SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);
             SceneManager.builders["StatisticsEndGame"] = StatisticsEndGame.Build;
             SceneManager.builders["Survival"] = SurvivalScene.Build;
+            SceneManager.builders["MapaSurvival1"] = () => MapaSurvival.Build("MapaSurvival1");
         }
     }
 }

@@ -73,7 +73,10 @@ public class CharacterSetting
             magDef = character.magDef,
             phyReduction = character.phyReduction,
             magReduction = character.magReduction,
-            weaponEquip = (uint)character.weaponEquip
+            weaponEquip = (uint)character.weaponEquip,
+            ring1Equip = -1,
+            ring2Equip = -1,
+            neckEquip = -1
         };
     }
 }

@@ -115,6 +115,57 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The saved survival progress, as read from save/002.</summary>
+        static SurvivalDataDB Saved()
+        {
+            var saved = new SurvivalDataDB();
+            saved.Load();
+            return saved;
+        }
+
+        [Fact]
+        public void WavesComeAfterThePosterEachOnceThePreviousIsDeadAndTheBestWaveIsSaved()
+        {
+            using (var game = WithChallenges())
+            {
+                game.Run("click Desafio(Clone)#1", "click Jugar", "wait 6");
+                Assert.Contains("text Mapa/SurvivalEventsController/CartelSurvivalMap/t_events: \"Sobrevive a 2 oleadas.\"", game.Screen());
+                game.Run("wait 3");
+                Assert.Contains("CartelOleada/t_oleada: \"<size=35>Oleada</size>\\n1\"", game.Screen());
+                game.Run("wait 5");
+                var enemy = Assert.Single(UnityEngine.Object.FindObjectsOfType<NetObserverIA>());
+                Assert.Equal(20, enemy.ds.maxHitPoint);
+                Assert.Equal(1, enemy.characterTeam);
+                Assert.Equal(0, Saved().listSurvivalInfo.GetEventReached("arena"));
+                for (int i = 0; i < 4; i++)
+                    game.Run("key J", "wait 1");
+                Assert.Equal(1, Saved().listSurvivalInfo.GetEventReached("arena"));
+            }
+        }
+
+        [Fact]
+        public void TheFirstClearQueuesTheRewardPaidBackInSurvivalAndTheHerosDeathLoses()
+        {
+            using (var game = WithChallenges())
+            {
+                game.Run("click Desafio(Clone)#1", "click Jugar", "wait 9");
+                for (int i = 0; i < 14; i++)
+                    game.Run("key J", "wait 1");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
+                Assert.Equal(100, Assert.Single(Saved().reward).oro);
+                game.Run("click Salir", "wait 3", "click Continuar", "wait 2");
+                Assert.Equal("Survival", SceneManager.GetActiveScene().name);
+                Assert.Contains("text Canvas/SurvivalRewardPopup/Monedas: \"100\"", game.Screen());
+                Assert.Contains("text Canvas/HeroLocalView/Barra/Monedas: \"600\"", game.Screen());
+            }
+            using (var game = WithChallenges())
+            {
+                game.Run("click Desafio(Clone)#1", "click Jugar", "wait 80");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Derrota", game.Screen());
+                Assert.Empty(Saved().reward);
+            }
+        }
+
         [Fact]
         public void BackDestroysTheLobbyAndLoadsTheMainMenu()
         {
