@@ -128,6 +128,15 @@ namespace Host
         /// Button) that is unique among active objects.</summary>
         public static GameObject Find(string path)
         {
+            // PATH#N: the Nth of the objects at PATH (the clones of a list, say).
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth))
+            {
+                var all = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path.Substring(0, hash))).ToList();
+                if (nth < 1 || nth > all.Count)
+                    throw new CommandError("no active object at " + path);
+                return all[nth - 1];
+            }
             var found = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
             var fromRoot = found.Where(g => ScreenText.PathOf(g) == path).ToList();
             if (fromRoot.Count > 0)

@@ -50,6 +50,7 @@ public class TiendaDescripcionRecursos : TransitionUI
 		this.propiedadesRecursos.SetItem(element.recursosItem);
 		DataResourse dataResourse = element.recursosItem.dataResourse;
 		this.cost.text = dataResourse.t_cost + " cuc";
+		this.t_name.text = dataResourse.name;
 		this.previewController.SetItem(this.tiendaRecursos.GetRecursoIcon(dataResourse).icon_3d);
 	}
 

@@ -16,25 +16,7 @@ namespace Host.Scenes
             var music = new GameObject("MusicManager").AddComponent<MusicManager>();
             music.music = music.gameObject.AddComponent<AudioSource>();
             var canvas = Ui.Canvas();
-
-            var hero = Scenes.Build.Object<HeroLocalView>("HeroLocalView", canvas);
-            hero.heroDB = startUp.GetComponent<HeroDB>();
-            hero.hero_represent = Scenes.Build.Child("Heroe", hero.transform);
-            hero.barra = Scenes.Build.Child("Barra", hero.transform);
-            var barra = hero.barra.transform;
-            hero.img_hero = Ui.Image("Icono", barra);
-            hero.t_level = Ui.Text("Nivel", barra);
-            hero.t_gloria = Ui.Text("Gloria", barra);
-            hero.t_diamantes = Ui.Text("Diamantes", barra);
-            hero.b_diamantes_plus = Ui.Button("DiamantesMas", barra, hero, "GoTiendaRecursos");
-            hero.t_monedas = Ui.Text("Monedas", barra);
-            hero.b_monedas_plus = Ui.Button("MonedasMas", barra, hero, "GoTiendaRecursos");
-            hero.t_comida = Ui.Text("Comida", barra);
-            hero.b_comida_plus = Ui.Button("ComidaMas", barra, hero, "GoTiendaRecursos");
-            Scenes.Build.Object<IconComidaFill>("IconoComida", barra).image = Ui.Image("Relleno", barra);
-            var activador = Scenes.Build.Object<ActivadorHeroView>("ActivadorHeroView", canvas);
-            activador.heroLocalView = hero;
-            activador.barra = activador.plus = true;
+            TopBar(canvas, startUp.GetComponent<HeroDB>());
 
             var exit = Ui.Panel<PanelExit>("PanelExit", canvas);
             Ui.Text("Texto", exit.transform);
@@ -71,6 +53,31 @@ namespace Host.Scenes
 
             Ui.Transicion(canvas);
             Data.Apply("ScenaPrincipal", canvas);
+        }
+
+        /// <summary>The hero's top bar (HeroLocalView "HeroLocalView/Barra": icon, level, currencies
+        /// with their "+" buttons, the food fill), shown with its "+" buttons.</summary>
+        public static HeroLocalView TopBar(Transform canvas, HeroDB heroDB)
+        {
+            var hero = Scenes.Build.Object<HeroLocalView>("HeroLocalView", canvas);
+            hero.heroDB = heroDB;
+            hero.hero_represent = Scenes.Build.Child("Heroe", hero.transform);
+            hero.barra = Scenes.Build.Child("Barra", hero.transform);
+            var barra = hero.barra.transform;
+            hero.img_hero = Ui.Image("Icono", barra);
+            hero.t_level = Ui.Text("Nivel", barra);
+            hero.t_gloria = Ui.Text("Gloria", barra);
+            hero.t_diamantes = Ui.Text("Diamantes", barra);
+            hero.b_diamantes_plus = Ui.Button("DiamantesMas", barra, hero, "GoTiendaRecursos");
+            hero.t_monedas = Ui.Text("Monedas", barra);
+            hero.b_monedas_plus = Ui.Button("MonedasMas", barra, hero, "GoTiendaRecursos");
+            hero.t_comida = Ui.Text("Comida", barra);
+            hero.b_comida_plus = Ui.Button("ComidaMas", barra, hero, "GoTiendaRecursos");
+            Scenes.Build.Object<IconComidaFill>("IconoComida", barra).image = Ui.Image("Relleno", barra);
+            var activador = Scenes.Build.Object<ActivadorHeroView>("ActivadorHeroView", canvas);
+            activador.heroLocalView = hero;
+            activador.barra = activador.plus = true;
+            return hero;
         }
 
         /// <summary>The settings: one toggle a graphics level, music and effects (the effects mixer's

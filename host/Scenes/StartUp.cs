@@ -20,6 +20,7 @@ namespace Host.Scenes
                 hero.icono_1 = Build.Sprite(hero.heroName + " icono_1");
                 hero.icono_2 = Build.Sprite(hero.heroName + " icono_2");
             }
+            ItemDB.Create(heroDB);
             var statsDB = Data.Load("StatsDB", go.AddComponent<StatsDB>());
             statsDB.db = heroDB;
             dataStore1.heroDB = heroDB;

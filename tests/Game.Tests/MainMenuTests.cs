@@ -114,9 +114,9 @@ namespace Game.Tests
             using (var game = SavedUser())
             {
                 UnityEngine.Object.FindObjectOfType<RecursoInsuficiente>().Mostrar();
-                string transcript = game.Run("click IrTienda", "wait 1");
-                Assert.Equal(TypePanelTienda.Recursos, TiendaController.panelShowOnStart);
-                Assert.Contains("Scene 'Tienda' couldn't be loaded", transcript);
+                game.Run("click IrTienda", "wait 1");
+                Assert.Equal("Tienda", SceneManager.GetActiveScene().name);
+                Assert.Contains("button Canvas/Pestanas/Recursos (not interactable)", game.Screen());
             }
         }
     }

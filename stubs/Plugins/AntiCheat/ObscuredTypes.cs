@@ -33,7 +33,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         ObscuredString(string value) { hiddenValue = value; }
 
         public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
-        public static implicit operator string(ObscuredString value) { return value == null ? null : value.hiddenValue; }
+        public static implicit operator string(ObscuredString value) { return value is null ? null : value.hiddenValue; }
 
         public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
         public static bool operator !=(ObscuredString a, ObscuredString b) { return !(a == b); }
