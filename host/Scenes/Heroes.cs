@@ -1,5 +1,5 @@
 // The match's prefabs, as the project's assets would hold them: the hero database with its skills
-// and weapons, each hero's model (HeroPlayer or HeroIA with its parts), the observers that carry
+// (and its items from ItemDB), each hero's model (HeroPlayer or HeroIA with its parts), the observers that carry
 // them (the game player NetObserverPlayer and the AI's NetObserverIA), the attack area, the skills,
 // the popups, the health bars and the target ring. As prefab assets, they sit under an inactive
 // holder (so their clones start active); the values are in data/Heroes.json.
@@ -46,9 +46,7 @@ namespace Host.Scenes
         {
             var go = Build.Child("HeroDB", parent);
             var heroDB = Data.Load("HeroDB", go.AddComponent<HeroDB>());
-            heroDB.neckDB = go.AddComponent<NeckDB>();
-            heroDB.ringDB = go.AddComponent<RingDB>();
-            var weaponDB = Data.Load("WeaponDB", go.AddComponent<WeaponDB>());
+            ItemDB.Create(heroDB);
             var skillDB = Data.Load("SkillDB", go.AddComponent<SkillDB>());
             var attack = DamagePrefab("AtaqueArea", root);
             foreach (var level in skillDB.GetType().GetField("skills", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(skillDB) as SkillByUrgrade[])
@@ -61,7 +59,6 @@ namespace Host.Scenes
             foreach (var hero in heroDB.GetAll())
             {
                 hero.skillDB = skillDB;
-                hero.weaponDB = weaponDB;
                 hero.heroPrefab = hero.idHero < 100 ? Model<HeroPlayer>(hero.heroName, root, attack) : Model<HeroIA>(hero.heroName, root, attack);
             }
             go.AddComponent<DataGame.AwakeInit>().comps = new IInit[] { heroDB };

@@ -18,6 +18,7 @@ namespace Host.Scenes
             SceneManager.builders["MapaAventura1"] = () => Mapa.Build("MapaAventura1", 2, 0);
             SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);
             SceneManager.builders["StatisticsEndGame"] = StatisticsEndGame.Build;
+            SceneManager.builders["Tienda"] = Tienda.Build;
         }
     }
 }

@@ -155,7 +155,7 @@ namespace Game.Tests
                 game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 1");
                 Assert.False(NetworkServer.active);
                 game.Run("click IrTienda", "wait 1");
-                Assert.Equal(TypePanelTienda.Recursos, TiendaController.panelShowOnStart);
+                Assert.Contains("button Canvas/Pestanas/Recursos (not interactable)", game.Screen());
                 Assert.False(ActionNetManager.instance);
             }
         }
