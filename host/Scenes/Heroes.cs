@@ -123,7 +123,7 @@ namespace Host.Scenes
                 var ia = (HeroIA)(Hero)hero;
                 ia._controller = go.AddComponent<HeroControllerIA>();
                 ia._controller.hero = ia;
-                var actions = go.AddComponent<SimpleIA>();
+                var actions = (SimpleIA)go.AddComponent(name == "IA 101" ? typeof(IABossRock) : name == "IA 102" ? typeof(IAHero) : typeof(SimpleIA));
                 actions.hero = ia;
                 actions.c = ia._controller;
                 hero._action = actions;

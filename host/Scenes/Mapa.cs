@@ -1,7 +1,7 @@
 // The adventure map scenes that MapDB names, loaded additively into "Partida": a floor and walls
 // (plain colliders), the start points of WordConfiguration, and the AI seeds. "MapaAventura1" is won
 // by clearing its waves (WaveController's seeds), "MapaAventura2" by killing its boss (a seed with
-// victoryGameOnKillerCreep). Positions and the AI's stats are in data/<scene>.json.
+// victoryGameOnKillerCreep), whom an AI hero (OnlineSeedPlayerIA) helps. Positions and the AI's stats are in data/<scene>.json.
 using UnityEngine;
 
 namespace Host.Scenes
@@ -35,7 +35,10 @@ namespace Host.Scenes
                     wave.SeedSpawns[i] = Seed("Oleada" + i, wave.transform, observer).gameObject;
             }
             for (int i = 0; i < bosses; i++)
+            {
                 Seed("Jefe" + i, root, observer).victoryGameOnKillerCreep = true;
+                Scenes.Build.Object<OnlineSeedPlayerIA>("HeroeIA" + i, root).observer_prefab = observer;
+            }
             Data.Apply(scene, root);
         }
 

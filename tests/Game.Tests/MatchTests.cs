@@ -8,16 +8,18 @@ namespace Game.Tests
     public class MatchTests
     {
         /// <summary>A saved user with hero 0 who hosts the first adventure level and presses Comenzar.</summary>
-        static TestGame Hosted(float wait = 8f)
+        static TestGame Hosted(float wait = 8f, int level = 1)
         {
             var game = new TestGame().Start("Dialog");
             Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
             DataStore1.dataUser.SetNick("Ana");
             DataStore1.dataUser.GetHeroSelect().idSkillButton_1 = 1;
             DataStore1.dataUser.GetHeroSelect().idSkillButton_2 = 2;
+            for (int i = 1; i < level; i++)
+                DataStore1.dataUser.dataAdventure.GetWorld(0).levelsVictory.Add(new DataUserLevel { indexMap = i - 1 });
             DataStore1.SaveDataUser();
             game.Start("Aventura");
-            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2", "click Comenzar", "wait " + wait);
+            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Nivel(Clone)#" + level, "click Jugar", "wait 2", "click Comenzar", "wait " + wait);
             return game;
         }
 
@@ -106,6 +108,20 @@ namespace Game.Tests
                 game.Run("wait 10");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Derrota: \"Derrota\"", game.Screen());
                 Assert.Null(DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0));
+            }
+        }
+    
+        [Fact]
+        public void KillingTheBossWinsTheBossLevelWhileTheAIHeroCastsItsSkill()
+        {
+            using (var game = Hosted(level: 3))
+            {
+                Assert.Equal("MapaAventura2", SceneManager.GetSceneAt(1).name);
+                game.Run("axis Vertical 1", "wait 3", "axis Vertical 0");
+                Assert.True(Object.FindObjectOfType<IAHero>().Hero().GetEnergy() < 100);
+                for (int i = 0; i < 6; i++)
+                    game.Run("key J", "wait 1");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
             }
         }
     }
