@@ -12,7 +12,7 @@ namespace Host.Scenes
     {
         public static void Build()
         {
-            StartUp.Create();
+            var heroDB = StartUp.Create().GetComponent<HeroDB>();
             var init = Scenes.Build.Object<InitGamePlayer>("InitGamePlayer", null);
             init.loaderEscena = Scenes.Build.Object<LoaderEscena>("LoaderEscena", init.transform);
             init.loaderEscena.map_db = Data.Load("MapDB", init.loaderEscena.gameObject.AddComponent<MapDB>());
@@ -49,7 +49,13 @@ namespace Host.Scenes
             var killer = Scenes.Build.Object<PanelGame_KillerController>("PanelGame_KillerController", canvas);
             killer.controllerVictory = victory;
             killer.observersStatistics = stats;
-            KillFeed(canvas);
+            KillFeed(canvas, heroDB);
+            Portraits(canvas, heroDB);
+            Guides(canvas);
+            Scenes.Build.Object<TextKills>("Muertes", canvas).text = Ui.Text("Texto", canvas.Find("Muertes"));
+            var statistic = Scenes.Build.Object<ButtonStatistic>("ButtonStatistic", canvas);
+            Ui.Button("Estadisticas", statistic.transform, statistic, "ShowStatistic");
+            Ui.Button("Ocultar", statistic.transform, statistic, "HideStatistic");
             Skills(canvas, state);
             Notes(canvas);
             Menu(canvas);
@@ -93,15 +99,58 @@ namespace Host.Scenes
         }
 
         /// <summary>The kill feed: one message at a time, the next one at the end of its clip.</summary>
-        static void KillFeed(Transform canvas)
+        static void KillFeed(Transform canvas, HeroDB heroDB)
         {
             var feed = Scenes.Build.Object<PanelGame_KillerMessageController>("PanelGame_KillerMessageController", canvas);
-            feed.HeroDB = Object.FindObjectOfType<HeroDB>();
+            feed.HeroDB = heroDB;
             var message = feed.killerMessage = Scenes.Build.Object<PanelGame_KillerMessage>("Mensaje", feed.transform);
             message.killerMessageController = feed;
             Scenes.Build.Fill(message);
             Ui.Animator(message.gameObject, "killerMessage_init", ("killerMessage_init", 2f)).Find("killerMessage_init").AddEvent(2f, "endAnimation");
             message.anima = message.GetComponent<Animator>();
+        }
+
+        /// <summary>The portraits: the local hero first on the left, allies left and enemies right;
+        /// each shows its hero's HP and energy and selects it when pressed.</summary>
+        static void Portraits(Transform canvas, HeroDB heroDB)
+        {
+            var targets = Gameplay<PanelGame_TargetsController>("PanelGame_TargetsController", canvas);
+            targets.HeroDB = heroDB;
+            targets.UiRanuraDB = targets.gameObject.AddComponent<UIRunasDB>();
+            targets.lista_l = Portraits("Izquierda", targets);
+            targets.lista_r = Portraits("Derecha", targets);
+        }
+
+        static PanelGame_TargetsList Portraits(string name, PanelGame_TargetsController targets)
+        {
+            var list = Scenes.Build.Object<PanelGame_TargetsList>(name, targets.transform);
+            list.target_hero = new PanelGame_Target_Player[2];
+            for (int i = 0; i < 2; i++)
+            {
+                var portrait = list.target_hero[i] = Scenes.Build.Object<PanelGame_Target_Player>("Retrato" + i, list.transform);
+                portrait.targets_controller = targets;
+                portrait.vida_fill = Scenes.Build.Object<PanelGame_LimitFill>("Vida", portrait.transform);
+                portrait.vida_fill.img = portrait.vida_fill.gameObject.AddComponent<Image>();
+                portrait.energia_fill = Scenes.Build.Object<PanelGame_LimitFill>("Energia", portrait.transform);
+                portrait.energia_fill.img = portrait.energia_fill.gameObject.AddComponent<Image>();
+                Scenes.Build.Fill(portrait);
+                Ui.Button("Seleccionar", portrait.transform, portrait, "SelectTarget");
+            }
+            return list;
+        }
+
+        /// <summary>The off-screen guides: an arrow for each other player and creep.</summary>
+        static void Guides(Transform canvas)
+        {
+            var guide = Scenes.Build.Object<PanelGame_TargetGuide>("PanelGame_TargetGuide", canvas);
+            guide.target_prefab = Scenes.Build.Object<PanelGame_Targ>("Guia", guide.transform);
+            guide.target_prefab.targetGuide = guide;
+            var arrow = guide.target_prefab;
+            arrow.rt = (RectTransform)arrow.transform;
+            arrow.img_t = Ui.Image("Flecha", arrow.transform);
+            arrow.rt_t = (RectTransform)arrow.img_t.transform;
+            arrow.img_target = Scenes.Build.Sprite("Objetivo");
+            arrow.img_t.sprite = arrow.img_guide = Scenes.Build.Sprite("Flecha");
         }
 
         /// <summary>The notes: each one shows, stays its delay and hides.</summary>

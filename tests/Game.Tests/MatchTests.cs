@@ -124,5 +124,26 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
             }
         }
+    
+        [Fact]
+        public void TheHudShowsPortraitGuidesKillsStatisticsAndThePauseMenu()
+        {
+            using (var game = Hosted())
+            {
+                string screen = game.Screen();
+                Assert.Contains("image Canvas/PanelGame_TargetsController/Izquierda/Retrato0/img_hero: Hero 0 icono_0", screen);
+                Assert.Contains("image Canvas/PanelGame_TargetGuide/Guia(Clone)/Flecha: Flecha", screen);
+                for (int i = 0; i < 12 && game.Screen().Contains("Muertes/Texto: \"0\""); i++)
+                    game.Run("key J", "wait 1");
+                Assert.Contains("text Canvas/Muertes/Texto: \"1\"", game.Screen());
+                game.Run("click Estadisticas");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Muertes: \"1\"", game.Screen());
+                game.Run("click Ocultar", "key Escape");
+                Assert.DoesNotContain("Game_PanelEndGame", game.Screen());
+                Assert.Contains("button Canvas/GameMenu/Menu/Reanudar", game.Screen());
+                game.Run("click Reanudar");
+                Assert.DoesNotContain("GameMenu", game.Screen());
+            }
+        }
     }
 }
