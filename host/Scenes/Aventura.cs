@@ -1,6 +1,7 @@
-// The adventure menu "Aventura": AdventureController with its panels (Create/Join, the world
-// carousel, the level map with its details and win popups, the lobby of a hosted level), the
-// countdown, the panel for missing food, and the lobby manager of TypeNet Adventure.
+// The adventure menu "Aventura": the hero's top bar, AdventureController with its panels
+// (Create/Join, the world carousel, the level map with its details and win popups, the lobby of a
+// hosted level), the countdown, the panel for missing food, and the lobby manager of TypeNet
+// Adventure.
 using System;
 using System.Linq;
 using Adventure;
@@ -21,6 +22,7 @@ namespace Host.Scenes
             adventureDB.mapDB = mapDB;
 
             var canvas = Ui.Canvas();
+            ScenaPrincipal.TopBar(canvas, heroDB);
             var controller = Scenes.Build.Object<AdventureController>("AdventureController", canvas);
             var createJoin = Scenes.Build.Object<Adventure_CreateJoin>("CreateJoin", canvas);
             var wordSelect = Scenes.Build.Object<Adventure_WordSelect>("WordSelect", canvas);
