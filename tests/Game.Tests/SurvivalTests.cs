@@ -111,7 +111,8 @@ namespace Game.Tests
                 DataStore1.dataUser.recursos.SubtractComida(15);
                 game.Run("click Desafio(Clone)#2", "click Jugar");
                 Assert.Contains("PanelInsuficiente/IrTienda", game.Screen());
-                Assert.Contains("'Tienda'", game.Run("click IrTienda", "wait 1"));
+                game.Run("click IrTienda", "wait 1");
+                Assert.Equal("Tienda", SceneManager.GetActiveScene().name);
             }
         }
 
