@@ -105,6 +105,7 @@ namespace Game.Tests
                 Assert.Equal("arena", SurvivalScene.Config.idSurvival);
                 Assert.True(NetworkServer.active);
                 Assert.Equal("Partida", SceneManager.GetActiveScene().name);
+                Assert.Equal("MapaSurvival1", SceneManager.GetSceneAt(1).name);
                 game.Start("Survival");
                 Assert.Equal(20, (int)DataStore1.dataUser.recursos.Comida);
 
