@@ -150,7 +150,7 @@ namespace UnityEngine
             Time.BeginFrame(frameStep);
 
             foreach (var mb in Behaviours())
-                if (!mb.started && mb.awakeCalled && mb.isActiveAndEnabled)
+                if (!mb.started && mb.awakeCalled && mb.isActiveAndEnabled && !mb.gameObject.destroyQueued)
                 {
                     mb.started = true;
                     var result = Call(mb, "Start");

@@ -159,6 +159,8 @@ namespace Game.Tests
                 Assert.Equal("Survival", SceneManager.GetActiveScene().name);
                 Assert.Contains("text Canvas/SurvivalRewardPopup/Monedas: \"100\"", game.Screen());
                 Assert.Contains("text Canvas/HeroLocalView/Barra/Monedas: \"600\"", game.Screen());
+                game.Run("click SurvivalRewardPopup/Cerrar", "click Desafio(Clone)#1", "click Jugar", "wait 80");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Derrota", game.Screen());
             }
             using (var game = WithChallenges())
             {
