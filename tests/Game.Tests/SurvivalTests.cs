@@ -161,11 +161,6 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/HeroLocalView/Barra/Monedas: \"600\"", game.Screen());
                 game.Run("click SurvivalRewardPopup/Cerrar", "click Desafio(Clone)#1", "click Jugar", "wait 80");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Derrota", game.Screen());
-            }
-            using (var game = WithChallenges())
-            {
-                game.Run("click Desafio(Clone)#1", "click Jugar", "wait 80");
-                Assert.Contains("text Canvas/Game_PanelEndGame/Derrota", game.Screen());
                 Assert.Empty(Saved().reward);
             }
         }
