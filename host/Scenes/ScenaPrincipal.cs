@@ -44,12 +44,7 @@ namespace Host.Scenes
             Scenes.Build.Object<CartelBeta>("CartelBeta", canvas).text = Ui.Text("Version", canvas);
             Scenes.Build.Object<RandomTips>("RandomTips", canvas).tipText = Ui.Text("Consejo", canvas);
 
-            var insuficiente = Ui.Panel<PanelInsuficiente>("PanelInsuficiente", canvas);
-            var recurso = Scenes.Build.Object<RecursoInsuficiente>("RecursoInsuficiente", canvas);
-            recurso.panelInsuficiente = insuficiente;
-            Ui.Text("Texto", insuficiente.transform);
-            Ui.Button("IrTienda", insuficiente.transform, insuficiente, "GoTienda");
-            Ui.Button("Cerrar", insuficiente.transform, recurso, "Ocultar");
+            Insuficiente(canvas);
 
             Ui.Transicion(canvas);
             Data.Apply("ScenaPrincipal", canvas);
@@ -78,6 +73,18 @@ namespace Host.Scenes
             activador.heroLocalView = hero;
             activador.barra = activador.plus = true;
             return hero;
+        }
+
+        /// <summary>The panel for missing resources, which leads to the shop.</summary>
+        public static RecursoInsuficiente Insuficiente(Transform canvas)
+        {
+            var insuficiente = Ui.Panel<PanelInsuficiente>("PanelInsuficiente", canvas);
+            var recurso = Scenes.Build.Object<RecursoInsuficiente>("RecursoInsuficiente", canvas);
+            recurso.panelInsuficiente = insuficiente;
+            Ui.Text("Texto", insuficiente.transform);
+            Ui.Button("IrTienda", insuficiente.transform, insuficiente, "GoTienda");
+            Ui.Button("Cerrar", insuficiente.transform, recurso, "Ocultar");
+            return recurso;
         }
 
         /// <summary>The settings: one toggle a graphics level, music and effects (the effects mixer's

@@ -14,6 +14,8 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_2"] = () => Creditos.Build(2);
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
             SceneManager.builders["Tienda"] = Tienda.Build;
+            SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
+            SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
         }
     }
 }

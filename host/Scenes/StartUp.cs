@@ -21,6 +21,9 @@ namespace Host.Scenes
                 hero.icono_2 = Build.Sprite(hero.heroName + " icono_2");
             }
             ItemDB.Create(heroDB);
+            var skillDB = Data.Load("SkillDB", go.AddComponent<SkillDB>());
+            foreach (var hero in heroDB.GetAll())
+                hero.skillDB = skillDB;
             var statsDB = Data.Load("StatsDB", go.AddComponent<StatsDB>());
             statsDB.db = heroDB;
             dataStore1.heroDB = heroDB;

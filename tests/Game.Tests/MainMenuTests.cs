@@ -8,7 +8,7 @@ namespace Game.Tests
     public class MainMenuTests
     {
         /// <summary>A saved user with hero 2, as the first run leaves it.</summary>
-        static TestGame SavedUser()
+        internal static TestGame SavedUser()
         {
             var game = new TestGame().Start("Dialog");
             UnityEngine.Object.FindObjectOfType<DataStore1MB>().InitConHero(2);
