@@ -16,6 +16,7 @@ namespace Host.Scenes
             SceneManager.builders["Tienda"] = Tienda.Build;
             SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
             SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
+            SceneManager.builders["InventarioHero"] = InventarioHero.Build;
         }
     }
 }

@@ -5,17 +5,10 @@ namespace Game.Tests
 {
     public class TalentTests
     {
-        static TestGame Talents()
-        {
-            var game = MainMenuTests.SavedUser();
-            game.Start("HabilidadesHero");
-            return game;
-        }
-
         [Fact]
         public void OnlyTheSelectedHeroesTreeStaysAndTheBaseNodeOpensItsNeighbours()
         {
-            using (var game = Talents())
+            using (var game = MainMenuTests.SavedUser().Start("HabilidadesHero"))
             {
                 string screen = game.Screen();
                 Assert.DoesNotContain("Grafica Hero 0", screen);
@@ -30,7 +23,7 @@ namespace Game.Tests
         [Fact]
         public void BuyingANodeTakesItsDepthInDiamondsAddsItsEffectAndIsKept()
         {
-            using (var game = Talents())
+            using (var game = MainMenuTests.SavedUser().Start("HabilidadesHero"))
             {
                 game.Run("click Nodo3/Boton");
                 Assert.Contains("text Canvas/Descripcion/Costo: \"2\"", game.Screen());
@@ -58,7 +51,7 @@ namespace Game.Tests
         [Fact]
         public void PaidResetGoesThroughTheSmsGatewayAndAWrongCodeResetsNothing()
         {
-            using (var game = Talents())
+            using (var game = MainMenuTests.SavedUser().Start("HabilidadesHero"))
             {
                 game.Run("click Nodo1/Boton", "click Comprar", "click Resetear");
                 Assert.Contains("text Canvas/PopupCompraCUC/Precio: \"1.15 cuc\"", game.Screen());
@@ -74,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void ThePaidResultRefundsTheTreeClearsTheSlotsAndReloads()
         {
-            using (var game = Talents())
+            using (var game = MainMenuTests.SavedUser().Start("HabilidadesHero"))
             {
                 game.Run("click Nodo1/Boton", "click Comprar", "click Nodo2/Boton", "click Comprar");
                 DataStore1.dataUser.EquiparHabilidad(2, 1, 1);

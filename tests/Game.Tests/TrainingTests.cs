@@ -6,17 +6,10 @@ namespace Game.Tests
 {
     public class TrainingTests
     {
-        static TestGame Training()
-        {
-            var game = MainMenuTests.SavedUser();
-            game.Start("Entrenamiento");
-            return game;
-        }
-
         [Fact]
         public void ClickingAnItemShowsItsCostInDiamondsFoodAndTime()
         {
-            using (var game = Training())
+            using (var game = MainMenuTests.SavedUser().Start("Entrenamiento"))
             {
                 Assert.Contains("text Gimnasio/AtaqueFisico/Estado/Stats/Valor: \"12\"", game.Screen());
                 game.Run("click AtaqueFisico");
@@ -31,7 +24,7 @@ namespace Game.Tests
         [Fact]
         public void TrainingTakesDiamondsAndFoodAndRaisesTheStatWhenTheTimeIsUpAcrossARestart()
         {
-            using (var game = Training())
+            using (var game = MainMenuTests.SavedUser().Start("Entrenamiento"))
             {
                 DataStore1.dataUser.recursos.diamantes = 1;
                 game.Run("click Vida", "click Entrenar");
@@ -62,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void FinishingEarlyPaysByTheCurveAndCompletesAtOnceThenBackGoesToTheMenu()
         {
-            using (var game = Training())
+            using (var game = MainMenuTests.SavedUser().Start("Entrenamiento"))
             {
                 game.Run("click Energia", "click Entrenar", "click Terminar", "click Pagar");
                 var hero = DataStore1.dataUser.GetHeroSelect();
