@@ -5,6 +5,7 @@
 using System.Reflection;
 using DataGame;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host.Scenes
@@ -20,6 +21,12 @@ namespace Host.Scenes
             var canvas = Ui.Canvas();
             var topBar = ScenaPrincipal.TopBar(canvas, heroDB);
             var muestra = Muestra(startUp);
+            var drag = Scenes.Build.Object<EventTrigger>("Arrastre", canvas);
+            foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, "MouseDown"), (EventTriggerType.PointerUp, "MouseUp") })
+            {
+                drag.triggers.Add(new EventTrigger.Entry { eventID = id });
+                Ui.Listen(drag.triggers[drag.triggers.Count - 1].callback, muestra.muestraRotate, method);
+            }
             var select = Scenes.Build.Object<HeroSelectController>("HeroSelectController", canvas);
             select.b_hero_i = Ui.Button("Inventario", canvas, select, "ClickInventario");
             select.b_hero_h = Ui.Button("Habilidades", canvas, select, "ClickHabilidad");

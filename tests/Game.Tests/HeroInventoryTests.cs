@@ -71,7 +71,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASkillSlotTakesAnUnlockedSkillButNotALockedOne()
+        public void ASkillSlotTakesAnUnlockedSkillButNotALockedOneAndADragTurnsThePreview()
         {
             using (var game = MainMenuTests.SavedUser())
             {
@@ -86,6 +86,10 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/Habilidades/Slot1/Nombre: \"Skill 1\"", game.Screen());
                 game.Start("InventarioHero");
                 Assert.Equal(1, DataStore1.dataUser.GetHeroSelect().idSkillButton_1);
+
+                game.Run("mouse 0 0", "hold Mouse0 1", "mouse 640 0", "wait 1");
+                var stage = Object.FindObjectOfType<HeroMuestraController>().hero_contend.transform;
+                Assert.Equal(-150f, Mathf.DeltaAngle(0f, stage.eulerAngles.y), 1);
             }
         }
 
