@@ -17,7 +17,7 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/EntrenarMensaje/Nombre: \"Ataque físico\"", screen);
                 Assert.Contains("text Canvas/EntrenarMensaje/Diamantes: \"2\"", screen);
                 Assert.Contains("text Canvas/EntrenarMensaje/Comida: \"1\"", screen);
-                Assert.Contains("text Canvas/EntrenarMensaje/Tiempo: \"00:01:00\"", screen);
+                Assert.Contains("text Canvas/EntrenarMensaje/Tiempo: \"00:00:10\"", screen);
             }
         }
 
@@ -36,10 +36,10 @@ namespace Game.Tests
                 var hero = DataStore1.dataUser.GetHeroSelect();
                 Assert.Equal(8, (int)DataStore1.dataUser.recursos.diamantes);
                 Assert.Equal(24, DataStore1.dataUser.recursos.Comida);
-                Assert.Contains("text Gimnasio/Vida/Estado/Cooldown/Tiempo: \"00:01:00\"", game.Screen());
+                Assert.Contains("text Gimnasio/Vida/Estado/Cooldown/Tiempo: \"00:00:10\"", game.Screen());
 
                 game.Start("Entrenamiento");
-                Assert.Contains("text Gimnasio/Vida/Estado/Cooldown/Tiempo: \"00:01:00\"", game.Screen());
+                Assert.Contains("text Gimnasio/Vida/Estado/Cooldown/Tiempo: \"00:00:10\"", game.Screen());
                 DataStore1.dataUser.GetHeroSelect().training.trainingCooldown[0].oldDate = DateTime.Now.AddMinutes(-2);
                 game.Run("wait 0.1");
 
