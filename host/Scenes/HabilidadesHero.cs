@@ -70,8 +70,7 @@ namespace Host.Scenes
                 action.nodeHabilidad = node;
                 JsonUtility.FromJsonOverwrite(data[i].ToString(), node);
                 JsonUtility.FromJsonOverwrite(data[i].ToString(), action);
-                action.hh = Node(Type.GetType((string)data[i]["hh"] + ", Assembly-CSharp"), node.transform, selected);
-                action.hh.nodeAction = action;
+                action.hh = Node(Type.GetType((string)data[i]["hh"] + ", Assembly-CSharp"), action, selected);
             }
             for (int i = 0; i < data.Length; i++)
                 foreach (var (link, slot) in (data[i]["enlaces"] ?? new JArray()).Select((l, s) => ((int)l, s)))
@@ -83,9 +82,10 @@ namespace Host.Scenes
 
         /// <summary>A node's content: its button, icon, the locked and open marks, the value or the
         /// skill's icon.</summary>
-        static HH Node(Type type, Transform node, GameObject selected)
+        static HH Node(Type type, NodeAction action, GameObject selected)
         {
-            var hh = (HH)Ui.Button("Boton", node).gameObject.AddComponent(type);
+            var hh = (HH)Ui.Button("Boton", action.transform).gameObject.AddComponent(type);
+            hh.nodeAction = action;
             hh.button = hh.GetComponent<Button>();
             Ui.Listen(hh.button.onClick, hh, "OnClick");
             hh.img_hh = Ui.Image("Icono", hh.transform);
