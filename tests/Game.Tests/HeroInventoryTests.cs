@@ -43,6 +43,8 @@ namespace Game.Tests
                 Assert.Equal(500, (int)DataStore1.dataUser.recursos.monedas);
                 Assert.Equal(1, DataStore1.dataUser.GetHeroSelect().index_hero);
                 Assert.True(DataStore1.dataUser.HasWeapon(1, 0));
+                game.Run("click Heroe(Clone)#3", "click Comprar", "click IrTienda", "wait 1");
+                Assert.Equal("Tienda", SceneManager.GetActiveScene().name);
             }
         }
 
