@@ -35,16 +35,17 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/ListaHeroes/Bloqueado/Precio: \"1000\"", game.Screen());
                 Assert.Contains("text Canvas/PanelInsuficiente/Texto", game.Screen());
                 Assert.False(DataStore1.dataUser.HasHero(1));
+                game.Run("click IrTienda", "wait 1");
+                Assert.Equal("Tienda", SceneManager.GetActiveScene().name);
 
+                game.Start("InventarioHero");
                 DataStore1.dataUser.recursos.monedas = 1500;
-                game.Run("click Cerrar", "click Comprar");
+                game.Run("click Heroe(Clone)#2", "click Comprar");
 
                 game.Start("InventarioHero");
                 Assert.Equal(500, (int)DataStore1.dataUser.recursos.monedas);
                 Assert.Equal(1, DataStore1.dataUser.GetHeroSelect().index_hero);
                 Assert.True(DataStore1.dataUser.HasWeapon(1, 0));
-                game.Run("click Heroe(Clone)#3", "click Comprar", "click IrTienda", "wait 1");
-                Assert.Equal("Tienda", SceneManager.GetActiveScene().name);
             }
         }
 
