@@ -86,7 +86,7 @@ namespace Game.Tests
 
                 game.Run("click Habilidad1/Elegir");
 
-                Assert.Contains("text Canvas/Habilidades/Slot1/Nombre: \"Skill 1\"", game.Screen());
+                Assert.Contains("text Canvas/Habilidades/Slot1/Nombre: \"Curar\"", game.Screen());
                 game.Start("InventarioHero");
                 Assert.Equal(1, DataStore1.dataUser.GetHeroSelect().idSkillButton_1);
 
