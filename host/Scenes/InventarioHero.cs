@@ -24,8 +24,9 @@ namespace Host.Scenes
             var drag = Scenes.Build.Object<EventTrigger>("Arrastre", canvas);
             foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, "MouseDown"), (EventTriggerType.PointerUp, "MouseUp") })
             {
-                drag.triggers.Add(new EventTrigger.Entry { eventID = id });
-                Ui.Listen(drag.triggers[drag.triggers.Count - 1].callback, muestra.muestraRotate, method);
+                var entry = new EventTrigger.Entry { eventID = id };
+                Ui.Listen(entry.callback, muestra.muestraRotate, method);
+                drag.triggers.Add(entry);
             }
             var select = Scenes.Build.Object<HeroSelectController>("HeroSelectController", canvas);
             select.b_hero_i = Ui.Button("Inventario", canvas, select, "ClickInventario");
