@@ -1,5 +1,5 @@
-// The typed commands of the host (click, type, choose, key, hold, axis, mouse, wait, screen, tree,
-// scene, quit) and the transcript of what each changed on screen or in the log.
+// The typed commands of the host (click, type, choose, key, hold, axis, mouse, drag, scroll, file,
+// wait, screen, tree, scene, quit) and the transcript of what each changed on screen or in the log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,7 @@ namespace Host
         readonly TextWriter output;
         readonly List<string> log = new List<string>();
         List<string> lastScreen = new List<string>();
+        readonly Queue<string> fileAnswers = new Queue<string>();
 
         public Commands(TextWriter output)
         {
@@ -26,6 +27,12 @@ namespace Host
             Debug.output = TextWriter.Null;
             Application.logMessageReceived += (message, stack, type) =>
                 log.Add((type == LogType.Log ? "log: " : "log " + type.ToString().ToLowerInvariant() + ": ") + message);
+            SimpleFileBrowser.FileBrowser.requestPath = (title, save) =>
+            {
+                string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : "";
+                log.Add("dialog \"" + title + "\": " + (path.Length > 0 ? path : "cancelled"));
+                return path;
+            };
         }
 
         /// <summary>Runs one command line; false once the program should stop.</summary>
@@ -64,7 +71,8 @@ namespace Host
                         Find(chosen[0]).GetComponent<Dropdown>().value = (int)Number(chosen[1]);
                         break;
                     case "key":
-                        Input.Press(Key(arg));
+                        var pressed = arg.Split(' ');
+                        WithKeys(pressed.Skip(1), () => Input.Press(Key(pressed[0])));
                         break;
                     case "hold":
                         var held = arg.Split(' ');
@@ -78,7 +86,17 @@ namespace Host
                         var m = arg.Split(' ');
                         Input.SetMouse(Number(m[0]), Number(m[1]));
                         if (m.Length > 2)
-                            Input.Press(KeyCode.Mouse0 + (int)Number(m[2]));
+                            WithKeys(m.Skip(3), () => Input.Press(KeyCode.Mouse0 + (int)Number(m[2])));
+                        break;
+                    case "drag":
+                        var d = arg.Split(' ');
+                        WithKeys(d.Skip(5), () => Drag(Number(d[0]), Number(d[1]), Number(d[2]), Number(d[3]), KeyCode.Mouse0 + (d.Length > 4 ? (int)Number(d[4]) : 0)));
+                        break;
+                    case "scroll":
+                        Input.Scroll(Number(arg));
+                        break;
+                    case "file":
+                        fileAnswers.Enqueue(arg);
                         break;
                     default:
                         output.WriteLine("unknown command: " + parts[0]);
@@ -90,6 +108,10 @@ namespace Host
             catch (CommandError e)
             {
                 output.WriteLine("error: " + e.Message);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
             PrintChanges();
             return !Application.quitRequested;
@@ -110,6 +132,33 @@ namespace Host
                 output.WriteLine("(the game quit)");
         }
 
+        /// <summary>Holds the keys (LeftControl, LeftShift) around a press, as Ctrl+click does.</summary>
+        static void WithKeys(IEnumerable<string> names, Action press)
+        {
+            var keys = names.Select(Key).ToList();
+            keys.ForEach(k => Input.Hold(k, 1f));
+            press();
+            if (keys.Count == 0)
+                return;
+            PlayerLoop.Run(0.1f);
+            keys.ForEach(Input.Release);
+        }
+
+        /// <summary>Presses the button at the start, moves the mouse to the end over ten frames, and
+        /// lets the button go there.</summary>
+        static void Drag(float x1, float y1, float x2, float y2, KeyCode button)
+        {
+            Input.SetMouse(x1, y1);
+            Input.Hold(button, 1f);
+            for (int i = 1; i <= 10; i++)
+            {
+                PlayerLoop.Step();
+                Input.SetMouse(x1 + (x2 - x1) * i / 10f, y1 + (y2 - y1) * i / 10f);
+            }
+            PlayerLoop.Step();
+            Input.Release(button);
+        }
+
         static float Number(string s)
         {
             if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var v))
@@ -125,10 +174,14 @@ namespace Host
         }
 
         /// <summary>A path from a root (Canvas/Panel/Button), else the end of a path (Panel/Button,
-        /// Button) that is unique among active objects.</summary>
+        /// Button) that is unique among active objects; PATH#N is the N-th object at PATH (the same
+        /// list's entries).</summary>
         public static GameObject Find(string path)
         {
-            var found = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int n))
+                return FindAll(path.Substring(0, hash)).ElementAtOrDefault(n - 1) ?? throw new CommandError("no active object " + path);
+            var found = FindAll(path);
             var fromRoot = found.Where(g => ScreenText.PathOf(g) == path).ToList();
             if (fromRoot.Count > 0)
                 return fromRoot[0];
@@ -137,6 +190,11 @@ namespace Host
             if (found.Count > 1)
                 throw new CommandError(path + " is not unique: " + string.Join(", ", found.Select(ScreenText.PathOf)));
             return found[0];
+        }
+
+        static List<GameObject> FindAll(string path)
+        {
+            return PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
         }
 
         /// <summary>A pointer click: the first Button or Toggle from the object up, as the event

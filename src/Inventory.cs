@@ -98,7 +98,8 @@ public class Inventory : CompHero
 
     public void ReEquipWeapon(uint indexWeapon,int idHero){
 
-        WeaponItem[] weapons = hero.observer.Weapons();
+        // A bare preview (the survival editor's markers) has no observer: its hero's weapons by id.
+        WeaponItem[] weapons = hero && hero.observer ? hero.observer.Weapons() : FindObjectOfType<HeroDB>().AllHero[idHero].weaponDB.weaponList;
         
         #region RightHand
         if (rightHand)

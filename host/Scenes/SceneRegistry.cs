@@ -13,6 +13,7 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_1"] = () => Creditos.Build(1);
             SceneManager.builders["Creditos_2"] = () => Creditos.Build(2);
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
+            SceneManager.builders["EditorSurvival"] = EditorSurvival.Build;
         }
     }
 }

@@ -38,9 +38,10 @@ namespace UnityEngine
         static readonly List<KeyCode> toPress = new List<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static int frame = -1;
+        static Vector2 scrollDelta, scrollToGive;
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
+        public static Vector2 mouseScrollDelta { get { Sync(); return scrollDelta; } set { scrollDelta = value; } }
         public static Touch[] touches { get; set; } = new Touch[0];
         public static int touchCount { get { return touches.Length; } }
         public static bool multiTouchEnabled { get; set; } = true;
@@ -61,6 +62,12 @@ namespace UnityEngine
         }
 
         public static void SetMouse(float x, float y) { mousePosition = new Vector3(x, y, 0f); }
+
+        /// <summary>Lets a held key go in the next frame.</summary>
+        public static void Release(KeyCode key) { releaseAt[key] = 0f; }
+
+        /// <summary>Turns the wheel by y for the next frame.</summary>
+        public static void Scroll(float y) { scrollToGive = new Vector2(0f, y); }
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
         /// <summary>Brings key states up to this frame: pressed keys go down, expired ones up.</summary>
@@ -71,6 +78,8 @@ namespace UnityEngine
             frame = Time.frameCount;
             down.Clear();
             up.Clear();
+            scrollDelta = scrollToGive;
+            scrollToGive = Vector2.zero;
             foreach (var key in held.ToArray())
                 if (releaseAt.TryGetValue(key, out var t) && Time.unscaledTime >= t)
                 {
@@ -121,7 +130,7 @@ namespace UnityEngine
             axes.Clear();
             frame = -1;
             mousePosition = Vector3.zero;
-            mouseScrollDelta = Vector2.zero;
+            mouseScrollDelta = scrollToGive = Vector2.zero;
             touches = new Touch[0];
         }
     }

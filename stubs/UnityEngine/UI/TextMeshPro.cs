@@ -72,12 +72,18 @@ namespace TMPro
             if (!Clickable())
                 return false;
             Select();
-            text = value;
-            var es = EventSystem.current;
-            if (es != null && es.currentSelectedGameObject == gameObject)
-                es.SetSelectedGameObject(null);
-            else
-                m_OnEndEdit.Invoke(m_Text);
+            try
+            {
+                text = value;
+            }
+            finally
+            {
+                var es = EventSystem.current;
+                if (es != null && es.currentSelectedGameObject == gameObject)
+                    es.SetSelectedGameObject(null);
+                else
+                    m_OnEndEdit.Invoke(m_Text);
+            }
             return true;
         }
 
