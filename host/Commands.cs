@@ -174,14 +174,19 @@ namespace Host
         }
 
         /// <summary>A path from a root (Canvas/Panel/Button), else the end of a path (Panel/Button,
-        /// Button) that is unique among active objects; PATH#N is the N-th object at PATH (the same
-        /// list's entries).</summary>
+        /// Button) that is unique among active objects.</summary>
         public static GameObject Find(string path)
         {
+            // PATH#N: the Nth of the objects at PATH (the clones of a list, say).
             int hash = path.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int n))
-                return FindAll(path.Substring(0, hash)).ElementAtOrDefault(n - 1) ?? throw new CommandError("no active object " + path);
-            var found = FindAll(path);
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth))
+            {
+                var all = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path.Substring(0, hash))).ToList();
+                if (nth < 1 || nth > all.Count)
+                    throw new CommandError("no active object at " + path);
+                return all[nth - 1];
+            }
+            var found = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
             var fromRoot = found.Where(g => ScreenText.PathOf(g) == path).ToList();
             if (fromRoot.Count > 0)
                 return fromRoot[0];
@@ -190,11 +195,6 @@ namespace Host
             if (found.Count > 1)
                 throw new CommandError(path + " is not unique: " + string.Join(", ", found.Select(ScreenText.PathOf)));
             return found[0];
-        }
-
-        static List<GameObject> FindAll(string path)
-        {
-            return PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
         }
 
         /// <summary>A pointer click: the first Button or Toggle from the object up, as the event

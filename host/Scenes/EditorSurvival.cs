@@ -116,7 +116,8 @@ namespace Host.Scenes
             }
             foreach (var hero in heroDB.GetAll())
             {
-                hero.weaponDB = hero.weaponDB ?? weapons;
+                if (hero.weaponDB == null || hero.weaponDB.weaponList.Length == 0)
+                    hero.weaponDB = weapons;
                 if (hero.heroPrefab == null)
                 {
                     var preview = Scenes.Build.Object<Inventory>(hero.heroName, prefabs.transform);
