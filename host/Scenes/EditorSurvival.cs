@@ -3,6 +3,7 @@
 // key controllers with the move/rotate/delay tools, and the panels: file menu, header and wave
 // groups, map settings, hero library, characters and their settings, and the alert dialog. One
 // SurvivalConfig is shared by all, as in the scene.
+using System.IO;
 using Survival;
 using SurvivalEditor;
 using TMPro;
@@ -15,6 +16,7 @@ namespace Host.Scenes
     {
         public static void Build()
         {
+            SurvivalIO.folderPath = Path.Combine(Application.persistentDataPath, SurvivalIO.folderStore);
             var heroDB = StartUp.Create().GetComponent<HeroDB>();
             var config = ScriptableObject.CreateInstance<SurvivalConfig>();
             var root = Scenes.Build.Child("Editor", null).transform;

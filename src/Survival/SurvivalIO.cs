@@ -12,7 +12,7 @@ namespace Survival
     {
         public static string fileExt = "surv"; //extension del archivos
         public static string folderStore = "survival"; //Nombre de la carpeta donde se almacenará el contenido de los survival
-        public static string folderPath { get { return Path.Combine(Application.persistentDataPath, folderStore); } } //Sitio donde se almacenará el contenido de los survival
+        public static string folderPath = Path.Combine(Application.persistentDataPath, folderStore); //Sitio donde se almacenará el contenido de los survival
 
         /// <summary>
         /// Obtiene la información de todos los ficheros survival de la carpeta folderPath
