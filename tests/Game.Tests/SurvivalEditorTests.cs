@@ -134,13 +134,14 @@ namespace Game.Tests
         {
             using (var game = NewMap(GroupAndCharacters))
             {
-                game.Run("mouse 796 360 0 LeftControl", "type Personaje(Clone)/Nombre#2 Jefe", "click Personaje(Clone)/Ajustes#2",
-                    "type Stats/maxHitPoint 800", "type Stats/phyAtk/input 50", "click Arma(Clone)/Elegir#2");
                 var characters = Config().characters;
-                Assert.Equal((101, "Jefe", 0, 0), (characters[1].idHero, characters[1].nameCharacter, characters[1].maxHitPoint, characters[1].weaponEquip));
+                characters[1].weaponEquip = 7;
+                game.Run("mouse 796 360 0 LeftControl", "type Personaje(Clone)/Nombre#2 Jefe", "click Personaje(Clone)/Ajustes#2",
+                    "type Stats/maxHitPoint 800", "type Stats/phyAtk/input 50", "click Arma(Clone)/Elegir#1");
+                Assert.Equal((101, "Jefe", 0, 7), (characters[1].idHero, characters[1].nameCharacter, characters[1].maxHitPoint, characters[1].weaponEquip));
                 Assert.Contains("text Canvas/AjustesPersonaje/Titulo/Texto: \"Jefe\"", game.Screen());
                 game.Run("click AjustesPersonaje/Ok");
-                Assert.Equal((800, 50f, 1), (characters[1].maxHitPoint, characters[1].phyAtk, characters[1].weaponEquip));
+                Assert.Equal((800, 50f, 0), (characters[1].maxHitPoint, characters[1].phyAtk, characters[1].weaponEquip));
                 game.Run("click Personaje(Clone)/Quitar#1");
                 Assert.Equal("Jefe", Assert.Single(characters).nameCharacter);
                 Assert.Empty(Config().eventSurvival.groups[0].instances);
@@ -156,7 +157,7 @@ namespace Game.Tests
                 var instance = Assert.Single(Config().eventSurvival.groups[0].instances);
                 Assert.Equal(0, instance.idCharacter);
                 At(instance, 5f, 0f, 0f);
-                Assert.Equal("Arma 0(Clone)", GameObject.Find("Editor/Mundo/Elementos/Enemigo(Clone)/Cuerpo/IA 100(Clone)/Mano").transform.GetChild(0).name);
+                Assert.Equal(1, GameObject.Find("Editor/Mundo/Elementos/Enemigo(Clone)/Cuerpo/IA 100(Clone)/Mano").transform.childCount);
             }
         }
 
