@@ -1,5 +1,5 @@
 // Stand-in for Unity's Input (UnityEngine): keys, mouse buttons and position, scroll, touches, axes
-// and buttons, fed by the host (Press, Hold, SetMouse, SetAxis) and read by the scripts, headless.
+// and buttons, fed by the host (Press, Hold, Release, SetMouse, Scroll, SetAxis) and read by the scripts, headless.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -65,7 +65,7 @@ namespace TMPro
         }
 
         /// <summary>What typing does, as the host sends it: selects the field (onSelect), sets the
-        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect). Returns whether it took the
+        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect), also when a listener throws. Returns whether it took the
         /// text (active and interactable).</summary>
         public bool Type(string value)
         {
