@@ -65,8 +65,8 @@ namespace TMPro
         }
 
         /// <summary>What typing does, as the host sends it: selects the field (onSelect), sets the
-        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect), also when a listener throws. Returns whether it took the
-        /// text (active and interactable).</summary>
+        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect), also when a listener throws.
+        /// Returns whether it took the text (active and interactable).</summary>
         public bool Type(string value)
         {
             if (!Clickable())
