@@ -15,6 +15,7 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
             SceneManager.builders["Tienda"] = Tienda.Build;
             SceneManager.builders["Aventura"] = Aventura.Build;
+            SceneManager.builders["EditorSurvival"] = EditorSurvival.Build;
             SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
             SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
             SceneManager.builders["InventarioHero"] = InventarioHero.Build;

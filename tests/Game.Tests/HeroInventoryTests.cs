@@ -90,7 +90,7 @@ namespace Game.Tests
                 game.Start("InventarioHero");
                 Assert.Equal(1, DataStore1.dataUser.GetHeroSelect().idSkillButton_1);
 
-                game.Run("mouse 0 0", "hold Mouse0 1", "mouse 640 0", "wait 1");
+                game.Run("drag 0 0 640 0");
                 var stage = Object.FindObjectOfType<HeroMuestraController>().hero_contend.transform;
                 Assert.Equal(-150f, Mathf.DeltaAngle(0f, stage.eulerAngles.y), 1);
             }
