@@ -21,6 +21,10 @@ namespace Host.Scenes
             SceneManager.builders["StatisticsEndGame"] = StatisticsEndGame.Build;
             SceneManager.builders["Survival"] = SurvivalScene.Build;
             SceneManager.builders["MapaSurvival1"] = () => MapaSurvival.Build("MapaSurvival1");
+            SceneManager.builders["EditorSurvival"] = EditorSurvival.Build;
+            SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
+            SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
+            SceneManager.builders["InventarioHero"] = InventarioHero.Build;
         }
     }
 }

@@ -65,19 +65,25 @@ namespace TMPro
         }
 
         /// <summary>What typing does, as the host sends it: selects the field (onSelect), sets the
-        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect). Returns whether it took the
-        /// text (active and interactable).</summary>
+        /// text (onValueChanged), then leaves it (onEndEdit, onDeselect), also when a listener throws.
+        /// Returns whether it took the text (active and interactable).</summary>
         public bool Type(string value)
         {
             if (!Clickable())
                 return false;
             Select();
-            text = value;
-            var es = EventSystem.current;
-            if (es != null && es.currentSelectedGameObject == gameObject)
-                es.SetSelectedGameObject(null);
-            else
-                m_OnEndEdit.Invoke(m_Text);
+            try
+            {
+                text = value;
+            }
+            finally
+            {
+                var es = EventSystem.current;
+                if (es != null && es.currentSelectedGameObject == gameObject)
+                    es.SetSelectedGameObject(null);
+                else
+                    m_OnEndEdit.Invoke(m_Text);
+            }
             return true;
         }
 
