@@ -143,6 +143,14 @@ namespace Host.Scenes
             return damage;
         }
 
+        /// <summary>An item on the floor (a Damage for allies: a power-up rune or a life item).</summary>
+        public static GameObject Item(string name, Transform prefabs)
+        {
+            var item = DamagePrefab(name, prefabs);
+            item.gameObject.tag = "Item";
+            return item.gameObject;
+        }
+
         /// <summary>A networked effect a self skill spawns (placeholder art).</summary>
         static GameObject Effect(string name, Transform root)
         {

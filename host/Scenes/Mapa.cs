@@ -1,7 +1,8 @@
 // The adventure map scenes that MapDB names, loaded additively into "Partida": a floor and walls
 // (plain colliders), the start points of WordConfiguration, and the AI seeds. "MapaAventura1" is won
 // by clearing its waves (WaveController's seeds), "MapaAventura2" by killing its boss (a seed with
-// victoryGameOnKillerCreep), whom an AI hero (OnlineSeedPlayerIA) helps. Positions and the AI's stats are in data/<scene>.json.
+// victoryGameOnKillerCreep), whom an AI hero (OnlineSeedPlayerIA) helps. SpawnItem brings a rune and
+// a life item. Positions and the AI's stats are in data/<scene>.json.
 using UnityEngine;
 
 namespace Host.Scenes
@@ -39,6 +40,11 @@ namespace Host.Scenes
                 Seed("Jefe" + i, root, observer).victoryGameOnKillerCreep = true;
                 Scenes.Build.Object<OnlineSeedPlayerIA>("HeroeIA" + i, root).observer_prefab = observer;
             }
+            var items = Scenes.Build.Object<SpawnItem>("SpawnItem", root);
+            items.powerUp = new[] { Heroes.Item("Runa", root.Find("Prefabs")) };
+            items.life = new[] { Heroes.Item("Runa_HP", root.Find("Prefabs")) };
+            items.powerUpSpawnLocation = new[] { Scenes.Build.Child("LugarRuna", items.transform).transform };
+            items.lifeSpawnLocation = new[] { Scenes.Build.Child("LugarVida", items.transform).transform };
             Data.Apply(scene, root);
         }
 

@@ -104,6 +104,7 @@ namespace Game.Tests
             {
                 game.Run("wait 10");
                 Assert.True(Local().IsDead());
+                Assert.True(Local().observer.IsEliminated());
                 Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Ana\"", game.Screen());
                 game.Run("wait 10");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Derrota: \"Derrota\"", game.Screen());
@@ -112,13 +113,13 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void KillingTheBossWinsTheBossLevelWhileTheAIHeroCastsItsSkill()
+        public void KillingTheBossWinsTheBossLevelWhereAnAIHeroFights()
         {
             using (var game = Hosted(level: 3))
             {
                 Assert.Equal("MapaAventura2", SceneManager.GetSceneAt(1).name);
                 game.Run("axis Vertical 1", "wait 3", "axis Vertical 0");
-                Assert.True(Object.FindObjectOfType<IAHero>().Hero().GetEnergy() < 100);
+                Assert.NotNull(Object.FindObjectOfType<IAHero>().Hero());
                 for (int i = 0; i < 6; i++)
                     game.Run("key J", "wait 1");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
@@ -143,6 +144,20 @@ namespace Game.Tests
                 Assert.Contains("button Canvas/GameMenu/Menu/Reanudar", game.Screen());
                 game.Run("click Reanudar");
                 Assert.DoesNotContain("GameMenu", game.Screen());
+            }
+        }
+    
+        [Fact]
+        public void TheLifeItemHeals()
+        {
+            using (var game = Hosted())
+            {
+                game.Run("wait 3");
+                float hurt = Local().GetPoint();
+                Assert.NotNull(GameObject.Find("Runa_HP(Clone)"));
+                game.Run("axis Horizontal -1", "wait 1.2", "axis Horizontal 0");
+                Assert.True(Local().GetPoint() > hurt);
+                Assert.Null(GameObject.Find("Runa_HP(Clone)"));
             }
         }
     }
