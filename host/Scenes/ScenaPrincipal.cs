@@ -35,7 +35,13 @@ namespace Host.Scenes
             Ui.Button("Descargas", drawer.transform, options, "ShowEstadisticas");
             options.optionsController = drawer;
             options.setting = Setting(canvas);
-            options.download = Scenes.Build.Fill(Ui.Panel<PanelDownload>("PanelDownload", canvas));
+            options.download = Ui.Panel<PanelDownload>("PanelDownload", canvas);
+            options.download.b_prefab = Scenes.Build.Object<ButtonDownload>("Enlace", options.download.transform);
+            Ui.Listen(options.download.b_prefab.gameObject.AddComponent<Button>().onClick, options.download.b_prefab, "Click");
+            Scenes.Build.Fill(options.download.b_prefab);
+            Scenes.Build.Fill(options.download);
+            Ui.Button("Cerrar", options.download.transform, options.download, "Hide");
+            SurvivalDownload.url = SurvivalScene.Url;
             options.AdvertenciaSurvival = Ui.Panel<AdvertenciaSurvival>("AdvertenciaSurvival", canvas);
             Ui.Button("Aceptar", options.AdvertenciaSurvival.transform, options.AdvertenciaSurvival, "Aceptar");
             foreach (var panel in new TransitionUI[] { options.setting, options.download, options.AdvertenciaSurvival })
