@@ -166,7 +166,6 @@ namespace Host.Scenes
                 return found.gameObject;
             var popup = Build.Object<DamagePopup>("DamagePopup", root);
             popup.textMesh = Build.Object<TMPro.TextMeshPro>("Texto", root).gameObject;
-            popup.textMesh.SetActive(false);
             return popup.gameObject;
         }
 

@@ -65,6 +65,9 @@ namespace Game.Tests
                 game.Run("click Continuar", "wait 2");
                 Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
                 Assert.Contains("text Canvas/LevelSelect/Tabloide/Popup/Recompensa/Contenido/Monedas: \"100\"", game.Screen());
+                game.Start("Aventura").Run("click Crear", "wait 1", "click Elegir", "wait 1");
+                Assert.Contains("image Canvas/LevelSelect/Detalles/Estrellas: Estrellas 3", game.Screen());
+                Assert.Equal(3, DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0).stars);
             }
         }
     
@@ -158,6 +161,20 @@ namespace Game.Tests
                 game.Run("axis Horizontal -1", "wait 1.2", "axis Horizontal 0");
                 Assert.True(Local().GetPoint() > hurt);
                 Assert.Null(GameObject.Find("Runa_HP(Clone)"));
+            }
+        }
+    
+        [Fact]
+        public void AnAttackHitsByTheDamageFormulaWithAPopup()
+        {
+            using (var game = Hosted())
+            {
+                var creep = Object.FindObjectOfType<HeroIA>();
+                for (int i = 0; i < 80 && creep.GetPoint() == 20; i++)
+                    game.Run(i % 10 == 0 ? "key J" : "wait 0.1");
+                // (15² / (15 + 5)) + (10² / (10 + 5)) = 17.9 of the creep's 20
+                Assert.Equal(2, creep.GetPoint());
+                Assert.Contains("text DamagePopup(Clone)/Texto(Clone): \"17\"", game.Screen());
             }
         }
     }
