@@ -9,7 +9,7 @@ namespace Host.Scenes
 {
     public static class Mapa
     {
-        public static void Build(string scene, int waves, int bosses)
+        public static void Build(string scene, int waves, int bosses, System.Action<Transform, NetObserverIA> parts = null)
         {
             var root = new GameObject("Mapa").transform;
             Scenes.Build.Child("Suelo", root).AddComponent<BoxCollider>();
@@ -45,6 +45,7 @@ namespace Host.Scenes
             items.life = new[] { Heroes.Item("Runa_HP", root.Find("Prefabs")) };
             items.powerUpSpawnLocation = new[] { Scenes.Build.Child("LugarRuna", items.transform).transform };
             items.lifeSpawnLocation = new[] { Scenes.Build.Child("LugarVida", items.transform).transform };
+            parts?.Invoke(root, observer);
             Data.Apply(scene, root);
         }
 

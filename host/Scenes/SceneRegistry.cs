@@ -19,6 +19,12 @@ namespace Host.Scenes
             SceneManager.builders["MapaAventura1"] = () => Mapa.Build("MapaAventura1", 2, 0);
             SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);
             SceneManager.builders["StatisticsEndGame"] = StatisticsEndGame.Build;
+            SceneManager.builders["Survival"] = SurvivalScene.Build;
+            SceneManager.builders["MapaSurvival1"] = () => MapaSurvival.Build("MapaSurvival1");
+            SceneManager.builders["EditorSurvival"] = EditorSurvival.Build;
+            SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
+            SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
+            SceneManager.builders["InventarioHero"] = InventarioHero.Build;
         }
     }
 }
