@@ -58,6 +58,7 @@ public class Panel_SelectorMapa : MonoBehaviour
     }
     
     public void ChangeBetHonor (int index) {
+        bet_honor.SaveState();
         // Option index maps straight to the bet, since the options are contiguous from 0.
         dataMapConfig.bet_honor = (index * 10);
     }

@@ -15,6 +15,8 @@ namespace Game.Tests
 
         public TestGame Start(string scene = null)
         {
+            // The network ports of this test run, apart from other runs on this machine.
+            Environment.SetEnvironmentVariable("GAME_NET_PORT_OFFSET", (Environment.ProcessId % 1000 * 10).ToString());
             DataStore1.dataUser = null;
             DataStore1.dataApp = null;
             Player.Start(scene, DataPath);

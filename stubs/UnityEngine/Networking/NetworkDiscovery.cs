@@ -44,7 +44,7 @@ namespace UnityEngine.Networking
                 return false;
             }
             var udp = new UdpClient(AddressFamily.InterNetwork) { EnableBroadcast = true };
-            var to = new IPEndPoint(LoopbackBroadcast, broadcastPort);
+            var to = new IPEndPoint(LoopbackBroadcast, NetworkTransport.Port(broadcastPort));
             timer = new Timer(_ =>
             {
                 try
@@ -73,7 +73,7 @@ namespace UnityEngine.Networking
             try
             {
                 udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                udp.Client.Bind(new IPEndPoint(LoopbackBroadcast, broadcastPort));
+                udp.Client.Bind(new IPEndPoint(LoopbackBroadcast, NetworkTransport.Port(broadcastPort)));
             }
             catch (SocketException e)
             {

@@ -36,6 +36,15 @@ namespace UnityEngine.Networking
             PlayerLoop.networkStep = Pump;
         }
 
+        /// <summary>A port as used on this machine: shifted by the setting GAME_NET_PORT_OFFSET, so
+        /// programs that should not meet (parallel test runs) use ports of their own.</summary>
+        internal static int Port(int port)
+        {
+            int offset;
+            int.TryParse(Environment.GetEnvironmentVariable("GAME_NET_PORT_OFFSET"), out offset);
+            return port + offset;
+        }
+
         /// <summary>Only this machine is reachable: the loopback addresses and "localhost".</summary>
         internal static IPAddress Loopback(string address)
         {
@@ -55,12 +64,12 @@ namespace UnityEngine.Networking
             StopListening();
             try
             {
-                listener = new TcpListener(IPAddress.Loopback, port);
+                listener = new TcpListener(IPAddress.Loopback, Port(port));
                 listener.Start();
             }
             catch (SocketException e)
             {
-                Debug.LogWarning("NetworkServer: cannot listen on port " + port + " (" + e.SocketErrorCode + "); only the host's own client can play.");
+                Debug.LogWarning("NetworkServer: cannot listen on port " + Port(port) + " (" + e.SocketErrorCode + "); only the host's own client can play.");
                 listener = null;
                 return false;
             }
@@ -124,7 +133,7 @@ namespace UnityEngine.Networking
                 bool ok;
                 try
                 {
-                    ok = tcp.ConnectAsync(ip, port).Wait(5000) && tcp.Connected;
+                    ok = tcp.ConnectAsync(ip, Port(port)).Wait(5000) && tcp.Connected;
                 }
                 catch (Exception)
                 {

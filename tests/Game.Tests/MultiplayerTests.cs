@@ -1,0 +1,201 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Murtiplayer;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MultiplayerTests
+    {
+        /// <summary>A saved user (hero 1) with that nick and honor, in its own data folder.</summary>
+        static TestGame User(string nick, int gloria)
+        {
+            var game = new TestGame().Start("Dialog");
+            UnityEngine.Object.FindObjectOfType<DataStore1MB>().InitConHero(1);
+            DataStore1.dataUser.SetNick(nick);
+            DataStore1.dataUser.recursos.gloria = gloria;
+            DataStore1.SaveDataUser();
+            return game;
+        }
+
+        /// <summary>Ana (honor 20) in "Multijugador" on the match setup panel.</summary>
+        static TestGame Setup()
+        {
+            var game = User("Ana", 20).Start("Multijugador");
+            game.Run("wait 1", "click Crear", "wait 1");
+            return game;
+        }
+
+        /// <summary>Ana hosts a match on Arena: against all, 2 or 4 players, Deathmatch, the bet.</summary>
+        static TestGame Hosting(int players, int bet)
+        {
+            var game = Setup();
+            game.Run("choose Jugadores " + (players / 2 - 1), "choose Victoria 2", "choose Apuesta " + bet / 10, "click CrearPartida", "wait 2");
+            return game;
+        }
+
+        /// <summary>The second player: the program in another process, on the data folder of user,
+        /// in "Multijugador", typing lines as they are given.</summary>
+        sealed class Remote : IDisposable
+        {
+            readonly Process process;
+            readonly StringBuilder output = new StringBuilder();
+            readonly TestGame game;
+
+            public Remote(TestGame game, TestGame user)
+            {
+                this.game = game;
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + " Multijugador")
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                };
+                start.Environment["GAME_DATA_PATH"] = user.DataPath;
+                process = Process.Start(start);
+                process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+            }
+
+            public string Output { get { lock (output) return output.ToString(); } }
+
+            public void Type(params string[] lines)
+            {
+                foreach (var line in lines)
+                    process.StandardInput.WriteLine(line);
+            }
+
+            /// <summary>What the remote program's screen shows now.</summary>
+            public string Screen()
+            {
+                int from = Output.Length;
+                Type("screen", "scene");
+                WaitFor("> scene", 10, from);
+                return Output.Substring(from);
+            }
+
+            /// <summary>This program keeps running until the remote one printed text (after from).</summary>
+            public void WaitFor(string text, float seconds = 30, int from = 0)
+            {
+                var clock = Stopwatch.StartNew();
+                while (Output.IndexOf(text, from) < 0)
+                {
+                    Assert.True(clock.Elapsed.TotalSeconds < seconds, "the second program did not show " + text + ":\n" + Output);
+                    game.Run("wait 0.2");
+                }
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                    process.Kill();
+            }
+        }
+
+        /// <summary>This program keeps running until its screen shows text.</summary>
+        static void WaitForScreen(TestGame game, string text, float seconds = 30)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!game.Screen().Contains(text))
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, "the screen did not show " + text + ":\n" + game.Screen());
+                game.Run("wait 0.2");
+            }
+        }
+
+        [Fact]
+        public void OpenShowsCreateJoinAndThePendingRewardAndBackGoesToTheMainMenu()
+        {
+            MultiplayerRewardPopup.showCartel = true;
+            MultiplayerRewardPopup.honor = 20;
+            using (var game = User("Ana", 0).Start("Multijugador"))
+            {
+                game.Run("wait 1");
+                string screen = game.Screen();
+                Assert.Contains("button Canvas/Lobby/CreateUnirse/Unirse", screen);
+                Assert.Contains("text Canvas/RewardPopup/Contenido/Titulo: \"¡Te has ganado!\"", screen);
+                Assert.Contains("text Canvas/RewardPopup/Contenido/Honor: \"20\"", screen);
+                Assert.NotNull(ActionNetManager.instance.onClientDisconect);
+                Assert.NotNull(ActionNetManager.instance.eventLobby.eventAddClientInRanura);
+
+                game.Run("click Cerrar", "click CreateUnirse/Atras", "wait 2");
+                Assert.DoesNotContain("RewardPopup", game.Screen());
+                Assert.Equal("ScenaPrincipal", SceneManager.GetActiveScene().name);
+                Assert.False(ActionNetManager.instance);
+            }
+        }
+
+        [Fact]
+        public void SetupFillsTheMatchFromTheMultiplayerMapsLimitsTheBetAndKeepsTheChoices()
+        {
+            using (var game = Setup())
+            {
+                game.Run("choose Mapa 1", "choose Jugadores 1", "choose Victoria 1", "choose Cantidad 1", "choose Apuesta 2");
+                var config = UnityEngine.Object.FindObjectOfType<Panel_SelectorMapa>().dataMapConfig;
+                Assert.Equal((TypeGameMode.Equipo, NumberClient.four, ModeVictory.Deathmatch, 5, 20), (config.mode_select, config.number_client, config.mode_victory, config.count_data, config.bet_honor));
+                Assert.Equal(3, UnityEngine.Object.FindObjectOfType<Panel_SelectorMapa>().bet_honor.drop.options.Count);
+
+                game.Start("Multijugador");
+                game.Run("wait 1", "click Crear", "wait 1");
+                string screen = game.Screen();
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Mapa: 1 \"Fortaleza\"", screen);
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Modo: 0 \"Por equipos\"", screen);
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Jugadores: 1 \"4 Jugadores\"", screen);
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Victoria: 1 \"Masacre\"", screen);
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Cantidad: 1 \"5 Muertes\"", screen);
+                Assert.Contains("dropdown Canvas/Lobby/SelectorMapa/Apuesta: 2 \"20\"", screen);
+            }
+        }
+
+        [Fact]
+        public void CreateBroadcastsTheMatchStartsTheHostAndShowsTheOwnSlotAndAddress()
+        {
+            using (var game = Hosting(2, 10))
+            {
+                Assert.True(NetworkServer.active);
+                Assert.Equal("Ana/3/0/0/2/0/10/1<end>", NetDiscovery.instance.broadcastData);
+                Assert.Equal((2, 2), (ActionNetManager.instance.minPlayers, ActionNetManager.instance.maxPlayers));
+                string screen = game.Screen();
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/Nombre: \"Ana_Contra todos\"", screen);
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Ranuras/RanuraIzq(Clone)/Contenido/Nick: \"Ana\"", screen);
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/HonorEnJuego/Cantidad: \"10\"", screen);
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/MiIP/Direccion/Octeto0: \"127\"", screen);
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/MiIP/Direccion/Octeto3: \"1\"", screen);
+            }
+        }
+
+        [Fact]
+        public void SecondProgramFindsTheMatchJoinsWithTheBetAndBothLobbiesShowBoth()
+        {
+            using (var poor = User("Cris", 5))
+            using (var beto = User("Beto", 20))
+            using (var game = Hosting(2, 10))
+            {
+                using (var remote = new Remote(game, poor))
+                {
+                    remote.Type("wait 1", "click Unirse", "wait 1", "click IP/Conectar", "wait 3");
+                    remote.WaitFor("log: Cliente externo del servidor");
+                    Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", remote.Screen());
+                    Assert.DoesNotContain("Nick: \"Cris\"", game.Screen());
+                }
+                using (var remote = new Remote(game, beto))
+                {
+                    remote.Type("wait 1", "click Unirse", "wait 3", "click Partida(Clone)");
+                    remote.WaitFor("text Canvas/Lobby/UnirsePartida/PartidaSelectView/Victoria: \"Masacre\"");
+                    Assert.Contains("image Canvas/Lobby/UnirsePartida/PartidaSelectView/IconoUnirse: Con apuesta", remote.Output);
+                    remote.Type("click PartidaSelectView/Unirse", "wait 1", "click Entrar", "wait 3");
+                    WaitForScreen(game, "RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+                    remote.WaitFor("RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+                    Assert.Contains("RanuraIzq(Clone)/Contenido/Nick: \"Ana\"", remote.Output);
+                    Assert.Contains("text Canvas/Lobby/PartidaCreada/HonorEnJuego/Cantidad: \"20\"", game.Screen());
+                    Assert.Equal("Ana/3/0/0/2/0/10/2<end>", NetDiscovery.instance.broadcastData);
+                }
+            }
+        }
+    }
+}
