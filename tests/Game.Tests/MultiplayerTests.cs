@@ -197,5 +197,48 @@ namespace Game.Tests
                 }
             }
         }
+
+        [Fact]
+        public void InTheLobbyPlayersMoveTheHostKicksAClientLeavesAndTheHostsBackEndsItForBoth()
+        {
+            const string slot2 = "Canvas/Lobby/PartidaCreada/Todos/Ranuras/RanuraDer(Clone)/Contenido/Nick: \"Beto\"";
+            using (var beto = User("Beto", 0))
+            using (var game = Hosting(4, 0))
+            using (var remote = new Remote(game, beto))
+            {
+                remote.Type("wait 1", "click Unirse", "wait 1", "click IP/Conectar", "wait 2");
+                WaitForScreen(game, "RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"50 %\"", game.Screen());
+                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
+                remote.Type("click RanuraDer(Clone)", "wait 1");
+                WaitForScreen(game, slot2);
+                remote.WaitFor("+ text " + slot2);
+                Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"0 %\"", game.Screen());
+                Assert.Equal("Ana/3/0/0/2/1/0/2<end>", NetDiscovery.instance.broadcastData);
+
+                game.Run("click RanuraDer(Clone)/Expulsar", "wait 3");
+                Assert.DoesNotContain("Beto", game.Screen());
+                Assert.Equal("Ana/3/0/0/2/1/0/1<end>", NetDiscovery.instance.broadcastData);
+                Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", remote.Screen());
+
+                remote.Type("click IP/Conectar", "wait 2");
+                WaitForScreen(game, "Nick: \"Beto\"");
+                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"", 30, remote.Output.LastIndexOf("> click IP/Conectar"));
+                remote.Type("click PartidaCreada/Atras", "wait 2");
+                game.Run("wait 3");
+                Assert.DoesNotContain("Beto", game.Screen());
+                Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", remote.Screen());
+
+                remote.Type("click IP/Conectar", "wait 2");
+                WaitForScreen(game, "Nick: \"Beto\"");
+                game.Run("wait 2", "click PartidaCreada/Atras", "wait 3");
+                Assert.Contains("button Canvas/Lobby/SelectorMapa/CrearPartida", game.Screen());
+                Assert.False(NetworkServer.active);
+                remote.Type("wait 4");
+                string screen = remote.Screen();
+                Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", screen);
+                Assert.DoesNotContain("Partida(Clone)", screen);
+            }
+        }
     }
 }

@@ -23,11 +23,11 @@ namespace UnityEngine.Networking
         static double pacedWall = -1;
         static float pacedGame;
 
-        /// <summary>Open discovery sockets (broadcasting or listening).</summary>
-        internal static int discoveries;
+        /// <summary>Open discovery sockets (broadcasting or listening), and connections being made.</summary>
+        internal static int discoveries, connecting;
 
         /// <summary>True while a socket is open: the program keeps stepping frames between commands.</summary>
-        public static bool IsStarted { get { return listener != null || open.Count > 0 || discoveries > 0; } }
+        public static bool IsStarted { get { return listener != null || open.Count > 0 || discoveries > 0 || connecting > 0; } }
 
         /// <summary>Runs an action on the main thread at the next frame.</summary>
         internal static void Post(Action action)
@@ -127,6 +127,7 @@ namespace UnityEngine.Networking
                 Post(failed);
                 return;
             }
+            connecting++;
             new Thread(() =>
             {
                 var tcp = new TcpClient(AddressFamily.InterNetwork);
@@ -141,6 +142,7 @@ namespace UnityEngine.Networking
                 }
                 Post(() =>
                 {
+                    connecting--;
                     if (!ok)
                     {
                         tcp.Close();
@@ -189,7 +191,7 @@ namespace UnityEngine.Networking
 
         static void Pace()
         {
-            if (open.Count == 0 && discoveries == 0)
+            if (open.Count == 0 && discoveries == 0 && connecting == 0)
             {
                 pacedWall = -1;
                 return;
