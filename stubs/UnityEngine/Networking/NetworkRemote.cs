@@ -224,10 +224,10 @@ namespace UnityEngine.Networking
             }
             var behaviours = id.GetComponents<NetworkBehaviour>();
             foreach (var b in behaviours)
-                Run(b.OnStartClient);
+                NetworkServer.Run(b.OnStartClient);
             if (owner)
                 foreach (var b in behaviours)
-                    Run(b.OnStartLocalPlayer);
+                    NetworkServer.Run(b.OnStartLocalPlayer);
         }
 
         static void OnUpdateVars(NetworkMessage msg)
@@ -270,23 +270,11 @@ namespace UnityEngine.Networking
                     var hook = f.GetCustomAttribute<SyncVarAttribute>().hook;
                     var method = string.IsNullOrEmpty(hook) ? null : b.GetType().GetMethod(hook, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { f.FieldType }, null);
                     if (method != null)
-                        Run(() => method.Invoke(b, new[] { value }));
+                        NetworkServer.Run(() => method.Invoke(b, new[] { value }));
                     else
                         f.SetValue(b, value);
                 }
                 b.OnDeserialize(r, true);
-            }
-        }
-
-        static void Run(Action callback)
-        {
-            try
-            {
-                callback();
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
             }
         }
 

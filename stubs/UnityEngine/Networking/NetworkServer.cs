@@ -163,7 +163,7 @@ namespace UnityEngine.Networking
             NetworkRemote.Spawned(id);
         }
 
-        static void Run(Action callback)
+        internal static void Run(Action callback)
         {
             try
             {
