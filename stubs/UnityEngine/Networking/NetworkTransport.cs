@@ -23,17 +23,26 @@ namespace UnityEngine.Networking
         static double pacedWall = -1;
         static float pacedGame;
 
-        /// <summary>Open discovery sockets (broadcasting or listening).</summary>
-        internal static int discoveries;
+        /// <summary>Open discovery sockets (broadcasting or listening), and connections being made.</summary>
+        internal static int discoveries, connecting;
 
         /// <summary>True while a socket is open: the program keeps stepping frames between commands.</summary>
-        public static bool IsStarted { get { return listener != null || open.Count > 0 || discoveries > 0; } }
+        public static bool IsStarted { get { return listener != null || open.Count > 0 || discoveries > 0 || connecting > 0; } }
 
         /// <summary>Runs an action on the main thread at the next frame.</summary>
         internal static void Post(Action action)
         {
             received.Enqueue(action);
             PlayerLoop.networkStep = Pump;
+        }
+
+        /// <summary>A port as used on this machine: shifted by the setting GAME_NET_PORT_OFFSET, so
+        /// programs that should not meet (parallel test runs) use ports of their own.</summary>
+        internal static int Port(int port)
+        {
+            int offset;
+            int.TryParse(Environment.GetEnvironmentVariable("GAME_NET_PORT_OFFSET"), out offset);
+            return port + offset;
         }
 
         /// <summary>Only this machine is reachable: the loopback addresses and "localhost".</summary>
@@ -55,12 +64,12 @@ namespace UnityEngine.Networking
             StopListening();
             try
             {
-                listener = new TcpListener(IPAddress.Loopback, port);
+                listener = new TcpListener(IPAddress.Loopback, Port(port));
                 listener.Start();
             }
             catch (SocketException e)
             {
-                Debug.LogWarning("NetworkServer: cannot listen on port " + port + " (" + e.SocketErrorCode + "); only the host's own client can play.");
+                Debug.LogWarning("NetworkServer: cannot listen on port " + Port(port) + " (" + e.SocketErrorCode + "); only the host's own client can play.");
                 listener = null;
                 return false;
             }
@@ -118,13 +127,14 @@ namespace UnityEngine.Networking
                 Post(failed);
                 return;
             }
+            connecting++;
             new Thread(() =>
             {
                 var tcp = new TcpClient(AddressFamily.InterNetwork);
                 bool ok;
                 try
                 {
-                    ok = tcp.ConnectAsync(ip, port).Wait(5000) && tcp.Connected;
+                    ok = tcp.ConnectAsync(ip, Port(port)).Wait(5000) && tcp.Connected;
                 }
                 catch (Exception)
                 {
@@ -132,6 +142,7 @@ namespace UnityEngine.Networking
                 }
                 Post(() =>
                 {
+                    connecting--;
                     if (!ok)
                     {
                         tcp.Close();
@@ -180,7 +191,7 @@ namespace UnityEngine.Networking
 
         static void Pace()
         {
-            if (open.Count == 0 && discoveries == 0)
+            if (open.Count == 0 && discoveries == 0 && connecting == 0)
             {
                 pacedWall = -1;
                 return;
