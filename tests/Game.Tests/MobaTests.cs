@@ -7,12 +7,12 @@ namespace Game.Tests
 {
     public class MobaTests
     {
-        /// <summary>A saved user with hero 0 who creates a "Defender cristal" match alone in
+        /// <summary>A saved user with hero 1 who creates a "Defender cristal" match alone in
         /// Multijugador (map Valle) and presses Comenzar.</summary>
         static TestGame Moba(float wait = 8f)
         {
             var game = new TestGame().Start("Dialog");
-            Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
+            Object.FindObjectOfType<DataStore1MB>().InitConHero(1);
             DataStore1.dataUser.SetNick("Ana");
             DataStore1.SaveDataUser();
             game.Start("Multijugador");
@@ -65,9 +65,9 @@ namespace Game.Tests
                 game.Run("wait 2");
                 Assert.True(ours.IsDead());
                 var tower = Ai<IATower>(1, 40, 10).Hero().GetComponent<IATower>();
-                game.Run("wait 10");
+                game.Run("wait 11.6");
                 Assert.Same(Local().Hero(), tower.enemyTarget);
-                Assert.Equal(22, GameObject.Find("MapaMoba/Equipo0/Creeps_R").GetComponent<MobaSpawnCreep>().data_IA.hitPoint);
+                Assert.Equal(24, GameObject.Find("MapaMoba/Equipo0/Creeps_R").GetComponent<MobaSpawnCreep>().data_IA.hitPoint);
             }
         }
 
@@ -164,12 +164,15 @@ namespace Game.Tests
         [Fact]
         public void DestroyingTheEnemyCrystalWinsTheMatchAndShowsTheEndAndTheStatistics()
         {
-            using (var game = Moba())
+            using (var game = Moba(5))
             {
-                KilledByPlayer(Ai<IATower>(1, 40, -10));
-                game.Run("wait 1");
-                KilledByPlayer(Ai<IACristal>(1, 60, 0));
-                game.Run("wait 6");
+                const string attack = "key J,wait 1,key J,wait 1,key J,wait 1,key J,wait 1,key J,wait 1";
+                game.Run("wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 2.7", "axis Vertical 0", "wait 16.2", "axis Horizontal 0", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 3");
+                Assert.Contains("+ text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Run(attack.Split(',')));
+                game.Run("axis Horizontal 1", "axis Vertical -1", "wait 4.8", "axis Vertical 0", "wait 2.5", "axis Horizontal 0", "axis Vertical 1", "wait 1", "axis Vertical 0");
+                game.Run(attack.Split(','));
+                game.Run(attack.Split(','));
+                game.Run("wait 5");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
                 Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Nombre: \"Ana\"", game.Screen());
                 game.Run("click Salir", "wait 3");
