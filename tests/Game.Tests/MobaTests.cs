@@ -72,11 +72,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSentinelRestsImmuneRegeneratesRespawnsAndGrantsAutoReviveAndTheWandererRespawns()
+        public void TheSentinelFightsInItsAreaRestsImmuneRegeneratesRespawnsAndGrantsAutoReviveAndTheWandererRespawns()
         {
-            using (var game = Moba(12))
+            using (var game = Moba(5))
             {
-                var sentinel = Object.FindObjectOfType<IASentinel>().hero;
+                game.Run("wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 1.4", "axis Vertical 0", "wait 12");
+                var ai = Object.FindObjectOfType<IASentinel>();
+                var sentinel = ai.hero;
+                Assert.Same(Local().Hero(), ai.enemyTarget);
+                Assert.False(sentinel._status.inmuneAll);
+                game.Run("axis Horizontal -1", "wait 3", "axis Horizontal 0");
+                Assert.True(ai.sentinelResting);
                 Assert.True(sentinel._status.inmuneAll);
                 sentinel.SetPoint(50);
                 game.Run("wait 1");
