@@ -8,18 +8,27 @@ namespace Game.Tests
     public class MatchTests
     {
         /// <summary>A saved user with hero 0 who hosts the first adventure level and presses Comenzar.</summary>
-        static TestGame Hosted(float wait = 8f, int level = 1)
+        static TestGame Hosted(float wait = 8f, int level = 1, int world = 1)
         {
             var game = new TestGame().Start("Dialog");
             Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
             DataStore1.dataUser.SetNick("Ana");
             DataStore1.dataUser.GetHeroSelect().idSkillButton_1 = 1;
             DataStore1.dataUser.GetHeroSelect().idSkillButton_2 = 2;
-            for (int i = 1; i < level; i++)
-                DataStore1.dataUser.dataAdventure.GetWorld(0).levelsVictory.Add(new DataUserLevel { indexMap = i - 1 });
+            var adventure = DataStore1.dataUser.dataAdventure;
+            for (int w = 0; w < world; w++)
+            {
+                if (adventure.GetWorld(w) == null)
+                    adventure.AddNewWorld(w);
+                for (int i = 1; i < (w == world - 1 ? level : 4); i++)
+                    adventure.GetWorld(w).levelsVictory.Add(new DataUserLevel { indexMap = i - 1 });
+            }
             DataStore1.SaveDataUser();
             game.Start("Aventura");
-            game.Run("click Crear", "wait 1", "click Elegir", "wait 1", "click Nivel(Clone)#" + level, "click Jugar", "wait 2", "click Comenzar", "wait " + wait);
+            game.Run("click Crear", "wait 1");
+            for (int w = 1; w < world; w++)
+                game.Run("click Siguiente", "wait 1");
+            game.Run("click Elegir", "wait 1", "click Nivel(Clone)#" + level, "click Jugar", "wait 2", "click Comenzar", "wait " + wait);
             return game;
         }
 
@@ -70,7 +79,7 @@ namespace Game.Tests
                 Assert.Equal(3, DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0).stars);
             }
         }
-    
+
         [Fact]
         public void SkillsUseTheSavedSlotsTheirCooldownsAndEnergy()
         {
@@ -114,21 +123,7 @@ namespace Game.Tests
                 Assert.Null(DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0));
             }
         }
-    
-        [Fact]
-        public void KillingTheBossWinsTheBossLevelWhereAnAIHeroFights()
-        {
-            using (var game = Hosted(level: 3))
-            {
-                Assert.Equal("MapaAventura2", SceneManager.GetSceneAt(1).name);
-                game.Run("axis Vertical 1", "wait 3", "axis Vertical 0");
-                Assert.NotNull(Object.FindObjectOfType<IAHero>().Hero());
-                for (int i = 0; i < 6; i++)
-                    game.Run("key J", "wait 1");
-                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
-            }
-        }
-    
+
         [Fact]
         public void TheHudShowsPortraitGuidesKillsStatisticsAndThePauseMenu()
         {
@@ -149,7 +144,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("GameMenu", game.Screen());
             }
         }
-    
+
         [Fact]
         public void TheLifeItemHeals()
         {
@@ -163,7 +158,7 @@ namespace Game.Tests
                 Assert.Null(GameObject.Find("Runa_HP(Clone)"));
             }
         }
-    
+
         [Fact]
         public void AnAttackHitsByTheDamageFormulaWithAPopup()
         {
@@ -175,6 +170,24 @@ namespace Game.Tests
                 // (15² / (15 + 5)) + (10² / (10 + 5)) = 17.9 of the creep's 20
                 Assert.Equal(2, creep.GetPoint());
                 Assert.Contains("text DamagePopup(Clone)/Texto(Clone): \"17\"", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void KillingTheBossOfTheLastWorldWinsAndGoesToTheCreditsWhoseBackReturnsToAventura()
+        {
+            using (var game = Hosted(level: 3, world: 2))
+            {
+                Assert.Equal("MapaAventura2", SceneManager.GetSceneAt(1).name);
+                Assert.NotNull(Object.FindObjectOfType<IAHero>().Hero());
+                game.Run("axis Vertical 1", "wait 3", "axis Vertical 0");
+                for (int i = 0; i < 6; i++)
+                    game.Run("key J", "wait 1");
+                Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
+                game.Run("click Salir", "wait 3", "click Continuar", "wait 2");
+                Assert.Equal("Creditos_1", SceneManager.GetActiveScene().name);
+                game.Run("click Atras", "wait 2");
+                Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
             }
         }
     }
