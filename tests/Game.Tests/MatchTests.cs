@@ -190,5 +190,19 @@ namespace Game.Tests
                 Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
             }
         }
+    
+        [Fact]
+        public void TheStunningExplosionAndTheHealWorkAsTheirSkillTypesSay()
+        {
+            using (var game = Hosted())
+            {
+                game.Run("wait 3", "click NetObserverIA(Clone)/Target_Observer#1", "key Alpha3", "wait 0.3");
+                Assert.Contains(Object.FindObjectsOfType<NetObserverIA>(), o => o.isStunned);
+                game.Run("wait 2.5");
+                float hurt = Local().GetPoint();
+                game.Run("key Alpha2");
+                Assert.True(Local().GetPoint() > hurt);
+            }
+        }
     }
 }
