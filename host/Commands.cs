@@ -128,6 +128,15 @@ namespace Host
         /// Button) that is unique among active objects.</summary>
         public static GameObject Find(string path)
         {
+            // PATH#N: the Nth of the objects at PATH (the clones of a list, say).
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth))
+            {
+                var all = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path.Substring(0, hash))).ToList();
+                if (nth < 1 || nth > all.Count)
+                    throw new CommandError("no active object at " + path);
+                return all[nth - 1];
+            }
             var found = PlayerLoop.ActiveObjects().Where(g => ("/" + ScreenText.PathOf(g)).EndsWith("/" + path)).ToList();
             var fromRoot = found.Where(g => ScreenText.PathOf(g) == path).ToList();
             if (fromRoot.Count > 0)
@@ -140,7 +149,8 @@ namespace Host
         }
 
         /// <summary>A pointer click: the first Button or Toggle from the object up, as the event
-        /// system sends it, else OnMouseUpAsButton.</summary>
+        /// system sends it, else a touch on the game's AgentTouch (as TouchController sends it), else
+        /// OnMouseUpAsButton.</summary>
         public static void Click(GameObject target)
         {
             for (var t = target.transform; t != null; t = t.parent)
@@ -153,6 +163,13 @@ namespace Host
                         throw new CommandError(ScreenText.PathOf(t.gameObject) + " is not interactable");
                     return;
                 }
+            }
+            var agent = target.GetComponent<AgentTouch>();
+            if (agent != null)
+            {
+                agent.Began();
+                agent.Ended(true);
+                return;
             }
             target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
             target.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);

@@ -13,6 +13,7 @@ namespace Host
         public static int Main(string[] args)
         {
             var commands = new Commands(Console.Out);
+            NetworkTransport.paceBroadcasts = true;
             Player.Start(args.Length > 0 ? args[0] : null);
             commands.PrintChanges();
             var lines = new BlockingCollection<string>();

@@ -23,18 +23,8 @@ namespace Host
         {
             var names = new List<string>();
             for (var t = go.transform; t != null; t = t.parent)
-                names.Insert(0, t.name + Twin(t));
+                names.Insert(0, t.name);
             return string.Join("/", names);
-        }
-
-        /// <summary>"[n]" for the n-th later sibling of the same name (clones of one prefab).</summary>
-        static string Twin(Transform t)
-        {
-            int n = 0;
-            for (int i = 0; t.parent != null && i < t.GetSiblingIndex(); i++)
-                if (t.parent.GetChild(i).name == t.name)
-                    n++;
-            return n == 0 ? "" : "[" + n + "]";
         }
 
         static void Collect(Transform t, List<string> lines)
@@ -79,10 +69,15 @@ namespace Host
                     if (image.fillAmount < 1f)
                         return "image {path}: " + SpriteName(image.sprite) + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
                     return image.sprite == null ? null : "image {path}: " + SpriteName(image.sprite);
+                case Hero hero:
+                    return hero.observer == null ? null : "hero {path}: at " + Number(hero.transform.position.x) + ", " + Number(hero.transform.position.z)
+                        + " HP " + hero.GetPoint() + "/" + hero.GetMaxPoint() + " energy " + hero.GetEnergy() + "/" + hero.GetMaxEnergy() + (hero.IsDead() ? " (dead)" : "");
                 default:
                     return null;
             }
         }
+
+        static string Number(float f) { return f.ToString("0.0", CultureInfo.InvariantCulture); }
 
         static string SpriteName(Sprite sprite) { return sprite == null ? "(no sprite)" : sprite.name; }
 

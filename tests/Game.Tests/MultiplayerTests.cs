@@ -207,10 +207,10 @@ namespace Game.Tests
             using (var remote = new Remote(game, beto))
             {
                 remote.Type("wait 1", "click Unirse", "wait 1", "click IP/Conectar", "wait 2");
-                WaitForScreen(game, "RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
+                WaitForScreen(game, "RanuraIzq(Clone)/Contenido/Nick: \"Beto\"");
                 Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"50 %\"", game.Screen());
-                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
-                remote.Type("click RanuraDer(Clone)", "wait 1");
+                remote.WaitFor("RanuraIzq(Clone)/Contenido/Nick: \"Beto\"");
+                remote.Type("click RanuraDer(Clone)#1", "wait 1");
                 WaitForScreen(game, slot2);
                 remote.WaitFor("+ text " + slot2);
                 Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"0 %\"", game.Screen());
@@ -223,7 +223,7 @@ namespace Game.Tests
 
                 remote.Type("click IP/Conectar", "wait 2");
                 WaitForScreen(game, "Nick: \"Beto\"");
-                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"", 30, remote.Output.LastIndexOf("> click IP/Conectar"));
+                remote.WaitFor("RanuraIzq(Clone)/Contenido/Nick: \"Beto\"", 30, remote.Output.LastIndexOf("> click IP/Conectar"));
                 remote.Type("click PartidaCreada/Atras", "wait 2");
                 game.Run("wait 3");
                 Assert.DoesNotContain("Beto", game.Screen());

@@ -17,6 +17,7 @@ namespace Game.Tests
         {
             // The network ports of this test run, apart from other runs on this machine.
             Environment.SetEnvironmentVariable("GAME_NET_PORT_OFFSET", (Environment.ProcessId % 1000 * 10).ToString());
+            PlayerLoop.Reset();
             DataStore1.dataUser = null;
             DataStore1.dataApp = null;
             Player.Start(scene, DataPath);

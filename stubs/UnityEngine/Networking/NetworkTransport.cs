@@ -26,6 +26,10 @@ namespace UnityEngine.Networking
         /// <summary>Open discovery sockets (broadcasting or listening), and connections being made.</summary>
         internal static int discoveries, connecting;
 
+        /// <summary>Set by the program: it also paces its frames while a broadcast is sent or listened
+        /// for, so that a typed wait takes the time another program's broadcast needs.</summary>
+        public static bool paceBroadcasts;
+
         /// <summary>True while a socket is open: the program keeps stepping frames between commands.</summary>
         public static bool IsStarted { get { return listener != null || open.Count > 0 || discoveries > 0 || connecting > 0; } }
 
@@ -168,8 +172,7 @@ namespace UnityEngine.Networking
         internal static void Closed(NetworkTcpConnection conn) { open.Remove(conn); }
 
         /// <summary>At the start of a frame: handles what arrived, sends the servers' changed
-        /// SyncVars, and paces the frame to the wall clock while connected to another process or
-        /// broadcasting or listening for a broadcast.</summary>
+        /// SyncVars, and paces the frame to the wall clock while connected to another process.</summary>
         internal static void Pump()
         {
             Action action;
@@ -191,7 +194,7 @@ namespace UnityEngine.Networking
 
         static void Pace()
         {
-            if (open.Count == 0 && discoveries == 0 && connecting == 0)
+            if (open.Count == 0 && connecting == 0 && (discoveries == 0 || !paceBroadcasts))
             {
                 pacedWall = -1;
                 return;
