@@ -1,5 +1,6 @@
 // The program's start: `dotnet run --project host -- [SCENE]`, then one typed command a line. While
-// a network socket is open the frames keep running between commands, paced to the clock.
+// a network socket is open the frames keep running between commands, paced to the clock, and what
+// they change is printed every half second.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -25,6 +26,7 @@ namespace Host
                 lines.CompleteAdding();
             }) { IsBackground = true }.Start();
             string line;
+            var printed = DateTime.Now;
             while (!Application.quitRequested)
             {
                 if (!lines.TryTake(out line, NetworkTransport.IsStarted ? 20 : -1))
@@ -32,6 +34,11 @@ namespace Host
                     if (lines.IsCompleted)
                         break;
                     PlayerLoop.Step();
+                    if ((DateTime.Now - printed).TotalSeconds >= 0.5)
+                    {
+                        commands.PrintChanges();
+                        printed = DateTime.Now;
+                    }
                     continue;
                 }
                 if (line.Trim().Length == 0)

@@ -133,7 +133,7 @@ public abstract class NetObserver : NetPlayerGame
 
     public override void SetStartTransform( Vector3 startPos , Vector3 startRotate)
     {
-        Rpc_SetStartStatus(startPos, startRotate, this.characterTeam, this.level, nickName, ds.index_hero, characterSimbol);
+        CallRpc_SetStartStatus(startPos, startRotate, this.characterTeam, this.level, nickName, ds.index_hero, characterSimbol);
     }
 
     public void ResetLastRotate()

@@ -16,6 +16,7 @@ namespace Host.Scenes
             SceneManager.builders["Tienda"] = Tienda.Build;
             SceneManager.builders["Aventura"] = Aventura.Build;
             SceneManager.builders["Multijugador"] = Multijugador.Build;
+            SceneManager.builders["MapaMultijugador1"] = () => Mapa.Build("MapaMultijugador1", 0, 0);
             SceneManager.builders["Partida"] = Partida.Build;
             SceneManager.builders["MapaAventura1"] = () => Mapa.Build("MapaAventura1", 2, 0);
             SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);

@@ -198,6 +198,40 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Ana hosts a 2-player Deathmatch with that bet, Beto (honor 20) joins from the
+        /// list; both lobbies show both.</summary>
+        static Remote Joined(TestGame game, TestGame beto, int bet)
+        {
+            var remote = new Remote(game, beto);
+            remote.Type("wait 1", "click Unirse", "wait 3", "click Partida(Clone)", "click PartidaSelectView/Unirse", "wait 1");
+            if (bet > 0)
+                remote.Type("click Entrar");
+            WaitForScreen(game, "RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+            remote.WaitFor("RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+            return remote;
+        }
+
+        [Fact]
+        public void StartCountsDownOnBothEachPaysItsBetAndBothLoadTheMatchWithBothHeroes()
+        {
+            using (var beto = User("Beto", 20))
+            using (var game = Hosting(2, 10))
+            {
+                using (var remote = Joined(game, beto, 10))
+                {
+                    game.Run("wait 1", "click Comenzar/Comenzar", "wait 1");
+                    remote.WaitFor("text Canvas/PanelStartGameContador/Cuenta: \"2\"");
+                    WaitForScreen(game, "hero HERO[Beto](cliente)");
+                    Assert.Equal((10, 20), ((int)DataStore1.dataUser.recursos.gloria, ActionNetManager.instance.amountBetHonor));
+                    Assert.Equal(new[] { "Partida", "MapaMultijugador1" }, new[] { SceneManager.GetSceneAt(0).name, SceneManager.GetSceneAt(1).name });
+                    remote.WaitFor("hero HERO[Ana](cliente)");
+                    Assert.Contains("hero HERO[Beto](local)", remote.Output);
+                }
+                beto.Start();
+                Assert.Equal(10, (int)DataStore1.dataUser.recursos.gloria);
+            }
+        }
+
         [Fact]
         public void InTheLobbyPlayersMoveTheHostKicksAClientLeavesAndTheHostsBackEndsItForBoth()
         {

@@ -120,10 +120,17 @@ namespace UnityEngine.Networking
             SceneManager.LoadScene(newSceneName);
         }
 
-        /// <summary>A remote client loads the scene its server changed to.</summary>
+        /// <summary>A remote client loads the scene its server changed to; as UNet's asynchronous
+        /// load, it takes a moment, while the old scene keeps running.</summary>
         internal void ClientChangeScene(string newSceneName)
         {
             networkSceneName = loadingSceneName = newSceneName;
+            StartCoroutine(LoadSceneSoon(newSceneName));
+        }
+
+        System.Collections.IEnumerator LoadSceneSoon(string newSceneName)
+        {
+            yield return new WaitForSecondsRealtime(0.3f);
             SceneManager.LoadScene(newSceneName);
         }
 

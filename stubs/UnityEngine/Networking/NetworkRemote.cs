@@ -61,14 +61,12 @@ namespace UnityEngine.Networking
                 NetworkManager.singleton.OnServerConnect(conn);
         }
 
-        /// <summary>The server changes scene: every remote client loads it and is not ready.</summary>
+        /// <summary>The server changes scene: every remote client loads it and is not ready (the
+        /// objects it keeps, such as the lobby players, stay spawned there).</summary>
         internal static void SceneChanged(string sceneName)
         {
             foreach (var conn in Remotes(false))
-            {
-                conn.shown.Clear();
                 conn.Send(Scene, new StringMessage { value = sceneName });
-            }
         }
 
         /// <summary>A remote client is ready: it gets every spawned object.</summary>
@@ -97,7 +95,7 @@ namespace UnityEngine.Networking
             var w = new NetworkWriter();
             w.StartMessage(ObjectSpawn);
             w.Write(id.netId);
-            w.Write(id.assetId ?? "");
+            w.Write(string.IsNullOrEmpty(id.assetId) ? id.name.Replace("(Clone)", "") : id.assetId);
             w.Write(id.sceneObject ? PathOf(id.transform) : "");
             w.Write(id.connectionToClient == conn && conn.player == id);
             w.Write(id.transform.position);
@@ -202,7 +200,7 @@ namespace UnityEngine.Networking
                 GameObject prefab;
                 if (path.Length > 0)
                     id = Object.FindObjectsOfType<NetworkIdentity>().FirstOrDefault(i => i.netId.IsEmpty() && PathOf(i.transform) == path);
-                else if (prefabs.TryGetValue(assetId, out prefab))
+                else if (prefabs.TryGetValue(assetId, out prefab) || (prefab = Template(assetId)) != null)
                     id = Object.Instantiate(prefab, position, Quaternion.Euler(euler)).GetComponent<NetworkIdentity>();
                 if (id == null)
                 {
@@ -230,6 +228,12 @@ namespace UnityEngine.Networking
                     NetworkServer.Run(b.OnStartLocalPlayer);
         }
 
+        /// <summary>A prefab the scene holds (an inactive template with a NetworkIdentity) by name.</summary>
+        static GameObject Template(string name)
+        {
+            return PlayerLoop.Objects().FirstOrDefault(g => g.name == name && !g.activeInHierarchy && g.GetComponent<NetworkIdentity>() != null);
+        }
+
         static void OnUpdateVars(NetworkMessage msg)
         {
             NetworkIdentity id;
@@ -242,6 +246,7 @@ namespace UnityEngine.Networking
 
         static void OnObjectDestroy(NetworkMessage msg)
         {
+
             NetworkIdentity id;
             if (ClientScene.objects.TryGetValue(msg.reader.ReadNetworkId(), out id) && id != null)
                 id.Unspawn();
