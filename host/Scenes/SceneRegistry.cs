@@ -26,6 +26,7 @@ namespace Host.Scenes
             SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
             SceneManager.builders["InventarioHero"] = InventarioHero.Build;
             SceneManager.builders["Multijugador"] = Multijugador.Build;
+            SceneManager.builders["MapaMultijugador1"] = () => Mapa.Build("MapaMultijugador1", 0, 0);
             SceneManager.builders["MapaMoba"] = MapaMoba.Build;
         }
     }

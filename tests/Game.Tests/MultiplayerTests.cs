@@ -198,6 +198,40 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Ana hosts a 2-player Deathmatch with that bet, Beto (honor 20) joins from the
+        /// list; both lobbies show both.</summary>
+        static Remote Joined(TestGame game, TestGame beto, int bet)
+        {
+            var remote = new Remote(game, beto);
+            remote.Type("wait 1", "click Unirse", "wait 3", "click Partida(Clone)", "click PartidaSelectView/Unirse", "wait 1");
+            if (bet > 0)
+                remote.Type("click Entrar");
+            WaitForScreen(game, "RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+            remote.WaitFor("RanuraDer(Clone)/Contenido/Nick: \"Beto\"");
+            return remote;
+        }
+
+        [Fact]
+        public void StartCountsDownOnBothEachPaysItsBetAndBothLoadTheMatchWithBothHeroes()
+        {
+            using (var beto = User("Beto", 20))
+            using (var game = Hosting(2, 10))
+            {
+                using (var remote = Joined(game, beto, 10))
+                {
+                    game.Run("wait 1", "click Comenzar/Comenzar", "wait 1");
+                    remote.WaitFor("text Canvas/PanelStartGameContador/Cuenta: \"2\"");
+                    WaitForScreen(game, "hero HERO[Beto](cliente)");
+                    Assert.Equal((10, 20), ((int)DataStore1.dataUser.recursos.gloria, ActionNetManager.instance.amountBetHonor));
+                    Assert.Equal(new[] { "Partida", "MapaMultijugador1" }, new[] { SceneManager.GetSceneAt(0).name, SceneManager.GetSceneAt(1).name });
+                    remote.WaitFor("hero HERO[Ana](cliente)");
+                    Assert.Contains("hero HERO[Beto](local)", remote.Output);
+                }
+                beto.Start();
+                Assert.Equal(10, (int)DataStore1.dataUser.recursos.gloria);
+            }
+        }
+
         [Fact]
         public void InTheLobbyPlayersMoveTheHostKicksAClientLeavesAndTheHostsBackEndsItForBoth()
         {
@@ -207,10 +241,10 @@ namespace Game.Tests
             using (var remote = new Remote(game, beto))
             {
                 remote.Type("wait 1", "click Unirse", "wait 1", "click IP/Conectar", "wait 2");
-                WaitForScreen(game, "RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
+                WaitForScreen(game, "RanuraIzq(Clone)/Contenido/Nick: \"Beto\"");
                 Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"50 %\"", game.Screen());
-                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"");
-                remote.Type("click RanuraDer(Clone)", "wait 1");
+                remote.WaitFor("RanuraIzq(Clone)/Contenido/Nick: \"Beto\"");
+                remote.Type("click RanuraDer(Clone)#1", "wait 1");
                 WaitForScreen(game, slot2);
                 remote.WaitFor("+ text " + slot2);
                 Assert.Contains("text Canvas/Lobby/PartidaCreada/Todos/Porcentaje/Equipo2: \"0 %\"", game.Screen());
@@ -223,7 +257,7 @@ namespace Game.Tests
 
                 remote.Type("click IP/Conectar", "wait 2");
                 WaitForScreen(game, "Nick: \"Beto\"");
-                remote.WaitFor("RanuraIzq(Clone)[1]/Contenido/Nick: \"Beto\"", 30, remote.Output.LastIndexOf("> click IP/Conectar"));
+                remote.WaitFor("RanuraIzq(Clone)/Contenido/Nick: \"Beto\"", 30, remote.Output.LastIndexOf("> click IP/Conectar"));
                 remote.Type("click PartidaCreada/Atras", "wait 2");
                 game.Run("wait 3");
                 Assert.DoesNotContain("Beto", game.Screen());
