@@ -46,6 +46,8 @@ namespace Game.Tests
                 Assert.False(GameObject.Find("MapaMoba/Equipo0/Creeps_R"));
                 Assert.True(GameObject.Find("MapaMoba/Equipo0/MegaCreeps_R"));
                 Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Screen());
+                game.Run("wait 4");
+                Assert.Contains(Object.FindObjectsOfType<IACreep>(), c => c.CharacterTeam == 0 && c.hero.GetMaxPoint() == 40);
             }
         }
 
