@@ -49,6 +49,13 @@ namespace Host.Scenes
             var killer = Scenes.Build.Object<PanelGame_KillerController>("PanelGame_KillerController", canvas);
             killer.controllerVictory = victory;
             killer.observersStatistics = stats;
+            killer.netDataKillerPlayer_prefab = Scenes.Build.Object<NetDataKillerPlayer>("NetDataKillerPlayer", killer.transform);
+            killer.netDataKillerPlayerIA_prefab = Scenes.Build.Object<NetDataKillerPlayerIA>("NetDataKillerPlayerIA", killer.transform);
+            foreach (var timer in new NetDataKiller[] { killer.netDataKillerPlayer_prefab, killer.netDataKillerPlayerIA_prefab })
+            {
+                timer.gameObject.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+                timer.gameObject.SetActive(false);
+            }
             KillFeed(canvas, heroDB);
             Portraits(canvas, heroDB);
             Guides(canvas);

@@ -96,6 +96,10 @@ namespace Game.Tests
                 game.Run("wait 1");
                 Assert.True(Local().triggerAutoRevive);
                 Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana eliminó al Centinela del bosque!\"", game.Screen());
+                Local().Hero()._status.Death(0);
+                game.Run("wait 2.5");
+                Assert.False(Local().IsDead());
+                Assert.False(Local().triggerAutoRevive);
                 game.Run("wait 8");
                 Assert.False(Object.FindObjectOfType<IASentinel>().hero.IsDead());
                 Assert.False(Object.FindObjectOfType<IAWandering>().hero.IsDead());
@@ -125,6 +129,11 @@ namespace Game.Tests
                 Assert.True(Local().GetComponentInChildren<LevelUpEffect>().effect.isPlaying);
                 Assert.Contains("Canvas/SkillController/Habilidad1", game.Screen());
                 Assert.Contains(Object.FindObjectsOfType<Damage>(), d => d.isPowerUP && d.transform.position == new Vector3(5, 0, 0));
+                hero._status.Death(0);
+                game.Run("wait 3");
+                Assert.True(Local().IsDead());
+                game.Run("wait 3");
+                Assert.False(Local().IsDead());
             }
         }
 
