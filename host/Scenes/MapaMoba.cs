@@ -167,7 +167,9 @@ namespace Host.Scenes
 
             var show = Scenes.Build.Object<ShowInventory>("BotonInventario", inventory.transform);
             Ui.Button("Mostrar", show.transform, show, "Toggle");
-            show.glow = Scenes.Build.Child("Brillo", show.transform);
+            var glow = Ui.Image("Brillo", show.transform);
+            glow.sprite = Scenes.Build.Sprite("brillo");
+            show.glow = glow.gameObject;
             Ui.Animator(show.gameObject, "idle", ("idle", 0f));
             show.anim = show.GetComponent<Animator>();
             show.inventoryController = inventory;

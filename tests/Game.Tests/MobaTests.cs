@@ -128,6 +128,7 @@ namespace Game.Tests
                 Assert.Equal(4, Local().timeDead);
                 Assert.True(Local().GetComponentInChildren<LevelUpEffect>().effect.isPlaying);
                 Assert.Contains("Canvas/SkillController/Habilidad1", game.Screen());
+                Assert.Contains("image CanvasMoba/Inventario/BotonInventario/Brillo: brillo", game.Screen());
                 Assert.Contains(Object.FindObjectsOfType<Damage>(), d => d.isPowerUP && d.transform.position == new Vector3(5, 0, 0));
                 hero._status.Death(0);
                 game.Run("wait 3");
