@@ -41,7 +41,8 @@ namespace Host.Scenes
             players.triggerPlayerPrefab = Trigger<TriggerPlayer>("TriggerPlayer", prefabs.transform);
             players.effectPrefab = Scenes.Build.Object<HealEffect>("HealEffect", prefabs.transform);
             players.effectPrefab.gameObject.AddComponent<NetworkIdentity>();
-            Scenes.Build.Fill(players.effectPrefab);
+            players.effectPrefab.idleEffect = Scenes.Build.Object<ParticleSystem>("idleEffect", players.effectPrefab.transform);
+            players.effectPrefab.healEffect = Scenes.Build.Object<ParticleSystem>("healEffect", players.effectPrefab.transform);
             players.levelUpEffectPrefab = Scenes.Build.Fill(Scenes.Build.Object<LevelUpEffect>("LevelUpEffect", prefabs.transform));
             var items = Items();
             players.gameObject.AddComponent<MobaPlayerItems>().itemsSetting = items;
