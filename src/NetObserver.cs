@@ -158,7 +158,7 @@ public abstract class NetObserver : NetPlayerGame
         if (lastRotation != newAngle)
         {
             this.lastRotation = newAngle;
-            Cmd_SendToServerAngle(this.lastRotation);
+            CallCmd_SendToServerAngle(this.lastRotation);
         }
     }
 

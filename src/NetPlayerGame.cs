@@ -927,6 +927,40 @@ public abstract class NetPlayerGame : NetPlayerSyncVar
         }
     }
 
+    protected static void InvokeCmdCmd_SendToServerAngle(NetworkBehaviour obj, NetworkReader reader)
+    {
+        if (!NetworkServer.active)
+        {
+            Debug.LogError("Command Cmd_SendToServerAngle called on client.");
+        }
+        else
+        {
+            ((NetPlayerGame)obj).Cmd_SendToServerAngle(reader.ReadInt16());
+        }
+    }
+
+    public void CallCmd_SendToServerAngle(short angle)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function Cmd_SendToServerAngle called on server.");
+        }
+        else if (isServer)
+        {
+            Cmd_SendToServerAngle(angle);
+        }
+        else
+        {
+            NetworkWriter networkWriter = new NetworkWriter();
+            networkWriter.Write((short)0);
+            networkWriter.Write((short)5);
+            networkWriter.WritePackedUInt32((uint)NetPlayerGame.kCmdCmd_SendToServerAngle);
+            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            networkWriter.Write(angle);
+            SendCommandInternal(networkWriter, 0, "Cmd_SendToServerAngle");
+        }
+    }
+
     static NetPlayerGame()
     {
         kRpcRpc_Revive = -583329658;
@@ -967,8 +1001,12 @@ public abstract class NetPlayerGame : NetPlayerSyncVar
         NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_QuitTarget, NetPlayerGame.InvokeCmdCmd_QuitTarget);
         kCmdCmd_HeroSkill = -834920773;
         NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_HeroSkill, NetPlayerGame.InvokeCmdCmd_HeroSkill);
+        kCmdCmd_SendToServerAngle = 347945841;
+        NetworkBehaviour.RegisterCommandDelegate(typeof(NetPlayerGame), NetPlayerGame.kCmdCmd_SendToServerAngle, NetPlayerGame.InvokeCmdCmd_SendToServerAngle);
         NetworkCRC.RegisterBehaviour("NetPlayerGame", 0);
     }
+
+    private static int kCmdCmd_SendToServerAngle;
 
     private static int kRpcRpc_Revive;
 

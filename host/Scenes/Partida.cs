@@ -49,6 +49,10 @@ namespace Host.Scenes
             var killer = Scenes.Build.Object<PanelGame_KillerController>("PanelGame_KillerController", canvas);
             killer.controllerVictory = victory;
             killer.observersStatistics = stats;
+            var timers = Scenes.Build.Child("Prefabs", killer.transform);
+            timers.SetActive(false);
+            killer.netDataKillerPlayer_prefab = Scenes.Build.Object<NetDataKillerPlayer>("NetDataKillerPlayer", timers.transform);
+            killer.netDataKillerPlayerIA_prefab = Scenes.Build.Object<NetDataKillerPlayerIA>("NetDataKillerPlayerIA", timers.transform);
             KillFeed(canvas, heroDB);
             Portraits(canvas, heroDB);
             Guides(canvas);

@@ -100,12 +100,33 @@ namespace Game.Tests
         /// <summary>This program keeps running until its screen shows text.</summary>
         static void WaitForScreen(TestGame game, string text, float seconds = 30)
         {
+            Until(game, () => game.Screen().Contains(text), "the screen did not show " + text);
+        }
+
+        /// <summary>This program keeps running until done is true.</summary>
+        static void Until(TestGame game, Func<bool> done, string what, float seconds = 30)
+        {
             var clock = Stopwatch.StartNew();
-            while (!game.Screen().Contains(text))
+            while (!done())
             {
-                Assert.True(clock.Elapsed.TotalSeconds < seconds, "the screen did not show " + text + ":\n" + game.Screen());
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, what + ":\n" + game.Screen());
                 game.Run("wait 0.2");
             }
+        }
+
+        static Hero HeroOf(string nick)
+        {
+            return Array.Find(UnityEngine.Object.FindObjectsOfType<Hero>(), h => h.name.StartsWith("HERO[" + nick + "]"));
+        }
+
+        /// <summary>Ana hosts a 2-player Deathmatch, Beto joins, Ana starts; both see both heroes.</summary>
+        static Remote Playing(TestGame game, TestGame beto, int bet)
+        {
+            var remote = Joined(game, beto, bet);
+            game.Run("wait 1", "click Comenzar/Comenzar");
+            WaitForScreen(game, "hero HERO[Beto](cliente)");
+            remote.WaitFor("hero HERO[Ana](cliente)");
+            return remote;
         }
 
         [Fact]
@@ -229,6 +250,31 @@ namespace Game.Tests
                 }
                 beto.Start();
                 Assert.Equal(10, (int)DataStore1.dataUser.recursos.gloria);
+            }
+        }
+
+        [Fact]
+        public void EachMovesItsHeroAndSeesTheOtherMoveHitsHurtOnBothAndADeathShowsAndRevives()
+        {
+            using (var beto = User("Beto", 0))
+            using (var game = Hosting(2, 0))
+            using (var remote = Playing(game, beto, 0))
+            {
+                remote.Type("axis Vertical -1", "wait 1.6", "axis Vertical 0");
+                game.Run("axis Vertical 1", "wait 1.6", "axis Vertical 0");
+                Until(game, () => HeroOf("Beto").transform.position.z < 1.5f, "Beto did not come");
+                Assert.True(HeroOf("Ana").transform.position.z > -1.5f);
+                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at 0\.0, -[01]\.", remote.Screen());
+
+                remote.Type("key J");
+                Until(game, () => HeroOf("Ana").GetPoint() < 55, "Beto's attack did not hurt Ana");
+                Until(game, () => { game.Run("key J", "wait 1"); return HeroOf("Beto").IsDead(); }, "Ana did not kill Beto");
+                string screen = remote.Screen();
+                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_killer: \"Ana\"", screen);
+                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Beto\"", screen);
+                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", screen);
+                Until(game, () => HeroOf("Beto") != null && !HeroOf("Beto").IsDead(), "Beto did not revive");
+                remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, remote.Output.Length);
             }
         }
 

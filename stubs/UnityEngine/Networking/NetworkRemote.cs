@@ -1,7 +1,8 @@
 // Stand-in for UNet's object replication between processes (UnityEngine.Networking): the server
 // tells a remote client its scene, spawns its objects there (prefab by asset id, scene objects by
 // path) with their state, sends the changed state each frame and the destroyed objects. The state
-// of a NetworkBehaviour is its lobby slot (NetworkLobbyPlayer), the [SyncVar] fields of the
+// of a NetworkBehaviour is its lobby slot (NetworkLobbyPlayer), its transform (NetworkTransform,
+// from the server), the [SyncVar] fields of the
 // classes that have no OnSerialize of their own (what the weaver would write for them) and its
 // OnSerialize; a client applies changes through the SyncVar hooks, as the weaver's code does.
 using System;
@@ -147,6 +148,16 @@ namespace UnityEngine.Networking
                     w.Write(lobbyPlayer.slot);
                     w.Write(lobbyPlayer.readyToBegin);
                 }
+                var nt = b as NetworkTransform;
+                if (nt != null)
+                {
+                    w.Write(nt.transformSyncMode != NetworkTransform.TransformSyncMode.SyncNone);
+                    if (nt.transformSyncMode != NetworkTransform.TransformSyncMode.SyncNone)
+                    {
+                        w.Write(nt.transform.position);
+                        w.Write(nt.transform.eulerAngles);
+                    }
+                }
                 foreach (var f in SyncVars(b.GetType()))
                     WriteValue(w, f.FieldType, f.GetValue(b), 0);
                 b.OnSerialize(w, true);
@@ -261,6 +272,11 @@ namespace UnityEngine.Networking
                 {
                     lobbyPlayer.slot = r.ReadByte();
                     lobbyPlayer.readyToBegin = r.ReadBoolean();
+                }
+                if (b is NetworkTransform && r.ReadBoolean())
+                {
+                    b.transform.position = r.ReadVector3();
+                    b.transform.eulerAngles = r.ReadVector3();
                 }
                 foreach (var f in SyncVars(b.GetType()))
                 {
