@@ -1,6 +1,7 @@
 // The program's start: `dotnet run --project host -- [SCENE]`, then one typed command a line. While
-// a network socket is open the frames keep running between commands, paced to the clock, and what
-// they change is printed every half second.
+// a network socket is open (and for a few seconds after, while a lost connection plays out) the
+// frames keep running between commands, paced to the clock, and what they change is printed every
+// half second.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -27,9 +28,12 @@ namespace Host
             }) { IsBackground = true }.Start();
             string line;
             var printed = DateTime.Now;
+            var networked = DateTime.MinValue;
             while (!Application.quitRequested)
             {
-                if (!lines.TryTake(out line, NetworkTransport.IsStarted ? 20 : -1))
+                if (NetworkTransport.IsStarted)
+                    networked = DateTime.Now;
+                if (!lines.TryTake(out line, (DateTime.Now - networked).TotalSeconds < 5 ? 20 : -1))
                 {
                     if (lines.IsCompleted)
                         break;

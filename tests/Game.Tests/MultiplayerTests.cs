@@ -30,11 +30,12 @@ namespace Game.Tests
             return game;
         }
 
-        /// <summary>Ana hosts a match on Arena: against all, 2 or 4 players, Deathmatch, the bet.</summary>
-        static TestGame Hosting(int players, int bet)
+        /// <summary>Ana hosts a match on Arena: against all, 2 or 4 players, Deathmatch to 3 kills
+        /// (or 1), the bet.</summary>
+        static TestGame Hosting(int players, int bet, int kills = 3)
         {
             var game = Setup();
-            game.Run("choose Jugadores " + (players / 2 - 1), "choose Victoria 2", "choose Apuesta " + bet / 10, "click CrearPartida", "wait 2");
+            game.Run("choose Jugadores " + (players / 2 - 1), "choose Victoria 2", "choose Cantidad " + kills / 3, "choose Apuesta " + bet / 10, "click CrearPartida", "wait 2");
             return game;
         }
 
@@ -275,6 +276,39 @@ namespace Game.Tests
                 Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", screen);
                 Until(game, () => HeroOf("Beto") != null && !HeroOf("Beto").IsDead(), "Beto did not revive");
                 remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, remote.Output.Length);
+
+                ActionNetManager.instance.StopHost();
+                remote.WaitFor("text Canvas/Game_PanelEndGame/Desconectado: \"Desconectado\"");
+            }
+        }
+
+        [Fact]
+        public void TheKillEndsTheDeathmatchOnBothTheWinnerTakesThePotAndBothSeeTheirRewardBackInTheLobby()
+        {
+            using (var beto = User("Beto", 20))
+            using (var game = Hosting(2, 10, 1))
+            {
+                using (var remote = Playing(game, beto, 10))
+                {
+                    remote.Type("axis Vertical -1", "wait 1.6", "axis Vertical 0");
+                    game.Run("axis Vertical 1", "wait 1.6", "axis Vertical 0");
+                    Until(game, () => HeroOf("Beto").transform.position.z < 1.5f, "Beto did not come");
+                    Until(game, () => { game.Run("key J", "wait 1"); return game.Screen().Contains("¡Victoria!"); }, "Ana did not win");
+                    remote.WaitFor("text Canvas/Game_PanelEndGame/Derrota: \"Derrota\"");
+                    Assert.Equal(30, (int)DataStore1.dataUser.recursos.gloria);
+
+                    game.Run("click Salir", "wait 3");
+                    Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  1 / 0 / 0\"", game.Screen());
+                    game.Run("click Continuar", "wait 2");
+                    Assert.Equal("Multijugador", SceneManager.GetActiveScene().name);
+                    Assert.Contains("text Canvas/RewardPopup/Contenido/Titulo: \"¡Te has ganado!\"", game.Screen());
+                    Assert.Contains("text Canvas/RewardPopup/Contenido/Honor: \"10\"", game.Screen());
+                    remote.Type("click Salir", "wait 3", "click Continuar", "wait 2");
+                    remote.WaitFor("text Canvas/RewardPopup/Contenido/Titulo: \"¡Has perdido!\"");
+                    Assert.Contains("text Canvas/RewardPopup/Contenido/Honor: \"10\"", remote.Output);
+                }
+                beto.Start();
+                Assert.Equal(10, (int)DataStore1.dataUser.recursos.gloria);
             }
         }
 
