@@ -47,10 +47,10 @@ namespace Game.Tests
             readonly StringBuilder output = new StringBuilder();
             readonly TestGame game;
 
-            public Remote(TestGame game, TestGame user)
+            public Remote(TestGame game, TestGame user, string scene = "Multijugador")
             {
                 this.game = game;
-                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + " Multijugador")
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + " " + scene)
                 {
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,
@@ -71,12 +71,12 @@ namespace Game.Tests
                     process.StandardInput.WriteLine(line);
             }
 
-            /// <summary>What the remote program's screen shows now.</summary>
+            /// <summary>What the remote program's screen shows now (its loaded scenes follow).</summary>
             public string Screen()
             {
                 int from = Output.Length;
                 Type("screen", "scene");
-                WaitFor("> scene", 10, from);
+                WaitFor(" (active)", 10, from);
                 return Output.Substring(from);
             }
 
@@ -352,6 +352,24 @@ namespace Game.Tests
                 string screen = remote.Screen();
                 Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", screen);
                 Assert.DoesNotContain("Partida(Clone)", screen);
+            }
+        }
+
+        [Fact]
+        public void InAventuraASecondProgramJoinsTheHostedLevelAndBothPlayIt()
+        {
+            using (var beto = User("Beto", 0))
+            using (var game = User("Ana", 0).Start("Aventura"))
+            using (var remote = new Remote(game, beto, "Aventura"))
+            {
+                game.Run("wait 1", "click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2");
+                remote.Type("wait 3", "click Unirse", "wait 3");
+                WaitForScreen(game, "text Canvas/CreatedGame/Ranura1/Contenido/Nick: \"Beto\"");
+                remote.WaitFor("text Canvas/CreatedGame/Ranura0/Contenido/Nick: \"Ana\"");
+                game.Run("click Comenzar");
+                WaitForScreen(game, "hero HERO[Beto](cliente)");
+                remote.WaitFor("hero HERO[Ana](cliente)");
+                Until(game, () => remote.Screen().Contains("hero HERO[](cliente)"), "the second program did not show the level's creeps");
             }
         }
     }
