@@ -265,17 +265,17 @@ namespace Game.Tests
                 game.Run("axis Vertical 1", "wait 1.6", "axis Vertical 0");
                 Until(game, () => HeroOf("Beto").transform.position.z < 1.5f, "Beto did not come");
                 Assert.True(HeroOf("Ana").transform.position.z > -1.5f);
-                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at 0\.0, -[01]\.", remote.Screen());
+                Until(game, () => System.Text.RegularExpressions.Regex.IsMatch(remote.Screen(), @"hero HERO\[Ana\]\(cliente\): at 0\.0, -[01]\."), "Beto did not see Ana come");
 
                 remote.Type("key J");
                 Until(game, () => HeroOf("Ana").GetPoint() < 55, "Beto's attack did not hurt Ana");
                 Until(game, () => { game.Run("key J", "wait 1"); return HeroOf("Beto").IsDead(); }, "Ana did not kill Beto");
-                string screen = remote.Screen();
-                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_killer: \"Ana\"", screen);
-                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Beto\"", screen);
-                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", screen);
+                int died = remote.Output.Length;
+                remote.WaitFor("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Beto\"");
+                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_killer: \"Ana\"", remote.Output);
+                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", remote.Output);
                 Until(game, () => HeroOf("Beto") != null && !HeroOf("Beto").IsDead(), "Beto did not revive");
-                remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, remote.Output.Length);
+                remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, died);
 
                 ActionNetManager.instance.StopHost();
                 remote.WaitFor("text Canvas/Game_PanelEndGame/Desconectado: \"Desconectado\"");
