@@ -47,10 +47,10 @@ namespace Game.Tests
             readonly StringBuilder output = new StringBuilder();
             readonly TestGame game;
 
-            public Remote(TestGame game, TestGame user)
+            public Remote(TestGame game, TestGame user, string scene = "Multijugador")
             {
                 this.game = game;
-                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + " Multijugador")
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + " " + scene)
                 {
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,
@@ -71,12 +71,12 @@ namespace Game.Tests
                     process.StandardInput.WriteLine(line);
             }
 
-            /// <summary>What the remote program's screen shows now.</summary>
+            /// <summary>What the remote program's screen shows now (its loaded scenes follow).</summary>
             public string Screen()
             {
                 int from = Output.Length;
                 Type("screen", "scene");
-                WaitFor("> scene", 10, from);
+                WaitFor(" (active)", 10, from);
                 return Output.Substring(from);
             }
 
@@ -265,17 +265,17 @@ namespace Game.Tests
                 game.Run("axis Vertical 1", "wait 1.6", "axis Vertical 0");
                 Until(game, () => HeroOf("Beto").transform.position.z < 1.5f, "Beto did not come");
                 Assert.True(HeroOf("Ana").transform.position.z > -1.5f);
-                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at 0\.0, -[01]\.", remote.Screen());
+                Until(game, () => System.Text.RegularExpressions.Regex.IsMatch(remote.Screen(), @"hero HERO\[Ana\]\(cliente\): at 0\.0, -[01]\."), "Beto did not see Ana come");
 
                 remote.Type("key J");
                 Until(game, () => HeroOf("Ana").GetPoint() < 55, "Beto's attack did not hurt Ana");
                 Until(game, () => { game.Run("key J", "wait 1"); return HeroOf("Beto").IsDead(); }, "Ana did not kill Beto");
-                string screen = remote.Screen();
-                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_killer: \"Ana\"", screen);
-                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Beto\"", screen);
-                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", screen);
+                int died = remote.Output.Length;
+                remote.WaitFor("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_dead: \"Beto\"");
+                Assert.Contains("text Canvas/PanelGame_KillerMessageController/Mensaje/nick_killer: \"Ana\"", remote.Output);
+                Assert.Matches(@"hero HERO\[Ana\]\(cliente\): at .* HP [1-4]\d/55", remote.Output);
                 Until(game, () => HeroOf("Beto") != null && !HeroOf("Beto").IsDead(), "Beto did not revive");
-                remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, remote.Output.Length);
+                remote.WaitFor("hero HERO[Beto](local): at 0.0, 6.0 HP 55/55", 10, died);
 
                 ActionNetManager.instance.StopHost();
                 remote.WaitFor("text Canvas/Game_PanelEndGame/Desconectado: \"Desconectado\"");
@@ -352,6 +352,24 @@ namespace Game.Tests
                 string screen = remote.Screen();
                 Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", screen);
                 Assert.DoesNotContain("Partida(Clone)", screen);
+            }
+        }
+
+        [Fact]
+        public void InAventuraASecondProgramJoinsTheHostedLevelAndBothPlayIt()
+        {
+            using (var beto = User("Beto", 0))
+            using (var game = User("Ana", 0).Start("Aventura"))
+            using (var remote = new Remote(game, beto, "Aventura"))
+            {
+                game.Run("wait 1", "click Crear", "wait 1", "click Elegir", "wait 1", "click Jugar", "wait 2");
+                remote.Type("wait 3", "click Unirse", "wait 3");
+                WaitForScreen(game, "text Canvas/CreatedGame/Ranura1/Contenido/Nick: \"Beto\"");
+                remote.WaitFor("text Canvas/CreatedGame/Ranura0/Contenido/Nick: \"Ana\"");
+                game.Run("click Comenzar");
+                WaitForScreen(game, "hero HERO[Beto](cliente)");
+                remote.WaitFor("hero HERO[Ana](cliente)");
+                Until(game, () => remote.Screen().Contains("hero HERO[](cliente)"), "the second program did not show the level's creeps");
             }
         }
     }
