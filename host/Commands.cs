@@ -1,5 +1,5 @@
-// The typed commands of the host (click, type, choose, key, hold, axis, mouse, wait, screen, tree,
-// scene, quit) and the transcript of what each changed on screen or in the log.
+// The typed commands of the host (click, type, choose, key, hold, axis, mouse, drag, scroll, file,
+// wait, screen, tree, scene, quit) and the transcript of what each changed on screen or in the log.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,7 @@ namespace Host
         readonly TextWriter output;
         readonly List<string> log = new List<string>();
         List<string> lastScreen = new List<string>();
+        readonly Queue<string> fileAnswers = new Queue<string>();
 
         public Commands(TextWriter output)
         {
@@ -26,6 +27,12 @@ namespace Host
             Debug.output = TextWriter.Null;
             Application.logMessageReceived += (message, stack, type) =>
                 log.Add((type == LogType.Log ? "log: " : "log " + type.ToString().ToLowerInvariant() + ": ") + message);
+            SimpleFileBrowser.FileBrowser.requestPath = (title, save) =>
+            {
+                string path = fileAnswers.Count > 0 ? fileAnswers.Dequeue() : "";
+                log.Add("dialog \"" + title + "\": " + (path.Length > 0 ? path : "cancelled"));
+                return path;
+            };
         }
 
         /// <summary>Runs one command line; false once the program should stop.</summary>
@@ -64,7 +71,8 @@ namespace Host
                         Find(chosen[0]).GetComponent<Dropdown>().value = (int)Number(chosen[1]);
                         break;
                     case "key":
-                        Input.Press(Key(arg));
+                        var pressed = arg.Split(' ');
+                        WithKeys(pressed.Skip(1), () => Input.Press(Key(pressed[0])));
                         break;
                     case "hold":
                         var held = arg.Split(' ');
@@ -78,7 +86,17 @@ namespace Host
                         var m = arg.Split(' ');
                         Input.SetMouse(Number(m[0]), Number(m[1]));
                         if (m.Length > 2)
-                            Input.Press(KeyCode.Mouse0 + (int)Number(m[2]));
+                            WithKeys(m.Skip(3), () => Input.Press(KeyCode.Mouse0 + (int)Number(m[2])));
+                        break;
+                    case "drag":
+                        var d = arg.Split(' ');
+                        WithKeys(d.Skip(5), () => Drag(Number(d[0]), Number(d[1]), Number(d[2]), Number(d[3]), KeyCode.Mouse0 + (d.Length > 4 ? (int)Number(d[4]) : 0)));
+                        break;
+                    case "scroll":
+                        Input.Scroll(Number(arg));
+                        break;
+                    case "file":
+                        fileAnswers.Enqueue(arg);
                         break;
                     default:
                         output.WriteLine("unknown command: " + parts[0]);
@@ -90,6 +108,10 @@ namespace Host
             catch (CommandError e)
             {
                 output.WriteLine("error: " + e.Message);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
             PrintChanges();
             return !Application.quitRequested;
@@ -108,6 +130,33 @@ namespace Host
             lastScreen = now;
             if (Application.quitRequested)
                 output.WriteLine("(the game quit)");
+        }
+
+        /// <summary>Holds the keys (LeftControl, LeftShift) around a press, as Ctrl+click does.</summary>
+        static void WithKeys(IEnumerable<string> names, Action press)
+        {
+            var keys = names.Select(Key).ToList();
+            keys.ForEach(k => Input.Hold(k, 1f));
+            press();
+            if (keys.Count == 0)
+                return;
+            PlayerLoop.Run(0.1f);
+            keys.ForEach(Input.Release);
+        }
+
+        /// <summary>Presses the button at the start, moves the mouse to the end over ten frames, and
+        /// lets the button go there.</summary>
+        static void Drag(float x1, float y1, float x2, float y2, KeyCode button)
+        {
+            Input.SetMouse(x1, y1);
+            Input.Hold(button, 1f);
+            for (int i = 1; i <= 10; i++)
+            {
+                PlayerLoop.Step();
+                Input.SetMouse(x1 + (x2 - x1) * i / 10f, y1 + (y2 - y1) * i / 10f);
+            }
+            PlayerLoop.Step();
+            Input.Release(button);
         }
 
         static float Number(string s)
