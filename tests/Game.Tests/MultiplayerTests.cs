@@ -200,8 +200,10 @@ namespace Game.Tests
             {
                 using (var remote = new Remote(game, poor))
                 {
-                    remote.Type("wait 1", "click Unirse", "wait 1", "click IP/Conectar", "wait 3");
+                    remote.Type("wait 1", "click Unirse", "wait 1", "click Octeto3", "click Tecla9", "click Tecla9", "click Tecla9", "click Siguiente",
+                        "click Octeto3", "click Tecla1", "click Siguiente", "click IP/Conectar", "wait 3");
                     remote.WaitFor("log: Cliente externo del servidor");
+                    Assert.Contains("+ input Canvas/Lobby/UnirsePartida/IP/Octeto3: \"255\"", remote.Output);
                     Assert.Contains("button Canvas/Lobby/UnirsePartida/IP/Conectar", remote.Screen());
                     Assert.DoesNotContain("Nick: \"Cris\"", game.Screen());
                 }
