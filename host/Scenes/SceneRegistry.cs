@@ -15,6 +15,8 @@ namespace Host.Scenes
             SceneManager.builders["Creditos_3"] = () => Creditos.Build(3);
             SceneManager.builders["Tienda"] = Tienda.Build;
             SceneManager.builders["Aventura"] = Aventura.Build;
+            SceneManager.builders["Multijugador"] = Multijugador.Build;
+            SceneManager.builders["MapaMultijugador1"] = () => Mapa.Build("MapaMultijugador1", 0, 0);
             SceneManager.builders["Partida"] = Partida.Build;
             SceneManager.builders["MapaAventura1"] = () => Mapa.Build("MapaAventura1", 2, 0);
             SceneManager.builders["MapaAventura2"] = () => Mapa.Build("MapaAventura2", 0, 1);
@@ -25,8 +27,6 @@ namespace Host.Scenes
             SceneManager.builders["Entrenamiento"] = Entrenamiento.Build;
             SceneManager.builders["HabilidadesHero"] = HabilidadesHero.Build;
             SceneManager.builders["InventarioHero"] = InventarioHero.Build;
-            SceneManager.builders["Multijugador"] = Multijugador.Build;
-            SceneManager.builders["MapaMultijugador1"] = () => Mapa.Build("MapaMultijugador1", 0, 0);
             SceneManager.builders["MapaMoba"] = MapaMoba.Build;
         }
     }
