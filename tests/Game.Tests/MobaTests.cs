@@ -83,6 +83,17 @@ namespace Game.Tests
                 var sentinel = ai.hero;
                 Assert.Same(Local().Hero(), ai.enemyTarget);
                 Assert.False(sentinel._status.inmuneAll);
+                var home = sentinel.transform.position;
+                for (int i = 0; i < 10; i++)
+                    game.Run("axis Horizontal -0.5", "wait 0.5", "axis Horizontal 0", "wait 1");
+                game.Run("axis Horizontal -0.5", "wait 0.5", "axis Horizontal 0", "wait 0.1");
+                Assert.True(ai.sentinelReturning);
+                Assert.True(sentinel._status.inmuneAll);
+                Assert.Same(Local().Hero(), ai.enemyTarget);
+                Assert.True((sentinel.transform.position - home).magnitude > 11);
+                game.Run("wait 4");
+                Assert.False(ai.sentinelReturning);
+                Assert.True((sentinel.transform.position - home).magnitude < 1);
                 game.Run("axis Horizontal -1", "wait 3", "axis Horizontal 0");
                 Assert.True(ai.sentinelResting);
                 Assert.True(sentinel._status.inmuneAll);
