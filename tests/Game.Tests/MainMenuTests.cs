@@ -10,9 +10,7 @@ namespace Game.Tests
         /// <summary>A saved user with hero 2, as the first run leaves it.</summary>
         internal static TestGame SavedUser()
         {
-            var game = new TestGame().Start("Dialog");
-            UnityEngine.Object.FindObjectOfType<DataStore1MB>().InitConHero(2);
-            DataStore1.dataUser.SetNick("Ana");
+            var game = TestGame.FirstRun(2);
             DataStore1.SaveDataUser();
             return game.Start();
         }

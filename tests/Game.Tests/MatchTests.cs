@@ -10,9 +10,7 @@ namespace Game.Tests
         /// <summary>A saved user with hero 0 who hosts the first adventure level and presses Comenzar.</summary>
         static TestGame Hosted(float wait = 8f, int level = 1, int world = 1)
         {
-            var game = new TestGame().Start("Dialog");
-            Object.FindObjectOfType<DataStore1MB>().InitConHero(0);
-            DataStore1.dataUser.SetNick("Ana");
+            var game = TestGame.FirstRun(0);
             DataStore1.dataUser.GetHeroSelect().idSkillButton_1 = 1;
             DataStore1.dataUser.GetHeroSelect().idSkillButton_2 = 2;
             var adventure = DataStore1.dataUser.dataAdventure;

@@ -11,9 +11,7 @@ namespace Game.Tests
         /// Multijugador (map Valle) and presses Comenzar.</summary>
         static TestGame Moba(float wait = 8f)
         {
-            var game = new TestGame().Start("Dialog");
-            Object.FindObjectOfType<DataStore1MB>().InitConHero(1);
-            DataStore1.dataUser.SetNick("Ana");
+            var game = TestGame.FirstRun(1);
             DataStore1.SaveDataUser();
             game.Start("Multijugador");
             game.Run("click Crear", "wait 1", "choose Mapa 2", "wait 1", "click CrearPartida", "wait 2", "click Comenzar/Comenzar", "wait " + wait);

@@ -14,9 +14,7 @@ namespace Game.Tests
         /// <summary>A saved user (hero 1) with that nick and honor, in its own data folder.</summary>
         static TestGame User(string nick, int gloria)
         {
-            var game = new TestGame().Start("Dialog");
-            UnityEngine.Object.FindObjectOfType<DataStore1MB>().InitConHero(1);
-            DataStore1.dataUser.SetNick(nick);
+            var game = TestGame.FirstRun(1, nick);
             DataStore1.dataUser.recursos.gloria = gloria;
             DataStore1.SaveDataUser();
             return game;

@@ -24,6 +24,16 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>A new user as the first run leaves it: the hero granted and the nick set, not yet
+        /// saved, so the caller may change more before it saves.</summary>
+        public static TestGame FirstRun(int hero, string nick = "Ana")
+        {
+            var game = new TestGame().Start("Dialog");
+            UnityEngine.Object.FindObjectOfType<DataStore1MB>().InitConHero(hero);
+            DataStore1.dataUser.SetNick(nick);
+            return game;
+        }
+
         public string File(string name) { return Path.Combine(DataPath, name); }
 
         /// <summary>Types the commands as a user would; returns the transcript.</summary>
