@@ -1,11 +1,12 @@
-// The project's ControllerStatisticsEndGame, missing from the scripts: what the match leaves for
-// the "StatisticsEndGame" scene (GameController, ObserversStatistics and ControllerVictory set it),
-// and the scene's controller, which shows the final table and goes on to the mode's scene.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
+/// <summary>
+/// Holds what a match leaves for the "StatisticsEndGame" scene and, as that scene's controller,
+/// shows the final table and goes on to the mode's scene.
+/// </summary>
 public class ControllerStatisticsEndGame : MonoBehaviour
 {
     public static bool isServer;

@@ -1,7 +1,8 @@
-// The project's DamageOutlineFlash, missing from the scripts: shows the hero's outline for a
-// moment when it is hit (PopUp.InstancePopUp calls it).
 using UnityEngine;
 
+/// <summary>
+/// Shows the hero's outline for a moment when it is hit.
+/// </summary>
 public class DamageOutlineFlash : MonoBehaviour
 {
     public GameObject outline;

@@ -1,7 +1,8 @@
-// The rest of EffectFollowHero (EffectFollowHero.cs), missing from the scripts: how far above the
-// hero the effect sits.
 using UnityEngine;
 
+/// <summary>
+/// How far above the hero the effect sits.
+/// </summary>
 public partial class EffectFollowHero
 {
     public Vector3 offset;

@@ -1,8 +1,9 @@
-// The project's NavigationExtension, missing from the scripts: the NavMeshAgent helpers the AI
-// calls, as NavigationExtension.x(agent, v) or as agent.x(v).
 using UnityEngine;
 using UnityEngine.AI;
 
+/// <summary>
+/// The NavMeshAgent helpers the AI calls, as NavigationExtension.x(agent, v) or as agent.x(v).
+/// </summary>
 public static class NavigationExtension
 {
     public static void isStopped(this NavMeshAgent agent, bool stopped)

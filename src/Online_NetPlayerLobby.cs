@@ -309,11 +309,11 @@ public class Online_NetPlayerLobby : NetPlayerLobby
 
     static Online_NetPlayerLobby()
     {
-        kCmdCmd_SuggestChangeRanura = -253042275;
+        kCmdCmd_SuggestChangeRanura = -1767389762;
         NetworkBehaviour.RegisterCommandDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kCmdCmd_SuggestChangeRanura, Online_NetPlayerLobby.InvokeCmdCmd_SuggestChangeRanura);
-        kCmdCmd_setDataLobby = -1926703834;
+        kCmdCmd_setDataLobby = -2083789787;
         NetworkBehaviour.RegisterCommandDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kCmdCmd_setDataLobby, Online_NetPlayerLobby.InvokeCmdCmd_setDataLobby);
-        kRpcRpc_ChangeRanura = -1394092250;
+        kRpcRpc_ChangeRanura = -629950246;
         NetworkBehaviour.RegisterRpcDelegate(typeof(Online_NetPlayerLobby), Online_NetPlayerLobby.kRpcRpc_ChangeRanura, Online_NetPlayerLobby.InvokeRpcRpc_ChangeRanura);
         NetworkCRC.RegisterBehaviour("Online_NetPlayerLobby", 0);
     }

@@ -117,7 +117,7 @@ namespace Moba.Supply
 
         static HealEffect()
         {
-            kRpcRpc_Emit = 1800128324;
+            kRpcRpc_Emit = 944008291;
             NetworkBehaviour.RegisterRpcDelegate(typeof(HealEffect), HealEffect.kRpcRpc_Emit, HealEffect.InvokeRpcRpc_Emit);
             NetworkCRC.RegisterBehaviour("HealEffect", 0);
         }
