@@ -29,7 +29,7 @@ public class ControllerStatisticsEndGame : MonoBehaviour
             foreach (DataHeroStatistics hero in grup.integrants)
             {
                 Text fila = Instantiate(fila_prefab, tabla);
-                fila.text = "Equipo " + grup.characterTeam + "  " + hero.nick_name + "  " + hero.count_killer_hero + " / " + hero.count_killer_crep + " / " + hero.count_dead;
+                fila.text = "Equipo " + (grup.characterTeam + 1) + "  " + hero.nick_name + "  " + hero.count_killer_hero + " / " + hero.count_killer_crep + " / " + hero.count_dead;
                 fila.gameObject.SetActive(true);
             }
         }

@@ -29,6 +29,8 @@ public class ObserversStatistics : MonoBehaviour
     void Awake()
     {
         instance = this;
+        // The end-game statistics show this match's groups, also when it is left before its end.
+        ControllerStatisticsEndGame.grup_hero_statistics = data_grup_hero;
     }
     void Start()
     {

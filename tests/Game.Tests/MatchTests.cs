@@ -68,13 +68,25 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Muertes: \"2\"", game.Screen());
                 Assert.Equal(3, DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0).stars);
                 game.Run("click Salir", "wait 3");
-                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  0 / 2 / 0\"", game.Screen());
+                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  0 / 2 / 0\"", game.Screen());
                 game.Run("click Continuar", "wait 2");
                 Assert.Equal("Aventura", SceneManager.GetActiveScene().name);
                 Assert.Contains("text Canvas/LevelSelect/Tabloide/Popup/Recompensa/Contenido/Monedas: \"100\"", game.Screen());
                 game.Start("Aventura").Run("click Crear", "wait 1", "click Elegir", "wait 1");
                 Assert.Contains("image Canvas/LevelSelect/Detalles/Estrellas: Estrellas 3", game.Screen());
                 Assert.Equal(3, DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0).stars);
+            }
+        }
+
+        [Fact]
+        public void LeavingThroughThePauseMenuShowsThisMatchsStatisticsOnly()
+        {
+            using (var game = Hosted())
+            {
+                game.Run("key Escape", "click GameMenu/Menu/Salir", "wait 3");
+                Assert.Equal("StatisticsEndGame", SceneManager.GetActiveScene().name);
+                Assert.Equal(new[] { "text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  0 / 0 / 0\"" },
+                    game.Screen().Split('\n').Where(l => l.Contains("Fila(Clone)")));
             }
         }
 

@@ -203,7 +203,7 @@ namespace Game.Tests
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
                 Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Nombre: \"Ana\"", game.Screen());
                 game.Run("click Salir", "wait 3");
-                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  0 / 2 / 0\"", game.Screen());
+                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  0 / 2 / 0\"", game.Screen());
             }
         }
     }

@@ -298,7 +298,7 @@ namespace Game.Tests
                     Assert.Equal(30, (int)DataStore1.dataUser.recursos.gloria);
 
                     game.Run("click Salir", "wait 3");
-                    Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 0  Ana  1 / 0 / 0\"", game.Screen());
+                    Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  1 / 0 / 0\"", game.Screen());
                     game.Run("click Continuar", "wait 2");
                     Assert.Equal("Multijugador", SceneManager.GetActiveScene().name);
                     Assert.Contains("text Canvas/RewardPopup/Contenido/Titulo: \"¡Te has ganado!\"", game.Screen());
