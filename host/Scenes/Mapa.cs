@@ -21,10 +21,13 @@ namespace Host.Scenes
             config.configEquipo = Scenes.Build.Object<ConfigPoss_Team>("ConfigPoss_Team", config.transform);
             config.configTodo.net_start_positions = new System.Collections.Generic.List<StartPoint>();
             config.configEquipo.net_start_positions_0 = new System.Collections.Generic.List<StartPoint>();
+            config.configEquipo.net_start_positions_1 = new System.Collections.Generic.List<StartPoint>();
+            var equipo1 = Scenes.Build.Child("Equipo1", config.configEquipo.transform).transform;
             for (int i = 0; i < 2; i++)
             {
                 config.configTodo.net_start_positions.Add(Scenes.Build.Object<StartPoint>("StartPoint" + i, config.configTodo.transform));
                 config.configEquipo.net_start_positions_0.Add(Scenes.Build.Object<StartPoint>("StartPoint" + i, config.configEquipo.transform));
+                config.configEquipo.net_start_positions_1.Add(Scenes.Build.Object<StartPoint>("StartPoint" + i, equipo1));
             }
 
             var observer = Heroes.AiObserver(root);

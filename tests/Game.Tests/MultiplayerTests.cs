@@ -313,6 +313,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFortalezaTeamMatchStartsWithAHeroInEachTeamOnBoth()
+        {
+            using (var beto = User("Beto", 0))
+            using (var game = Setup())
+            {
+                game.Run("choose Mapa 1", "click CrearPartida", "wait 2");
+                using (var remote = Playing(game, beto, 0))
+                {
+                    Assert.Contains("hero HERO[Beto](cliente): at 0.0, 6.0", game.Screen());
+                    remote.WaitFor("hero HERO[Ana](cliente): at 0.0, -6.0");
+                }
+            }
+        }
+
+        [Fact]
         public void InTheLobbyPlayersMoveTheHostKicksAClientLeavesAndTheHostsBackEndsItForBoth()
         {
             const string slot2 = "Canvas/Lobby/PartidaCreada/Todos/Ranuras/RanuraDer(Clone)/Contenido/Nick: \"Beto\"";
@@ -369,7 +384,7 @@ namespace Game.Tests
                 game.Run("click Comenzar");
                 WaitForScreen(game, "hero HERO[Beto](cliente)");
                 remote.WaitFor("hero HERO[Ana](cliente)");
-                Until(game, () => remote.Screen().Contains("hero HERO[](cliente)"), "the second program did not show the level's creeps");
+                Until(game, () => System.Text.RegularExpressions.Regex.IsMatch(remote.Screen(), @"hero HERO\[\]\(cliente\): at \S+, -"), "the second program did not show the level's creeps walk");
             }
         }
     }
