@@ -126,6 +126,8 @@ namespace Game.Tests
                 Assert.Equal(3, Local().timeDead);
                 Assert.Contains("image Canvas/SkillController/Habilidad0: Bola", game.Screen());
                 Assert.DoesNotContain("Canvas/SkillController/Habilidad1", game.Screen());
+                game.Run("axis Vertical -1", "wait 0.6", "axis Vertical 0");
+                Assert.InRange(Local().transform.position.z, -3.8f, -2.5f);
                 hero.SetPoint(20);
                 game.Run("wait 1");
                 Assert.True(hero.GetPoint() >= 30);
