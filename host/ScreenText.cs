@@ -1,5 +1,5 @@
 // What the screen shows, as text: active texts, buttons (with interactable), toggles, inputs,
-// sliders, dropdowns and images' sprites and fills, in hierarchy order.
+// sliders, dropdowns and images' sprites, fills and tints, in hierarchy order.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -66,9 +66,15 @@ namespace Host
                 case Dropdown dropdown:
                     return "dropdown {path}: " + dropdown.value + (dropdown.value < dropdown.options.Count ? " " + Quote(dropdown.options[dropdown.value].text) : "");
                 case Image image:
-                    if (image.fillAmount < 1f)
-                        return "image {path}: " + SpriteName(image.sprite) + " fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
-                    return image.sprite == null ? null : "image {path}: " + SpriteName(image.sprite);
+                    // A bar stretched from the left edge fills as far as its right anchor.
+                    var rt = image.rectTransform;
+                    float fill = rt.anchorMin.x == 0f && rt.anchorMax.y > rt.anchorMin.y ? Mathf.Min(image.fillAmount, rt.anchorMax.x) : image.fillAmount;
+                    if (fill < 1f)
+                        return "image {path}: " + SpriteName(image.sprite) + " fill " + fill.ToString("0.##", CultureInfo.InvariantCulture);
+                    // A plain image without a sprite shows as its tint.
+                    if (image.sprite == null)
+                        return image.color == Color.white || image.color.a == 0f ? null : "image {path}: (no sprite) " + Tint(image.color);
+                    return "image {path}: " + SpriteName(image.sprite);
                 case Hero hero:
                     return hero.observer == null ? null : "hero {path}: at " + Number(hero.transform.position.x) + ", " + Number(hero.transform.position.z)
                         + " HP " + hero.GetPoint() + "/" + hero.GetMaxPoint() + " energy " + hero.GetEnergy() + "/" + hero.GetMaxEnergy() + (hero.IsDead() ? " (dead)" : "");
@@ -78,6 +84,8 @@ namespace Host
         }
 
         static string Number(float f) { return f.ToString("0.0", CultureInfo.InvariantCulture); }
+
+        static string Tint(Color32 c) { return "#" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2"); }
 
         static string SpriteName(Sprite sprite) { return sprite == null ? "(no sprite)" : sprite.name; }
 

@@ -208,6 +208,7 @@ namespace Host.Scenes
 
             var experience = Scenes.Build.Object<PanelExperience>("Experiencia", inventory.transform);
             experience.fill = Ui.Image("Barra", experience.transform);
+            experience.fill.sprite = Scenes.Build.Sprite("Barra");
             experience.levelFull = Scenes.Build.Child("NivelMaximo", experience.transform);
             Ui.Text("Texto", experience.levelFull.transform);
             experience.inventory = inventory;
@@ -223,6 +224,7 @@ namespace Host.Scenes
             minimap.pointPrefab.img = minimap.pointPrefab.gameObject.AddComponent<Image>();
             foreach (var icon in new[] { "iconPlayerLocal", "iconPlayerAlly", "iconPlayerEnemy", "iconDead" })
                 typeof(Point).GetField(icon).SetValue(minimap.pointPrefab, Scenes.Build.Sprite(icon));
+            Data.Apply("CanvasMoba", canvas);
         }
 
         /// <summary>An item list: a container and the element prefab (icon, level, lock, equipped and

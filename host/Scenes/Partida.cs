@@ -137,6 +137,9 @@ namespace Host.Scenes
                 portrait.vida_fill.img = portrait.vida_fill.gameObject.AddComponent<Image>();
                 portrait.energia_fill = Scenes.Build.Object<PanelGame_LimitFill>("Energia", portrait.transform);
                 portrait.energia_fill.img = portrait.energia_fill.gameObject.AddComponent<Image>();
+                var autoRevive = Ui.Image("autoRevive", portrait.transform);
+                autoRevive.sprite = Scenes.Build.Sprite("autoRevive");
+                portrait.autoRevive = autoRevive.gameObject;
                 Scenes.Build.Fill(portrait);
                 Ui.Button("Seleccionar", portrait.transform, portrait, "SelectTarget");
             }
