@@ -20,6 +20,12 @@ namespace Host
         readonly List<string> log = new List<string>();
         List<string> lastScreen = new List<string>();
         readonly Queue<string> fileAnswers = new Queue<string>();
+        static int loadedFrame = -1;
+
+        static Commands()
+        {
+            SceneManager.sceneLoaded += (scene, mode) => loadedFrame = Time.frameCount;
+        }
 
         public Commands(TextWriter output)
         {
@@ -104,6 +110,9 @@ namespace Host
                 }
                 if (parts[0] != "wait")
                     PlayerLoop.Run(Settle);
+                // A scene loaded on the last frame has its first frame (its Starts) before the printout.
+                while (loadedFrame == Time.frameCount)
+                    PlayerLoop.Step();
             }
             catch (CommandError e)
             {
@@ -249,7 +258,10 @@ namespace Host
         void Tree(Transform t, int depth)
         {
             var names = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
-            output.WriteLine(new string(' ', depth * 2) + t.name + " [" + string.Join(", ", names) + "]");
+            // A turned object shows its local rotation, as a preview turned by a drag.
+            var turn = t.localEulerAngles;
+            output.WriteLine(new string(' ', depth * 2) + t.name + " [" + string.Join(", ", names) + "]"
+                + (turn == Vector3.zero ? "" : " turned " + Mathf.Round(turn.x) + ", " + Mathf.Round(turn.y) + ", " + Mathf.Round(turn.z)));
             foreach (Transform child in t)
                 if (child.gameObject.activeSelf)
                     Tree(child, depth + 1);

@@ -36,6 +36,7 @@ public class TiendaOpcionItems : MonoBehaviour
 		}
 		else
 		{
+			this.b_reset.interactable = true;
 			this.t_b_reset.text = "Recargar";
 			this.icon_diamante.gameObject.SetActive(false);
 			this.text.text = "Recarga gratis \n lista";

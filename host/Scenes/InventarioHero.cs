@@ -5,7 +5,6 @@
 using System.Reflection;
 using DataGame;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host.Scenes
@@ -21,13 +20,7 @@ namespace Host.Scenes
             var canvas = Ui.Canvas();
             var topBar = ScenaPrincipal.TopBar(canvas, heroDB);
             var muestra = Muestra(startUp);
-            var drag = Scenes.Build.Object<EventTrigger>("Arrastre", canvas);
-            foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, "MouseDown"), (EventTriggerType.PointerUp, "MouseUp") })
-            {
-                var entry = new EventTrigger.Entry { eventID = id };
-                Ui.Listen(entry.callback, muestra.muestraRotate, method);
-                drag.triggers.Add(entry);
-            }
+            Ui.Drag("Arrastre", canvas, muestra.muestraRotate);
             var select = Scenes.Build.Object<HeroSelectController>("HeroSelectController", canvas);
             select.b_hero_i = Ui.Button("Inventario", canvas, select, "ClickInventario");
             select.b_hero_h = Ui.Button("Habilidades", canvas, select, "ClickHabilidad");

@@ -131,7 +131,7 @@ namespace Host.Scenes
 
         /// <summary>The 3D preview: CameraPreviewController (its "hide" ends in EndAnimator), the
         /// camera fitted to the panel's view (Vista), and CameraPreviewRotation turning the pivot
-        /// whose "body" holds the previewed item.</summary>
+        /// whose "body" holds the previewed item, also by a drag over the view.</summary>
         static CameraPreviewController Preview(string name, Transform panel)
         {
             var preview = Scenes.Build.Object<CameraPreviewController>(name, null);
@@ -144,6 +144,7 @@ namespace Host.Scenes
             adjust.rect_base = (RectTransform)Scenes.Build.Child("Vista", panel).transform;
             var rotation = preview.item = Scenes.Build.Object<CameraPreviewRotation>("Rotacion", preview.transform);
             rotation.cam = camera;
+            Ui.Drag("Arrastre", adjust.rect_base, rotation);
             rotation.ADJ_body2 = Scenes.Build.Object<AdjustBody2>("Pivote", rotation.transform);
             rotation.ADJ_body = rotation.ADJ_body2.gameObject.AddComponent<AdjustBody1>();
             rotation.ADJ_body.body = rotation.ADJ_body2.body = Scenes.Build.Child("body", rotation.ADJ_body2.transform);

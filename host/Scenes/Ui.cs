@@ -3,6 +3,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host.Scenes
@@ -43,6 +44,20 @@ namespace Host.Scenes
             if (target != null)
                 Listen(toggle.onValueChanged, target, method, argument);
             return toggle;
+        }
+
+        /// <summary>An EventTrigger that sends the pointer going down and up to target's MouseDown and
+        /// MouseUp (a preview turned by a drag).</summary>
+        public static EventTrigger Drag(string name, Transform parent, UnityEngine.Object target)
+        {
+            var drag = Build.Object<EventTrigger>(name, parent);
+            foreach (var (id, method) in new[] { (EventTriggerType.PointerDown, "MouseDown"), (EventTriggerType.PointerUp, "MouseUp") })
+            {
+                var entry = new EventTrigger.Entry { eventID = id };
+                Listen(entry.callback, target, method);
+                drag.triggers.Add(entry);
+            }
+            return drag;
         }
 
         public static void Listen(UnityEventBase e, UnityEngine.Object target, string method, object argument = null)

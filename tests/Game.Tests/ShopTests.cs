@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RefreshCostsLevelAndATenthOfTheCoinsUntilTheTimerRunsOut()
+        public void RefreshCostsLevelAndATenthOfTheCoinsUntilTheTimerRunsOutThenItIsFreeForAll()
         {
             using (var game = InShop(new DataOfertaItem { type = TypeItem.Ring, index_item = 1 }))
             {
@@ -102,11 +102,14 @@ namespace Game.Tests
                 Assert.NotEmpty(offers);
                 Assert.DoesNotContain(offers, o => o is DataOfertaWeapon w && w.index_hero == 0 && w.index_item == 2);
 
+                DataStore1.dataUser.recursos.monedas = 5;
+                game.Run("wait 1");
+                Assert.Contains("button Canvas/TiendaItems/Opciones/Recargar (not interactable)", game.Screen());
                 DataStore1.dataUser.dataTienda.oldDate = DateTime.Now.AddSeconds(-901);
                 game.Run("wait 1");
                 Assert.Contains("text Canvas/TiendaItems/Opciones/Temporizador: \"Recarga gratis \\n lista\"", game.Screen());
-                game.Run("click Recargar");
-                Assert.Equal(440, (int)DataStore1.dataUser.recursos.monedas);
+                Assert.DoesNotContain("error", game.Run("click Recargar"));
+                Assert.Equal(5, (int)DataStore1.dataUser.recursos.monedas);
                 game.Start();
                 Assert.False(DataStore1.dataUser.dataTienda.completado);
             }

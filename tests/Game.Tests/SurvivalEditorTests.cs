@@ -11,10 +11,10 @@ namespace Game.Tests
     /// world's origin, and 156 pixels are 5 units.</summary>
     public class SurvivalEditorTests
     {
-        /// <summary>The editor with a new map "mapa1" open.</summary>
+        /// <summary>A saved user's editor with a new map "mapa1" open.</summary>
         static TestGame NewMap(params string[] more)
         {
-            var game = new TestGame().Start("EditorSurvival");
+            var game = MainMenuTests.SavedUser().Start("EditorSurvival");
             game.Run("file mapa1", "click Nuevo", "click DialogAlert/Si");
             game.Run(more);
             return game;
@@ -58,7 +58,7 @@ namespace Game.Tests
         {
             using (var game = NewMap(GroupAndCharacters))
             {
-                game.Run("mouse 796 360 0 LeftControl", "type i_name Lava", "click Eventos/Ajustes", "type i_idMap 2", "click AjustesMapa/Ok",
+                game.Run("mouse 796 360 0 LeftControl", "type i_name Lava", "click Eventos/Ajustes", "type i_idMap 5", "click AjustesMapa/Ok",
                     "click Guardar", "click Si", "click Si");
                 game.Start("EditorSurvival");
                 game.Run("file", "click Abrir");
@@ -68,15 +68,16 @@ namespace Game.Tests
                 Assert.Contains("input Canvas/Eventos/i_name: \"Lava\"", screen);
                 Assert.Contains("input Canvas/Personajes/Lista/Contenido/Personaje(Clone)/Nombre: \"IA 101\"", screen);
                 Assert.Contains("text Editor/Mundo/Elementos/Enemigo(Clone)/Etiqueta/Nombre: \"IA 100\"", screen);
-                Assert.NotNull(GameObject.Find("Editor/Mundo/Mapa2"));
+                Assert.NotNull(GameObject.Find("Editor/Mundo/Mapa5"));
             }
         }
 
         [Fact]
-        public void SaveAsksThenWritesTheMapThatTheSurvivalListReads()
+        public void SaveAsksThenWritesTheMapThatSurvivalListsAndPlays()
         {
-            using (var game = NewMap("type i_name Lava", "click Guardar"))
+            using (var game = NewMap("type i_name Lava", "click Eventos/Ajustes", "type i_idMap 5", "type i_versionSurvival 1", "click AjustesMapa/Ok", "click Guardar"))
             {
+                Assert.NotNull(GameObject.Find("Editor/Mundo/Mapa5"));
                 Assert.Contains("text Canvas/DialogAlert/Mensaje: \"Desea guardar el mapa [mapa1.surv]\"", game.Screen());
                 game.Run("click No");
                 Assert.Equal("", Saved(game).info.name);
@@ -90,6 +91,9 @@ namespace Game.Tests
                 game.Run("click Carpeta");
                 Console.SetOut(console);
                 Assert.Contains("[OpenURL] " + game.File("survival"), opened.ToString());
+                game.Start("Survival").Run("wait 1", "click Desafio(Clone)#1", "click Jugar", "wait 6");
+                Assert.Equal("MapaSurvival1", UnityEngine.SceneManagement.SceneManager.GetSceneAt(1).name);
+                Assert.Contains("hero HERO[", game.Screen());
             }
         }
 
@@ -105,8 +109,7 @@ namespace Game.Tests
                 Assert.Equal((5, 8, 100, 2, 9), (config.eventSurvival.delayStart, config.eventSurvival.delayBetweenEvent, config.reward.oro, config.reward.diamond, config.reward.honor));
                 game.Run("type i_idSurvival abc", "click Eventos/Ajustes", "type i_idMap 2", "type i_versionSurvival 3", "click AjustesMapa/Ok");
                 Assert.Equal(("abc", 2, 3), (config.idSurvival, config.idMap, config.versionSurvival));
-                Assert.NotNull(GameObject.Find("Editor/Mundo/Mapa2"));
-                Assert.Null(GameObject.Find("Editor/Mundo/Mapa1"));
+                Assert.Null(GameObject.Find("Editor/Mundo/Mapa5"));
             }
         }
 
