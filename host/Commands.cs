@@ -110,8 +110,8 @@ namespace Host
                 }
                 if (parts[0] != "wait")
                     PlayerLoop.Run(Settle);
-                // A scene loaded on the last frame has its first frame (its Starts) before the printout.
-                while (loadedFrame == Time.frameCount)
+                // A scene loaded, or a behaviour activated, on the last frame has its first frame (its Starts) before the printout.
+                while (loadedFrame == Time.frameCount || PlayerLoop.StartPending())
                     PlayerLoop.Step();
             }
             catch (CommandError e)

@@ -154,7 +154,7 @@ namespace UnityEngine
             Time.BeginFrame(frameStep);
 
             foreach (var mb in Behaviours())
-                if (!mb.started && mb.awakeCalled && mb.isActiveAndEnabled && !mb.gameObject.destroyQueued)
+                if (AwaitsStart(mb))
                 {
                     mb.started = true;
                     var result = Call(mb, "Start");
@@ -217,6 +217,17 @@ namespace UnityEngine
             float end = Time.unscaledTime + seconds - 1e-4f;
             while (Time.unscaledTime < end)
                 Step();
+        }
+
+        /// <summary>Whether an active behaviour has had its Awake and waits for its Start.</summary>
+        public static bool StartPending()
+        {
+            return Behaviours().Any(AwaitsStart);
+        }
+
+        static bool AwaitsStart(MonoBehaviour mb)
+        {
+            return !mb.started && mb.awakeCalled && mb.isActiveAndEnabled && !mb.gameObject.destroyQueued;
         }
 
         /// <summary>Runs an action at the end of the current frame.</summary>
