@@ -130,8 +130,8 @@ public class AdjustBody1 : MonoBehaviour
         dim_x = dim_x > maximo_dimension ? maximo_dimension : dim_x;
         dim_y = dim_y > maximo_dimension ? maximo_dimension : dim_y;
         dim_z = dim_z > maximo_dimension ? maximo_dimension : dim_z;
-        // Ties between the largest extents fall through and return 1. A cube with equal sides, for
-        // example, gets scale = box height.
+        // Ties between the largest extents fall through and return the shared extent. A cube with
+        // equal sides, for example, returns its side.
         if (dim_x > dim_y && dim_x > dim_z)
         {
             return dim_x;
@@ -144,7 +144,8 @@ public class AdjustBody1 : MonoBehaviour
         {
             return dim_z;
         }
-        return 1;
+        float dim_max = Mathf.Max(dim_x, Mathf.Max(dim_y, dim_z));
+        return dim_max > 0 ? dim_max : 1;
     }
     void ApplyLayer()
     {
