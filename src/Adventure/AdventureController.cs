@@ -63,7 +63,7 @@ namespace Adventure
             // frame.
             yield return null;
             // Callbacks assigned with = replace any earlier handler, while += subscriptions add to
-            // the existing ones. OnDestroy removes the two disconnect handlers.
+            // the existing ones. OnDestroy removes the three += handlers.
             ActionNetManager.instance.eventLobby.serverAcceptClient = AcceptClient;
             ActionNetManager.instance.eventLobby.eventSetModoPartida = SetModoPartida;
             ActionNetManager.instance.eventLobby.eventInsertClientInRanura = InsertPlayerInRanura;
@@ -142,6 +142,7 @@ namespace Adventure
             {
                 ActionNetManager.instance.onClientDisconect -= BackPanelCreadoOnDisconnectClient;
                 ActionNetManager.instance.onServerDisconect -= BackPanelCreadoOnDisconnectServer;
+                ActionNetManager.instance.eventLobby.eventInitGame -= DestroyPanel;
             }
         }
     }
