@@ -26,9 +26,8 @@ namespace Adventure
             SettingWorld[] worlds = mapDB.GetWorldAdventure();
             for (int indexWord = 0; indexWord < word.Length; indexWord++)
             {
-                // The check is only on array length, so a null world from GetWorldAdventure still
-                // throws here.
-                if (worlds.Length > indexWord)
+                // The check covers array length and a null world from GetWorldAdventure.
+                if (worlds.Length > indexWord && worlds[indexWord] != null)
                 {
                     //Set world data
                     word[indexWord].name = worlds[indexWord].Name;
