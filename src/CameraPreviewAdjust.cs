@@ -55,9 +55,9 @@ public partial class CameraPreviewAdjust : MonoBehaviour
     public void TransformOnBase_middle_center(RectTransform rect_transform)
     {
         // Assumes a centre anchor: anchoredPosition is measured from mid-screen, so 0.5 is added.
-        // Even so, this x,y is the rect's pivot point, not its corner.
-        float x = 0.5f + (rect_transform.anchoredPosition.x * canvas.scaleFactor) / Screen.width;
-        float y = 0.5f + (rect_transform.anchoredPosition.y * canvas.scaleFactor) / Screen.height;
+        // rect.xMin/yMin move this x,y from the rect's pivot point to its bottom-left corner.
+        float x = 0.5f + ((rect_transform.anchoredPosition.x + rect_transform.rect.xMin) * canvas.scaleFactor) / Screen.width;
+        float y = 0.5f + ((rect_transform.anchoredPosition.y + rect_transform.rect.yMin) * canvas.scaleFactor) / Screen.height;
         float x_max = (rect_transform.rect.width * canvas.scaleFactor) / Screen.width;
         float y_max = (rect_transform.rect.height * canvas.scaleFactor) / Screen.height;
         size_actual = new Vector4(x, y, x_max, y_max);
