@@ -14,6 +14,13 @@ public class CameraPreviewController : MonoBehaviour
     public Animator anima;
 
     public System.Action on_hide;//parte do hide para SHOW
+    private GameObject pending_body;
+
+    private void ReplacePending(GameObject body)
+    {
+        if (pending_body) Destroy(pending_body);
+        pending_body = body;
+    }
 
     public void Clear()
     {
@@ -22,7 +29,9 @@ public class CameraPreviewController : MonoBehaviour
         body.name = "body";
         Hide();
         // Only the latest pending swap survives, because each call replaces on_hide.
+        ReplacePending(body);
         on_hide= () => {
+            pending_body = null;
             StartCoroutine(item.SetBody(body));
             Show();
         };
@@ -41,7 +50,9 @@ public class CameraPreviewController : MonoBehaviour
         }
         body_new.name = "body";
         Hide();
+        ReplacePending(body_new);
         on_hide= () => {
+            pending_body = null;
             StartCoroutine(item.SetBody(body_new));
             Show();
         };

@@ -132,6 +132,13 @@ namespace Game.Tests
                 Assert.Contains("Ring 0 [", game.Run("tree PreviewInventario"));
                 game.Run("wait 0.5");
                 Assert.Contains("Neck 0 [", game.Run("tree PreviewInventario"));
+
+                Func<int> looseBodies = () => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "body" && t.parent == null);
+                int before = looseBodies();
+                preview.SetItem(Find<HeroDB>().ringDB.ringsList[0].icon_3d);
+                preview.SetItem(Find<HeroDB>().neckDB.neckList[0].icon_3d);
+                game.Run("wait 1");
+                Assert.Equal(before, looseBodies());
             }
         }
 
