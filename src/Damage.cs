@@ -126,6 +126,7 @@ public class Damage : NetSpawn
     bool instantiate = true;
 	Hero impactHero;
     Rigidbody rb;
+    float lastDpsStepTime = -1f;
     Vector3 positionStart;
 
     private void Awake()
@@ -417,11 +418,11 @@ public class Damage : NetSpawn
             // effect at all.
             if (other.tag == "Player" || other.tag == "Enemy" || other.tag == "Crystal")
             {
-                impactObject = other.transform;
-
-				impactHero = other.GetComponent<Hero>();
-				if (impactHero && !impactHero.IsDead())
+				Hero hitHero = other.GetComponent<Hero>();
+				if (hitHero && !hitHero.IsDead())
 				{
+					impactObject = other.transform;
+					impactHero = hitHero;
 					short personTeam = impactHero.Observer().characterTeam;
 
 					// Enemy branch. With attackOnlyTarget set, other enemies are passed through
@@ -512,11 +513,15 @@ public class Damage : NetSpawn
     {
         if (isDPS)
         {
-            // One countdown serves the whole zone, and every OnTriggerStay call for any collider
-            // inside subtracts from it. The first qualifying hero after it runs out takes the tick
+            // One countdown serves the whole zone, and it is reduced once per physics step while
+            // any collider is inside. The first qualifying hero after it runs out takes the tick
             // and resets it. If nobody qualifies, it stays expired and the next qualifying contact
             // ticks at once.
-            time -= Time.deltaTime;
+            if (lastDpsStepTime != Time.fixedTime)
+            {
+                lastDpsStepTime = Time.fixedTime;
+                time -= Time.deltaTime;
+            }
             if (time <= 0)
             {
                 if (other.tag == "Player" || other.tag == "Enemy" || other.tag == "Crystal")
