@@ -123,14 +123,11 @@ public partial class EnemyBehaviour : MonoBehaviour {
 				if (enemyStats.Hero ().GetPoint () < 100 && GameObject.FindWithTag ("Item") && GameObject.FindWithTag ("Item").name == "LifeItem") {
 					takePosition = true;
 					enemyNavMesh.destination = GameObject.FindWithTag ("Item").transform.position;
-				}
-				if (canMove && !takePosition && !getAway) {
+				} else if (canMove && !takePosition && !getAway) {
 					enemyNavMesh.destination = target.transform.position;
-				}
-				if (takePosition && !takingPosition) {
+				} else if (takePosition && !takingPosition) {
 					AvoidAreaDamage ();
-				}
-				if (getAway && !takingPosition) {
+				} else if (getAway && !takingPosition) {
 					GetAway ();
 				}
 			} else {
