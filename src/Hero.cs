@@ -51,13 +51,13 @@ public abstract class Hero : MonoBehaviour
         _points_bars = Instantiate(prefab_points_bars,transform);
         _points_bars.hero = this;
         _points_bars.transform.localPosition = new Vector3(0,y_par,0);
-        _points_bars.transform.localRotation = new Quaternion(0,0,0,0);
+        _points_bars.transform.localRotation = Quaternion.identity;
 
         // Init subscribes to the observer's selection event, so the observer must already be set.
         // SetObserver guarantees this by assigning it before calling Instantiate.
         _target_select = Instantiate(prefab_target_select,transform).Init(this);
         _target_select.transform.localPosition = new Vector3(0,0,0);
-        _target_select.transform.localRotation = new Quaternion(0,0,0,0);
+        _target_select.transform.localRotation = Quaternion.identity;
     }
 
     void Activate(){
