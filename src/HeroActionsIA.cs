@@ -320,7 +320,7 @@ public class HeroActionsIA : HeroActionsIABase
     {
         //--------------melee skills
 
-        if (_skillTime <= 0 && hero._skill.coldownSlots[0] <= 0 && targetHeroComponent.IsStuned() || targetHeroComponent.GetRunSpeed() <= 5)// MELEE AUTODEFENSE
+        if (_skillTime <= 0 && hero._skill.coldownSlots[0] <= 0 && (targetHeroComponent.IsStuned() || targetHeroComponent.GetRunSpeed() <= 5))// MELEE AUTODEFENSE
         {
             _skillTime = skillTime;
             ApplySkill(0);
