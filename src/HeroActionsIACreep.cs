@@ -135,7 +135,7 @@ public class HeroActionsIACreep : HeroActionsIABase
         else
         {
             enemyNavMesh.destination = currentPathPosition;
-            enemyNavMesh.isStopped(false);
+            enemyNavMesh.isStopped(!CanMakeSomething());
 
             // Within 2 units of the current waypoint, advance to the next; after the last one the
             // creep stays at it.
@@ -166,6 +166,10 @@ public class HeroActionsIACreep : HeroActionsIABase
                 enemys[c] = heroesInScene[i];
                 c++;
             }
+        }
+        for (int i = c; i < enemys.Length; i++)
+        {
+            enemys[i] = null;
         }
 
         // set up the nearest target
