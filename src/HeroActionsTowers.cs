@@ -106,6 +106,10 @@ public class HeroActionsTowers : HeroActionsIABase
                 c++;
             }
         }
+        if (enemys != null)
+        {
+            System.Array.Clear(enemys, c, enemys.Length - c);
+        }
 
         // set up the nearest target
         float _distance = Mathf.Infinity;
