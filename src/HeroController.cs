@@ -345,23 +345,13 @@ public abstract class HeroController : CompHero
         UnityEngine.AI.NavMeshAgent agent = Hero().observer.GetComponent<UnityEngine.AI.NavMeshAgent>();
         if (agent && agent.enabled)
         {
-            // The modifier is added again on top of the speed already set, then halved: with base
-            // 10 and modifier 4 the agent gets (14 + 4) / 2 = 9. Negative results are clamped to
-            // 0.
-            agent.speed = (Hero().GetRunSpeed() + modMovement) / 2;
+            // The agent gets the modified run speed halved: with base 10 and modifier 4 the agent
+            // gets 14 / 2 = 7. Negative results are clamped to 0.
+            agent.speed = Hero().GetRunSpeed() / 2;
 
             if(agent.speed < 0)
             {
                 agent.speed = 0;
-            }
-            yield return new WaitForSeconds(effectMovTime);
-            if (agent && agent.enabled)
-            {
-                agent.speed = (originalRunSpeed) / 2;
-                if (agent.speed < 0)
-                {
-                    agent.speed = 0;
-                }
             }
         }
          
@@ -371,9 +361,16 @@ public abstract class HeroController : CompHero
         {
             canMove = false;                    
         }
-        // When the agent path runs, this second wait follows the first, so the effect lasts twice
-        // effectMovTime in total.
+        // The effect lasts effectMovTime, after which the agent speed is restored.
         yield return new WaitForSeconds(effectMovTime);
+        if (agent && agent.enabled)
+        {
+            agent.speed = (originalRunSpeed) / 2;
+            if (agent.speed < 0)
+            {
+                agent.speed = 0;
+            }
+        }
         _tempModMovNumber -= 1;
       
         // Only the last effect to finish restores the base speed and movement; the counter is
