@@ -70,6 +70,7 @@ public partial class HeroMuestraController : MonoBehaviour
 			EquiparWeapon(hero_, index_weapon_db, db_hero[index_hero_db]);
 		}
 		
+        hero_.gameObject.SetActive(false);
         hero_.anim.SetInteger("idle",idle);
         list_hero.Add(index_hero_db, hero_);
     }
