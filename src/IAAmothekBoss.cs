@@ -573,6 +573,8 @@ public class IAAmothekBoss : SimpleIA
                 index++;
             }
         }
+
+        System.Array.Clear(otherRune, index, otherRune.Length - index);
     }
 
     public GameObject CatchRuneInRange(float minDistance, float maxDistance)
@@ -615,7 +617,7 @@ public class IAAmothekBoss : SimpleIA
     {
         // This does not restart an ongoing dodge and does not break a stun, so staying inside a
         // zone triggers only one dodge at a time.
-        if (Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
+        if (fsm != null && Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
         {
             fsm.ChangeState(States.AvoidDamage);
         }
