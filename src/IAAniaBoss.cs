@@ -425,11 +425,12 @@ public class IAAniaBoss : SimpleIA {
     }
 
     /// <summary>
-    /// Returns the nearest non-life rune between the two distances; when none is in range, the rune
-    /// kept from an earlier call is returned.
+    /// Returns the nearest non-life rune between the two distances; when none is in range, null is
+    /// returned.
     /// </summary>
     public GameObject CatchRuneInRange(float minDistance, float maxDistance) {
         float currentDistanceQuantity = Mathf.Infinity;
+        nearestRune = null;
         // Compares squared lengths to avoid square roots, e.g. a max of 10 becomes 100.
         minDistance *= minDistance;
         maxDistance *= maxDistance;
