@@ -510,7 +510,10 @@ public class IAGladiusBoss : SimpleIA
         // value applies only to the first use.
         skill5RecuperationTime -= Time.deltaTime;
 
-        MoveToPosition(setTarget.transform.position);
+        if (setTarget != null)
+        {
+            MoveToPosition(setTarget.transform.position);
+        }
 
         if (skill5RecuperationTime <= 0)
         {
