@@ -472,6 +472,7 @@ public class IAHero : SimpleIA
     public GameObject CatchRuneInRange(float minDistance, float maxDistance)
     {
         float minDist = Mathf.Infinity;
+        nearestRune = null;
         minDistance *= minDistance;
         maxDistance *= maxDistance;
 
@@ -492,8 +493,7 @@ public class IAHero : SimpleIA
 
             }
         }
-        // nearestRune is never cleared here, so when nothing is in range the earlier pickup, or a
-        // destroyed one, is still returned.
+        // nearestRune is cleared first, so null is returned when no pickup is in range.
         selectedNearestRune = nearestRune;
         return selectedNearestRune;
     }
@@ -501,7 +501,7 @@ public class IAHero : SimpleIA
     void OnTriggerStay(Collider other)
     {
         // Damage zones do not interrupt an ongoing escape or a stun.
-        if (Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
+        if (fsm != null && Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
         {
             fsm.ChangeState(States.AvoidDamage);
         }
