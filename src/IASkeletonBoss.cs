@@ -225,6 +225,7 @@ public class IASkeletonBoss : SimpleIA {
         // at cast time.
         _enrage = true;
         _skill4Coldown = skill_4Coldown;
+        StartCoroutine(ColdownTimer(4));
 
         // Casts through slot index 1, not 3.
         hero.Observer().CallCmd_HeroSkill(skill_4, 1);
@@ -238,6 +239,7 @@ public class IASkeletonBoss : SimpleIA {
 
         // The cooldown starts before casting.
         _skill5Coldown = skill_5Coldown;
+        StartCoroutine(ColdownTimer(5));
         FindTargetByDistance(searchEnemyRadius);
 
 
@@ -246,6 +248,14 @@ public class IASkeletonBoss : SimpleIA {
         setTarget = null;
         yield return new WaitForSeconds(skill5RecuperationTime);
         fsm.ChangeState(States.ChooseAction);
+    }
+
+    private IEnumerator ColdownTimer(int slot) {
+        while ((slot == 4 ? _skill4Coldown : _skill5Coldown) > 0) {
+            yield return null;
+            if (slot == 4) _skill4Coldown -= Time.deltaTime;
+            else _skill5Coldown -= Time.deltaTime;
+        }
     }
 
     // Stuned
