@@ -157,7 +157,7 @@ namespace Moba
         void EndGame_Enter()
         {
             hero.Controller().setAnimation_Running(false);
-            nav.isStopped(true);
+            if (nav.enabled) nav.isStopped(true);
         }
 
         void ChooseAction_Enter()
@@ -197,6 +197,7 @@ namespace Moba
             if (enemy)
             {
                 SetTarget(enemy);
+                yield return null;
                 ChangeState (States.ChooseAction);
                 yield break;
             }
