@@ -66,13 +66,15 @@ namespace Moba
                     }
                 };
 
+                int remaining = dependencies.Length;
                 foreach (MobaBuildingDependencies d in dependencies)
                 {
                     d.onDead +=
                     () =>
                     {
-                        // Any single dependency dying removes immunity. They are not counted.
-                        if (r && r.Hero () && r.Hero ()._status.inmuneAll)
+                        // Immunity is removed once every dependency has died.
+                        remaining--;
+                        if (remaining <= 0 && r && r.Hero () && r.Hero ()._status.inmuneAll)
                         {
                             r.Hero ()._status.inmuneAll = false;
                         }
