@@ -51,13 +51,15 @@ namespace Moba
                         obser.Hero()._status.inmuneAll = true;
                     }
                 };
+                int aliveDependencies = dependencies.Length;
                 foreach (var d in dependencies)
                 {
-                    // Any one dependency dying lifts immunity, not all of them. The checks guard
+                    // Immunity is lifted only once every dependency has died. The checks guard
                     // against the observer or hero already being destroyed.
                     d.onDead += () =>
                     {
-                        if (obser && obser.Hero() && obser.Hero()._status.inmuneAll)
+                        aliveDependencies--;
+                        if (aliveDependencies <= 0 && obser && obser.Hero() && obser.Hero()._status.inmuneAll)
                         {
                             obser.Hero()._status.inmuneAll = false;
                         }

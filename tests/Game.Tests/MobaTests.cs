@@ -31,7 +31,7 @@ namespace Game.Tests
         static void KilledByPlayer(NetObserver victim) { victim.Hero()._status.Death(Local().netId.Value); }
 
         [Fact]
-        public void StructuresSpawnImmuneUntilADependencyFallsAndATowerSwapsItsLaneToMegaCreeps()
+        public void StructuresSpawnImmuneUntilTheirDependenciesFallAndATowerSwapsItsLaneToMegaCreeps()
         {
             using (var game = Moba())
             {
@@ -40,12 +40,15 @@ namespace Game.Tests
                 Assert.True(crystal.Hero()._status.inmuneAll);
                 KilledByPlayer(Ai<IATower>(1, 40, 10));
                 game.Run("wait 1");
-                Assert.False(crystal.Hero()._status.inmuneAll);
+                Assert.True(crystal.Hero()._status.inmuneAll);
                 Assert.False(GameObject.Find("MapaMoba/Equipo0/Creeps_R"));
                 Assert.True(GameObject.Find("MapaMoba/Equipo0/MegaCreeps_R"));
                 Assert.Contains("text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Screen());
                 game.Run("wait 4");
                 Assert.Contains(Object.FindObjectsOfType<IACreep>(), c => c.CharacterTeam == 0 && c.hero.GetMaxPoint() == 40);
+                KilledByPlayer(Ai<IATower>(1, 40, -10));
+                game.Run("wait 1");
+                Assert.False(crystal.Hero()._status.inmuneAll);
             }
         }
 
@@ -198,14 +201,16 @@ namespace Game.Tests
                 const string attack = "key J,wait 1,key J,wait 1,key J,wait 1,key J,wait 1,key J,wait 1";
                 game.Run("wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 2.7", "axis Vertical 0", "wait 16.2", "axis Horizontal 0", "axis Vertical 1", "wait 1", "axis Vertical 0", "wait 3");
                 Assert.Contains("+ text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Run(attack.Split(',')));
-                game.Run("axis Horizontal 1", "axis Vertical -1", "wait 4.8", "axis Vertical 0", "wait 2.5", "axis Horizontal 0", "axis Vertical 1", "wait 1", "axis Vertical 0");
+                game.Run("axis Vertical -1", "wait 5.9", "axis Vertical 0");
+                Assert.Contains("+ text Canvas/NoteMessageController/Nota(Clone)/Texto: \"¡Ana destruyó una Torre!\"", game.Run("key J", "wait 1"));
+                game.Run("axis Horizontal 1", "axis Vertical 1", "wait 4.8", "axis Vertical 0", "wait 2.5", "axis Horizontal 0", "axis Vertical -1", "wait 1", "axis Vertical 0");
                 game.Run(attack.Split(','));
                 game.Run(attack.Split(','));
                 game.Run("wait 5");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Victoria: \"¡Victoria!\"", game.Screen());
                 Assert.Contains("text Canvas/Game_PanelEndGame/Tabla/Heroe(Clone)/Nombre: \"Ana\"", game.Screen());
                 game.Run("click Salir", "wait 3");
-                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  0 / 2 / 0\"", game.Screen());
+                Assert.Contains("text Canvas/ControllerStatisticsEndGame/Tabla/Fila(Clone): \"Equipo 1  Ana  0 / 3 / 0\"", game.Screen());
             }
         }
     }
