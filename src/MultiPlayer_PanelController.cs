@@ -231,6 +231,7 @@ public class MultiPlayer_PanelController : MonoBehaviour
         {
             ActionNetManager.instance.onClientDisconect -= BackPanelCreadoOnDisconnectClient;
             ActionNetManager.instance.onServerDisconect -= BackPanelCreadoOnDisconnectServer;
+            ActionNetManager.instance.eventLobby.eventInitGame -= DestroyPanel;
         }
     }
 }
