@@ -115,8 +115,8 @@ public class NetObserverIA : NetObserver
 
     public void SetUbication(Vector3 startPos, Vector3 startRotate)
     {
-        transform.position = start_pos;
-        transform.eulerAngles = start_rotation;
+        transform.position = startPos;
+        transform.eulerAngles = startRotate;
     }
 
     public void SetStatus (Vector3 startPos, Vector3 startRotate, short characterTeam, short level, string nickName, short index_hero, short index_ranura)
@@ -128,7 +128,7 @@ public class NetObserverIA : NetObserver
         this.nickName = nickName;
         this.characterSimbol = index_ranura;
         player.Hero ().name = "HERO[" + nickName + "](" + (isLocalPlayer ? "local" : "cliente") + ")";
-        this.player.Hero ().setStartTransform (start_pos, start_rotation);
+        this.player.Hero ().setStartTransform (startPos, startRotate);
         load_all = true;
     }
 
