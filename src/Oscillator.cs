@@ -6,6 +6,8 @@ public partial class Oscillator : MonoBehaviour
 
     public float m_Amplitude = 1f;
     public float m_Period = 1f;
+
+    private Vector3 m_BasePosition;
     public Vector3 m_Direction;
 
     /// <summary>
@@ -18,6 +20,8 @@ public partial class Oscillator : MonoBehaviour
 
     void Start()
     {
+        m_BasePosition = transform.position;
+
         // The component removes itself in the scene named "Tienda".
         if(SceneManager.GetActiveScene().name == "Tienda")
         {
@@ -27,9 +31,8 @@ public partial class Oscillator : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Adds the sine offset to the current position each step instead of a fixed base, so the
-        // motion accumulates rather than swinging about a fixed point.
-        Vector3 pos = transform.position + m_Direction * m_Amplitude * Mathf.Sin(2 * Mathf.PI * Time.time/ m_Period);
+        // Adds the sine offset to the starting position, so the object swings about a fixed point.
+        Vector3 pos = m_BasePosition + m_Direction * m_Amplitude * Mathf.Sin(2 * Mathf.PI * Time.time/ m_Period);
 
         transform.position = pos;
     }
