@@ -217,7 +217,7 @@ public class PanelGame_TargetsController : UI_GamePlay
                 // the reverse. If both lists are full the hero is silently not shown.
                 if (hero_player.characterTeam == localHero.characterTeam)
                 {
-                    if (!lista_l.SetHero(hero_player))
+                    if (!lista_l.SetHero(hero_player) && lista_r)
                     {
                         lista_r.SetHero(hero_player);
                     }
@@ -225,7 +225,7 @@ public class PanelGame_TargetsController : UI_GamePlay
                 }
                 else
                 {
-                    if (!lista_r.SetHero(hero_player))
+                    if (!(lista_r && lista_r.SetHero(hero_player)))
                     {
                         lista_l.SetHero(hero_player);
                     }
