@@ -23,7 +23,7 @@ public class Panel_Ip_Teclado : MonoBehaviour
     {
         if(Application.isPlaying)
         {
-            // The template key is key 1, and generated key i is key i + 2, matching the labels
+            // The template key is key 1, and generated key i is key (i + 2) % 10, matching the labels
             // written in Update.
             num.but.onClick.AddListener(() =>
             {
@@ -33,7 +33,7 @@ public class Panel_Ip_Teclado : MonoBehaviour
             {
                 // The index is copied so that each listener keeps its own value instead of the
                 // shared loop variable.
-                int final = i + 2;
+                int final = (i + 2) % 10;
                 generados[i].but.onClick.AddListener(() =>
                 {
                     presKey(final);
@@ -55,7 +55,7 @@ public class Panel_Ip_Teclado : MonoBehaviour
             for (int i= 0; i<cantidad; i++)
             {
                 Button_Num_Teclado nume = Instantiate<Button_Num_Teclado>(num,num.transform.parent);
-                nume.num.text = "" + (i + 2);
+                nume.num.text = "" + ((i + 2) % 10);
                 generados.Add(nume);
             }
         }

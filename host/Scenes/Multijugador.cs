@@ -132,8 +132,7 @@ namespace Host.Scenes
             var teclado = Scenes.Build.Object<Panel_Ip_Teclado>("Teclado", ip.transform);
             teclado.ip_controller = ip;
             teclado.num = Key("Tecla1", teclado.transform, "1");
-            teclado.generados = Enumerable.Range(2, teclado.cantidad).Select(n => Key("Tecla" + n, teclado.transform, n + "")).ToList();
-            Ui.Listen(Key("Tecla0", teclado.transform, "0").but.onClick, teclado, "presKey", 0);
+            teclado.generados = Enumerable.Range(2, teclado.cantidad).Select(n => Key("Tecla" + n % 10, teclado.transform, n % 10 + "")).ToList();
             Ui.Listen(Ui.Button("Borrar", teclado.transform).onClick, teclado, "presKey", 11);
             Ui.Listen(Ui.Button("Siguiente", teclado.transform).onClick, teclado, "presKey", 12);
             var controller = Ui.Animator(teclado.gameObject, "teclado_show", ("teclado_show", 0.3f), ("teclado_hide", 0.3f));

@@ -198,7 +198,7 @@ namespace Game.Tests
             {
                 using (var remote = new Remote(game, poor))
                 {
-                    remote.Type("wait 1", "click Unirse", "wait 1", "click Octeto3", "click Tecla9", "click Tecla9", "click Tecla9", "click Siguiente",
+                    remote.Type("wait 1", "click Unirse", "wait 1", "click Octeto3", "click Tecla9", "click Tecla0", "click Tecla9", "click Siguiente",
                         "click Octeto3", "click Tecla1", "click Siguiente", "click IP/Conectar", "wait 3");
                     remote.WaitFor("log: Cliente externo del servidor");
                     Assert.Contains("+ input Canvas/Lobby/UnirsePartida/IP/Octeto3: \"255\"", remote.Output);
