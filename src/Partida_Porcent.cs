@@ -17,9 +17,9 @@ public class Partida_Porcent : MonoBehaviour
             t_c += t[i];
         }
 
-        // With no stats the total is zero and the division yields NaN; the int cast of NaN is
-        // unspecified in C#. For example, stats of 30 and 10 show 75 % and 25 %.
-        text_exquip_1.text = (int)(t[0] / t_c * 100) + " %";
-        text_exquip_2.text = (int)(t[1] / t_c * 100) + " %";
+        // With no stats the total is zero and both teams show 0 %.
+        // For example, stats of 30 and 10 show 75 % and 25 %.
+        text_exquip_1.text = (t_c != 0 ? (int)(t[0] / t_c * 100) : 0) + " %";
+        text_exquip_2.text = (t_c != 0 ? (int)(t[1] / t_c * 100) : 0) + " %";
     }
 }
