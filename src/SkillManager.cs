@@ -395,7 +395,7 @@ public class SkillManager : CompHero {
 				totalSkillPhyAtk = (SkillPhyAtk / 100) * (playerStats.modPhyAtk) + (playerStats.addPhyAtk);
 			}
 			if (SkillMagAtk != 0) {
-				totalSkillMagAtk = (SkillMagAtk / 100) * (playerStats.modMagAtk) + (playerStats.addPhyAtk);
+				totalSkillMagAtk = (SkillMagAtk / 100) * (playerStats.modMagAtk) + (playerStats.addMagAtk);
 			} 
 			if (SkillPhyDef != 0) {
 				SkillPhyDef = (SkillPhyDef / 100) * (playerStats.modPhyDef) + (playerStats.addPhyDef);
