@@ -383,7 +383,7 @@ public class Stats : CompHero
         // Level is floor(0.1·√xp), so level n starts at 100·n² xp. For example, 2500 xp gives
         // level 5.
         int currentLevel = (int)(0.1f * Mathf.Sqrt(xp));
-        if(currentLevel != level)
+        if(currentLevel > level)
         {
             LeveUP(currentLevel);
         }
@@ -538,10 +538,10 @@ public class Stats : CompHero
         yield return new WaitForSeconds(powerUpTime);
         Debug.Log("Rgen end");
 
-        hitPointRegen = tempPointRegen;
-        hitPointTicTime = tempPointTicTimeRegen;
-        energyRegen = tempEnergyRegen;
-        energyTicTime = tempEnergyTicTimeRegen;
+        hitPointRegen -= pointRegen;
+        hitPointTicTime -= pointRegenTicTime;
+        energyRegen -= energyPointRegen;
+        energyTicTime -= energyRegenTicTime;
 
     }
 }
