@@ -12,7 +12,7 @@ namespace Survival {
         public AudioSource audio;
 
         /// <summary>
-        /// Shows only the last queued reward but clears the whole queue after granting it.
+        /// Shows the last queued reward and removes it from the queue after granting it.
         /// </summary>
         public void Init(){
             if(DataStore2.SurvivalDataDB.reward.Count == 0) {
@@ -32,7 +32,7 @@ namespace Survival {
             DataStore1.dataUser.recursos.gloria += reward.honor;
             DataStore1.dataUser.recursos.monedas += reward.oro;
             DataStore1.SaveDataUser();
-            DataStore2.SurvivalDataDB.reward.Clear();
+            DataStore2.SurvivalDataDB.reward.RemoveAt(DataStore2.SurvivalDataDB.reward.Count - 1);
             IOJson.Save(DataStore2.SurvivalDataDB);
             HeroLocalView.UpdateState();
         }
