@@ -36,7 +36,7 @@ namespace SurvivalEditor {
 
         public void Scroll() {
             Vector3 pos = v_camera.position;
-            pos.y = Mathf.Clamp(pos.y - magnitud * Input.mouseScrollDelta.y, min_y, max_y);
+            pos.y = Mathf.Clamp(pos.y - magnitud * Input.mouseScrollDelta.y, Mathf.Min(min_y, max_y), Mathf.Max(min_y, max_y));
 
             v_camera.position = pos;
             UpdatePorcetn();
