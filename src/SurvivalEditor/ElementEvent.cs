@@ -51,8 +51,10 @@ namespace SurvivalEditor {
         }
 
         private void OnDelayStartChanged(string value) {
-            // int.Parse runs on every keystroke.
-            survivalGroup.delayStart = int.Parse(value);
+            // int.TryParse runs on every keystroke.
+            if (int.TryParse(value, out int delay)) {
+                survivalGroup.delayStart = delay;
+            }
         }
 
         public void Remove() {
