@@ -109,8 +109,13 @@ namespace SurvivalEditor {
         }
         public void EndChange(string value) {
             // Typed values outside min to max give a slider value outside 0 to 1, which the Slider
-            // clamps. Non-numeric text makes float.Parse throw.
-            slider.value = ConvertSliderValue(float.Parse(value));
+            // clamps. Non-numeric text restores the text from the slider.
+            float parsed;
+            if (!float.TryParse(value, out parsed)) {
+                input.text = ConvertRealValue(ValueSlider).ToString(formatInput);
+                return;
+            }
+            slider.value = ConvertSliderValue(parsed);
 
             SetVarObj(ValueInput);
         }
@@ -138,7 +143,11 @@ namespace SurvivalEditor {
         /// </summary>
         public float ValueInput {
             get {
-                return float.Parse(input.text);
+                float parsed;
+                if (float.TryParse(input.text, out parsed)) {
+                    return parsed;
+                }
+                return ConvertRealValue(ValueSlider);
             }
         }
 
