@@ -55,10 +55,9 @@ namespace SurvivalEditor
             {
                 return;
             }
-            if (Input.GetKeyDown(KeyCode.Delete))
+            if (m_state == StateKeyinput.None && !IsInputSelected() && Input.GetKeyDown(KeyCode.Delete))
             {
-                // Delete is checked before the state switch, so it works in every mode, even while
-                // typing in a field or during a move.
+                // Delete only works when no mode is active and no text field has focus.
                 worldPlatform.DeleteSelect();
             }
 
