@@ -219,9 +219,8 @@ namespace SurvivalEditor {
             if(worldPlatform.survivalConfig.eventSurvival.Up(elementEvent.survivalGroup)) {
                 int idSelected = -1;
                 if(elementSelected) {
-                    // The open element is assumed to move together with the moved group. For
-                    // example, an open index of 2 becomes 1.
-                    idSelected = elementSelected.index - 1;
+                    // The open element is found again by its group's new position in the config.
+                    idSelected = worldPlatform.survivalConfig.eventSurvival.groups.IndexOf(elementSelected.survivalGroup);
                 }
 
                 // The list is rebuilt only when the config accepted the move.
@@ -233,7 +232,7 @@ namespace SurvivalEditor {
             if(worldPlatform.survivalConfig.eventSurvival.Down(elementEvent.survivalGroup)) {
                 int idSelected = -1;
                 if(elementSelected) {
-                    idSelected = elementSelected.index + 1;
+                    idSelected = worldPlatform.survivalConfig.eventSurvival.groups.IndexOf(elementSelected.survivalGroup);
                 }
 
                 LoadSurvival(idSelected);
