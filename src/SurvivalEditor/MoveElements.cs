@@ -17,18 +17,18 @@ namespace SurvivalEditor
 
 
         /// <summary>
-        /// Saves every selected element's start state and hides and locks the cursor. The offset is
+        /// Saves every selected element's start state and hides and confines the cursor. The offset is
         /// always measured from posStart.
         /// </summary>
         public void Init() {
             this.enabled = true;
-            // With the cursor locked, mousePosition is reported from the screen center, so the
-            // offset grows from there.
+            // With the cursor confined, mousePosition keeps reporting the real position, so the
+            // offset grows from where the move started.
             posStart = Input.mousePosition;
             for(int i = 0; i < worldSelections.list.Count; i++) {
                 positions.Add(new StatePositions(worldSelections.list[i]));
             }
-            Cursor.lockState = CursorLockMode.Locked;
+            Cursor.lockState = CursorLockMode.Confined;
             Cursor.visible = false;
         }
         public void End(bool success) {
