@@ -23,7 +23,7 @@ public class Target_Observer : MonoBehaviour
         } else 
         {
             float radius = observer.Hero ().GetRadiusCollider ();
-            SetDimensions (Mathf.Clamp (radius * 0.8f, minRadius, maxRadius), Mathf.Clamp (coll.radius * 3.0f, minHeight, maxHeight));
+            SetDimensions (Mathf.Clamp (radius * 0.8f, minRadius, maxRadius), Mathf.Clamp (radius * 3.0f, minHeight, maxHeight));
         }
     }
 
