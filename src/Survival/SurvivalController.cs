@@ -101,8 +101,8 @@ namespace Survival
         }
 
         /// <summary>
-        /// Only the disconnect handlers are removed; the lobby event fields were replaced rather
-        /// than added to.
+        /// The handlers added with += are removed; the other lobby event fields were replaced
+        /// rather than added to.
         /// </summary>
         private void OnDestroy()
         {
@@ -110,6 +110,7 @@ namespace Survival
             {
                 ActionNetManager.instance.onClientDisconect -= BackPanelCreadoOnDisconnectClient;
                 ActionNetManager.instance.onServerDisconect -= BackPanelCreadoOnDisconnectServer;
+                ActionNetManager.instance.eventLobby.eventInitGame -= DestroyPanel;
             }
         }
 
