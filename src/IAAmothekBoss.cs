@@ -580,6 +580,7 @@ public class IAAmothekBoss : SimpleIA
     public GameObject CatchRuneInRange(float minDistance, float maxDistance)
     {
         float minDist = Mathf.Infinity;
+        nearestRune = null;
 
         // Both bounds are squared so they can be compared with sqrMagnitude without a square root.
         // For example, bounds 1 and 10 become 1 and 100.
@@ -606,7 +607,7 @@ public class IAAmothekBoss : SimpleIA
             }
         }
 
-        // When nothing falls in range, nearestRune keeps whatever it held before this call.
+        // nearestRune is cleared first, so null is returned when nothing falls in range.
         selectedNearestRune = nearestRune;
 
         return selectedNearestRune;

@@ -565,6 +565,7 @@ public class IAGladiusBoss : SimpleIA
     {
 
         float minDist2 = Mathf.Infinity;
+        nearestRune = null;
 
         // Bounds are squared to compare with sqrMagnitude without a square root, e.g. 1 to 10
         // becomes 1 to 100.
@@ -592,8 +593,7 @@ public class IAGladiusBoss : SimpleIA
             }
         }
 
-        // If nothing is in range, the rune found on an earlier call is returned, even when it is
-        // now out of range; a destroyed one tests as null.
+        // nearestRune is cleared first, so null is returned when nothing is in range.
         selectedNearestRune = nearestRune;
 
         return selectedNearestRune;
