@@ -228,7 +228,7 @@ public class HeroActionsIA : HeroActionsIABase
     public override void FindRune()
     {
         // otherRune is the same array as rune, so non-life runes are packed to the front and the
-        // tail keeps duplicates; the life rune is excluded only if it sits at the end.
+        // tail is cleared.
         int c = 0;
         rune = GameObject.FindGameObjectsWithTag("Item");
         otherRune = rune;
@@ -245,6 +245,7 @@ public class HeroActionsIA : HeroActionsIABase
                 c++;
             }
         }
+        System.Array.Clear(otherRune, c, otherRune.Length - c);
     }
 
     /// <summary>

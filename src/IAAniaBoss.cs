@@ -411,7 +411,7 @@ public class IAAniaBoss : SimpleIA {
         int count = 0;
         rune = GameObject.FindGameObjectsWithTag("Item");
         // otherRune refers to the same array as rune, so non-life runes are packed to the front in
-        // place; entries past count keep their earlier references.
+        // place; entries past count are cleared.
         otherRune = rune;
         for (int i = 0; i < rune.Length; i++) {
             if (rune[i].name == "Runa_HP(Clone)") {
@@ -422,6 +422,7 @@ public class IAAniaBoss : SimpleIA {
                 count++;
             }
         }
+        System.Array.Clear(otherRune, count, otherRune.Length - count);
     }
 
     /// <summary>
