@@ -488,7 +488,7 @@ public class IAAniaBoss : SimpleIA {
     void OnTriggerStay(Collider other) {
         // Skips the change while already dodging or stunned, so the dodge destination is not reset
         // on every physics step.
-        if (Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned) {
+        if (fsm != null && Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned) {
             fsm.ChangeState(States.AvoidDamage); //Foge de técnicas visíveis no solo
         }
     }

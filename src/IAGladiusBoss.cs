@@ -603,7 +603,7 @@ public class IAGladiusBoss : SimpleIA
     {
         // A damage zone interrupts any state except AvoidDamage and Stuned, as long as the boss
         // can act.
-        if (this.Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
+        if (fsm != null && this.Hero().Controller().CanMakeAction() && other.CompareTag("DamageZone") && fsm.State != States.AvoidDamage && fsm.State != States.Stuned)
         {
             fsm.ChangeState(States.AvoidDamage);
         }
