@@ -161,7 +161,7 @@ namespace Moba
         void EndGame_Enter()
         {
             hero.Controller().setAnimation_Running(false);
-            nav.isStopped(true);
+            if (nav.enabled) nav.isStopped(true);
         }
 
         void ChooseAction_Enter()
