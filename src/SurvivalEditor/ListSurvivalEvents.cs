@@ -54,26 +54,26 @@ namespace SurvivalEditor {
         }
 
         private void OnHonorChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.reward.honor = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int honor)) {
+                survivalConfig.reward.honor = honor;
             }
         }
 
         private void OnDiamondChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.reward.diamond = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int diamond)) {
+                survivalConfig.reward.diamond = diamond;
             }
         }
 
         private void OnOroChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.reward.oro = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int oro)) {
+                survivalConfig.reward.oro = oro;
             }
         }
 
         private void OnCostChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.info.cost = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int cost)) {
+                survivalConfig.info.cost = cost;
             }
         }
 
@@ -96,14 +96,14 @@ namespace SurvivalEditor {
         }
 
         private void OnDelayStartChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.eventSurvival.delayStart = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int delayStart)) {
+                survivalConfig.eventSurvival.delayStart = delayStart;
             }
         }
 
         private void OnDelayBetweenChanged(string value) {
-            if(survivalConfig) {
-                survivalConfig.eventSurvival.delayBetweenEvent = int.Parse(value);
+            if(survivalConfig && int.TryParse(value, out int delayBetweenEvent)) {
+                survivalConfig.eventSurvival.delayBetweenEvent = delayBetweenEvent;
             }
         }
 
@@ -111,11 +111,15 @@ namespace SurvivalEditor {
         /// Unlike the handlers above, this one and the next have no config check.
         /// </summary>
         private void OnLevelChanged(string value) {
-            survivalConfig.info.difficultySurvival = int.Parse(value);
+            if(int.TryParse(value, out int difficulty)) {
+                survivalConfig.info.difficultySurvival = difficulty;
+            }
         }
 
         private void OnNumberChanged(string value) {
-            survivalConfig.info.numberSurvival = int.Parse(value);
+            if(int.TryParse(value, out int number)) {
+                survivalConfig.info.numberSurvival = number;
+            }
         }
 
         /// <summary>

@@ -26,15 +26,19 @@ namespace SurvivalEditor {
         }
 
         /// <summary>
-        /// int.Parse throws on empty or non-numeric text, such as a field being cleared while
-        /// typing.
+        /// Empty or non-numeric text, such as a field being cleared while typing, leaves the value
+        /// as it was.
         /// </summary>
         private void OnIdMapChanged(string value) {
-            idMap = int.Parse(value);
+            if (int.TryParse(value, out int id)) {
+                idMap = id;
+            }
         }
 
         private void OnIdSurvivalChanged(string value) {
-            versionSurvival = int.Parse(value);
+            if (int.TryParse(value, out int version)) {
+                versionSurvival = version;
+            }
         }
 
         public void LoadSetting() {

@@ -103,7 +103,7 @@ namespace Game.Tests
             using (var game = NewMap("type i_name Lava", "type i_number 4", "type i_difficulty 40", "type i_date 2026-12-13", "type i_cost 3",
                 "type i_delayStart 5", "type i_delayBetween 8", "type i_oro 100", "type i_diamond 2", "type i_honor 9"))
             {
-                Assert.Contains("log exception: System.FormatException", game.Run("type i_number"));
+                Assert.DoesNotContain("exception", game.Run("type i_number"));
                 var config = Config();
                 Assert.Equal(("Lava", 4, 40, "2026-12-13", 3), (config.info.name, config.info.numberSurvival, config.info.difficultySurvival, config.info.dataCreate, config.info.cost));
                 Assert.Equal((5, 8, 100, 2, 9), (config.eventSurvival.delayStart, config.eventSurvival.delayBetweenEvent, config.reward.oro, config.reward.diamond, config.reward.honor));
