@@ -25,7 +25,7 @@ namespace Moba {
             transform.parent = observerPlayer.transform;
             transform.localPosition = Vector3.zero;
             transform.localScale = Vector3.one;
-            transform.rotation = new Quaternion(0, 0, 0, 0);
+            transform.rotation = Quaternion.identity;
 
             this.observer = observerPlayer;
             observerPlayer.eventHeroDead += HeroDead;
