@@ -134,9 +134,10 @@ public class HeroActionsIA : HeroActionsIABase
                 c++;
             }
         }
+        System.Array.Clear(enemys, c, enemys.Length - c);
 
         // Random.Range with ints excludes the upper bound, so only the c slots just filled can be
-        // picked; with c = 0 this returns enemys[0], which may be a leftover entry or null.
+        // picked; with c = 0 this returns enemys[0], which is null.
         setTarget = enemys[Random.Range(0, c)];
 
         if (setTarget)
