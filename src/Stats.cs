@@ -525,14 +525,10 @@ public class Stats : CompHero
     /// </summary>
     IEnumerator RegensState(float powerUpTime,float pointRegen,float pointRegenTicTime, float energyPointRegen,float energyRegenTicTime)
     {
-        float tempPointRegen = hitPointRegen;
-        hitPointRegen = pointRegen + tempPointRegen;
-        float tempPointTicTimeRegen = hitPointTicTime;
-        hitPointTicTime = pointRegenTicTime + tempPointTicTimeRegen;
-        float tempEnergyRegen = energyRegen;
-        energyRegen = energyPointRegen + tempEnergyRegen;
-        float tempEnergyTicTimeRegen = energyTicTime;
-        energyTicTime = energyRegenTicTime + tempEnergyTicTimeRegen;
+        hitPointRegen += pointRegen;
+        hitPointTicTime += pointRegenTicTime;
+        energyRegen += energyPointRegen;
+        energyTicTime += energyRegenTicTime;
         Debug.Log("Rgen start");
 
         yield return new WaitForSeconds(powerUpTime);
