@@ -73,9 +73,15 @@ public class IASkeletonBoss : SimpleIA {
     }
 
     /// <summary>
-    /// Left empty on purpose, which overrides the base behaviour with nothing.
+    /// Counts the private cooldowns down each frame; they may end slightly below zero, which is why
+    /// every check uses &lt;= 0.
     /// </summary>
     public override void UpdateActions() {
+        if (_skill4Coldown > 0)
+            _skill4Coldown -= Time.deltaTime;
+
+        if (_skill5Coldown > 0)
+            _skill5Coldown -= Time.deltaTime;
     }
 
     #region States
@@ -225,7 +231,6 @@ public class IASkeletonBoss : SimpleIA {
         // at cast time.
         _enrage = true;
         _skill4Coldown = skill_4Coldown;
-        StartCoroutine(ColdownTimer(4));
 
         // Casts through slot index 1, not 3.
         hero.Observer().CallCmd_HeroSkill(skill_4, 1);
@@ -239,7 +244,6 @@ public class IASkeletonBoss : SimpleIA {
 
         // The cooldown starts before casting.
         _skill5Coldown = skill_5Coldown;
-        StartCoroutine(ColdownTimer(5));
         FindTargetByDistance(searchEnemyRadius);
 
 
@@ -248,14 +252,6 @@ public class IASkeletonBoss : SimpleIA {
         setTarget = null;
         yield return new WaitForSeconds(skill5RecuperationTime);
         fsm.ChangeState(States.ChooseAction);
-    }
-
-    private IEnumerator ColdownTimer(int slot) {
-        while ((slot == 4 ? _skill4Coldown : _skill5Coldown) > 0) {
-            yield return null;
-            if (slot == 4) _skill4Coldown -= Time.deltaTime;
-            else _skill5Coldown -= Time.deltaTime;
-        }
     }
 
     // Stuned
