@@ -167,10 +167,7 @@ public class HeroActionsIACreep : HeroActionsIABase
                 c++;
             }
         }
-        for (int i = c; i < enemys.Length; i++)
-        {
-            enemys[i] = null;
-        }
+        System.Array.Clear(enemys, c, enemys.Length - c);
 
         // set up the nearest target
         float _distance = Mathf.Infinity;
