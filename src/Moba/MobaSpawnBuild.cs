@@ -66,15 +66,15 @@ namespace Moba
                     }
                 };
 
-                int remaining = dependencies.Length;
+                int aliveDependencies = dependencies.Length;
                 foreach (MobaBuildingDependencies d in dependencies)
                 {
                     d.onDead +=
                     () =>
                     {
                         // Immunity is removed once every dependency has died.
-                        remaining--;
-                        if (remaining <= 0 && r && r.Hero () && r.Hero ()._status.inmuneAll)
+                        aliveDependencies--;
+                        if (aliveDependencies <= 0 && r && r.Hero () && r.Hero ()._status.inmuneAll)
                         {
                             r.Hero ()._status.inmuneAll = false;
                         }
