@@ -81,6 +81,10 @@ public class SimpleIA : HeroActions
             enemyNavMesh = hero.Observer().GetComponent<NavMeshAgent>();
             characterTeam = hero.Observer().characterTeam;
             NavigationExtension.stoppingDistance(enemyNavMesh, stopingDistance);
+            if (setTarget)
+            {
+                targetHeroComponent = setTarget.GetComponent<Hero>();
+            }
             fsm = StateMachine<States>.Initialize(this, States.Init);
         }
         else
@@ -138,7 +142,7 @@ public class SimpleIA : HeroActions
     }
     void SearchTarget_Update()
     {
-        if (setTarget == null || hero.IsDead())
+        if (setTarget == null || targetHeroComponent.IsDead())
         {
             if (searchByDistance)
             {
@@ -157,7 +161,7 @@ public class SimpleIA : HeroActions
 
     void ChooseAction_Enter()
     {
-        if (setTarget == null || hero.IsDead())
+        if (setTarget == null || targetHeroComponent.IsDead())
         {
             fsm.ChangeState(States.SearchTarget);
         }

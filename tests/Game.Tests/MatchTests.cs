@@ -131,6 +131,8 @@ namespace Game.Tests
                 game.Run("wait 10");
                 Assert.Contains("text Canvas/Game_PanelEndGame/Derrota: \"Derrota\"", game.Screen());
                 Assert.Null(DataStore1.dataUser.dataAdventure.GetWorld(0).GetLevel(0));
+                // The creeps stop attacking the dead hero, so their energy stays full.
+                Assert.All(game.Screen().Split('\n').Where(l => l.StartsWith("hero HERO[](cliente)")), l => Assert.EndsWith("energy 100/100", l));
             }
         }
 
