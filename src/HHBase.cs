@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Node with no effect; buying only records it.
+/// Node with no effect; buying only records it and the diamonds paid.
 /// </summary>
 public class HHBase : HH
 {
@@ -21,6 +21,8 @@ public class HHBase : HH
 
     public override void Comprar(uint diamantes)
     {
+        // Diamonds spent are added up for the reset refund.
+        DataStore1.dataUser.GetDataHero(nodeAction.nodeHabilidad.gh.idHero).tree.diamantes += diamantes;
         Comprado();
     }
 }
