@@ -178,9 +178,9 @@ public abstract class NetPlayerGame : NetPlayerSyncVar
                 netId_killer = netId_killer,
                 netId_dead = netId_dead
             });
-
-            OnHeroDead();
         }
+
+        OnHeroDead();
     }
 
     // Desactivate Trails client
